@@ -1,0 +1,7 @@
+namespace Dratavia.BRABEVIO.DocView
+{
+    /// <summary>
+    /// Raised when a document is destroyed.
+    /// </summary>
+    public delegate void DocumentDestroyedEvent(IDocument document);
+}

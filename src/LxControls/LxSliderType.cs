@@ -1,0 +1,11 @@
+namespace Dratavia.BRABEVIO.LxControls
+{
+    /// <summary>
+    /// Standard is drawn; Bitmap uses images.
+    /// </summary>
+    public enum LxSliderType
+    {
+        Standard,
+        Bitmap
+    }
+}

@@ -1,0 +1,15 @@
+namespace Dratavia.BRABEVIO.Pelnerex
+{
+    /// <summary>
+    /// Channel layouts a virtual channel definition can use.
+    /// </summary>
+    public enum VirtualChannelType
+    {
+        Mono,
+        Stereo,
+        Crossover,
+        StereoCrossover,
+        Control,
+        ControlArray,
+    }
+}
