@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dratavia.BRABEVIO;
-using CodersLab.Windows.Controls;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
