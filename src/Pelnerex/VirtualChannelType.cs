@@ -11,5 +11,6 @@ namespace Dratavia.BRABEVIO.Pelnerex
         StereoCrossover,
         Control,
         ControlArray,
+        LogicControlChannel = Control, AnalogLogicControlChannel = Control, ControlSurface = Control, LogicControlArray = ControlArray,
     }
 }
