@@ -297,6 +297,7 @@ namespace Dratavia.BRABEVIO.Commands
             bool storageTypeRead = ReadStorageType(reader, out paramStorageType);
 
             // Read the variable sub-elements and attributes 
+            if (!reader.IsEmptyElement)
             while (reader.Read() && !(reader.NodeType == XmlNodeType.EndElement && reader.Name == "parameter"))
             {
                 if (reader.NodeType == XmlNodeType.Element)
