@@ -1,15 +1,40 @@
 using System;
+using Dratavia.BRABEVIO.DocView;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
     /// <summary>
-    /// The program's entry point.
+    /// The program's entry point: registers the documents and views, makes the root document and
+    /// shows the main window.
     /// </summary>
     public static class Program
     {
         [STAThread]
         public static void Main(string[] args)
         {
+            System.Windows.Forms.Application.EnableVisualStyles();
+            AppView appView = Start(args);
+            System.Windows.Forms.Application.Run(appView);
+            DocViewFactory.Instance.Destroy();
+        }
+
+        /// <summary>
+        /// Everything Main does before the message loop; returns the main window.
+        /// </summary>
+        public static AppView Start(string[] args)
+        {
+            DocViewFactory factory = DocViewFactory.Instance;
+            RegisterTemplates(factory);
+            IDocument application = factory.CreateDocument("Application", null);
+            AppView appView = (AppView)factory.CreateView("AppView", application, null);
+            return appView;
+        }
+
+        public static void RegisterTemplates(DocViewFactory factory)
+        {
+            factory.AddDocumentTemplate("Application", typeof(Application));
+            factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
+            factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Dratavia.BRABEVIO.Util
         /// </summary>
         public static bool BoolFromString(string text)
         {
-            return text == "1" || string.Equals(text, "true", StringComparison.OrdinalIgnoreCase);
+            return text == "1" || string.Equals(text, "true", System.StringComparison.OrdinalIgnoreCase);
         }
     }
 }

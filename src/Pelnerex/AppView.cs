@@ -1,0 +1,186 @@
+using System;
+using System.Drawing;
+using System.Resources;
+using System.Windows.Forms;
+using Dratavia.BRABEVIO.Controls;
+using Dratavia.BRABEVIO.DocView;
+
+namespace Dratavia.BRABEVIO.Pelnerex
+{
+    /// <summary>
+    /// The main window: the menus, the document tree on the left, the open sub view on the right
+    /// and the status bar with the last system message and the progress of a transfer.
+    /// </summary>
+    public class AppView : ViewFormImpl
+    {
+        public static readonly Font SubPanelCaptionFont = new Font("Tahoma", 7.5f);
+        public static readonly Font MeterScaleFont = new Font("Tahoma", 6.5f);
+
+        private MenuStrip menuStrip;
+        private ToolStripMenuItem fileMenu;
+        private ToolStripMenuItem viewMenu;
+        private ToolStripMenuItem toolsMenu;
+        private SplitContainer splitContainer;
+        private TreeView documentTree;
+        private OwnerDrawStatusBar statusBar;
+        private SystemMessagePanel systemMessagePanel;
+        private ProgressPanel progressPanel;
+
+        public AppView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The root document of the program.
+        /// </summary>
+        public static Application Application
+        {
+            get { return DocViewFactory.Instance.Root as Application; }
+        }
+
+        public static ResourceManager UIStringsResourceManager
+        {
+            get { return UIStrings.ResourceManager; }
+        }
+
+        /// <summary>
+        /// The width of the document tree, which the sub views sit beside.
+        /// </summary>
+        public int SplitterPosition
+        {
+            get { return splitContainer.SplitterDistance; }
+            set { splitContainer.SplitterDistance = value; }
+        }
+
+        public SystemMessagePanel SystemMessagePanel
+        {
+            get { return systemMessagePanel; }
+        }
+
+        public ProgressPanel ProgressPanel
+        {
+            get { return progressPanel; }
+        }
+
+        public override void Create(IDocument document, ViewTemplate template, DocViewFactory factory, IView parent)
+        {
+            base.Create(document, template, factory, parent);
+            factory.DocumentCreated += new DocumentCreatedEvent(delegate { RebuildTree(); });
+            factory.DocumentDestroyed += new DocumentDestroyedEvent(delegate { RebuildTree(); });
+            RebuildTree();
+        }
+
+        /// <summary>
+        /// Embeds a sub view in the right side of the window, in front of the others.
+        /// </summary>
+        public void ShowSubView(ViewFormImpl view)
+        {
+            if (view.Parent != splitContainer.Panel2)
+            {
+                view.TopLevel = false;
+                view.FormBorderStyle = FormBorderStyle.None;
+                view.Dock = DockStyle.Fill;
+                splitContainer.Panel2.Controls.Add(view);
+            }
+            view.Show();
+            view.BringToFront();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            splitContainer.SplitterDistance = 200;
+        }
+
+        protected override void OnNotify(INotification notification)
+        {
+            switch (notification.Message)
+            {
+                case NotificationMessage.SystemMessage:
+                    systemMessagePanel.ShowMessage((SystemMessage)notification.Parameters[0]);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Lists the documents under the root, each node holding its document.
+        /// </summary>
+        private void RebuildTree()
+        {
+            documentTree.BeginUpdate();
+            documentTree.Nodes.Clear();
+            if (Document != null)
+                AddNodes(documentTree.Nodes, Document);
+            documentTree.ExpandAll();
+            documentTree.EndUpdate();
+        }
+
+        private static void AddNodes(TreeNodeCollection nodes, IDocument document)
+        {
+            foreach (IDocument child in document.Children.Values)
+            {
+                TreeNode node = nodes.Add(child.DisplayName == string.Empty ? child.DocumentName : child.DisplayName);
+                node.Tag = child;
+                AddNodes(node.Nodes, child);
+            }
+        }
+
+        private void documentTree_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            IDocument document = e.Node.Tag as IDocument;
+            if (document != null && document.Template.DefaultViewTemplate != null)
+                factory.ShowView(document.Template.DefaultViewTemplate.ViewClassName, document);
+        }
+
+        private void systemMessagesMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("SystemMessagesView", Document);
+        }
+
+        private void exitMenuItem_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void InitializeComponent()
+        {
+            this.menuStrip = new MenuStrip();
+            this.fileMenu = new ToolStripMenuItem("&File");
+            this.viewMenu = new ToolStripMenuItem("&View");
+            this.toolsMenu = new ToolStripMenuItem("&Tools");
+            this.splitContainer = new SplitContainer();
+            this.documentTree = new TreeView();
+            this.statusBar = new OwnerDrawStatusBar();
+            this.systemMessagePanel = new SystemMessagePanel();
+            this.progressPanel = new ProgressPanel();
+            this.SuspendLayout();
+
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
+            this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
+
+            this.documentTree.Dock = DockStyle.Fill;
+            this.documentTree.HideSelection = false;
+            this.documentTree.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(this.documentTree_NodeMouseDoubleClick);
+            this.splitContainer.Dock = DockStyle.Fill;
+            this.splitContainer.Panel1.Controls.Add(this.documentTree);
+            this.splitContainer.FixedPanel = FixedPanel.Panel1;
+
+            this.systemMessagePanel.AutoSize = StatusBarPanelAutoSize.Spring;
+            this.progressPanel.Width = 160;
+            this.statusBar.Panels.AddRange(new StatusBarPanel[] { this.systemMessagePanel, this.progressPanel });
+
+            this.ClientSize = new Size(1024, 700);
+            this.Controls.Add(this.splitContainer);
+            this.Controls.Add(this.menuStrip);
+            this.Controls.Add(this.statusBar);
+            this.MainMenuStrip = this.menuStrip;
+            this.Name = "AppView";
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.Text = "Pelnerex";
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}
