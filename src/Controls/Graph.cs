@@ -651,7 +651,7 @@ namespace Dratavia.BRABEVIO.Controls
 					if(YIsLogarithmic) {
 						yGraphData[i][j] = 
 							ClientRectangle.Height - 
-							(Math.Log10(yData[i][j])   * scaleFactor) - 
+							(Math.Log10(yData[i][j])   * scaleFactor) + 
 							(Math.Log10(YOrigin) * scaleFactor);
 					}
 					else {
@@ -665,8 +665,7 @@ namespace Dratavia.BRABEVIO.Controls
 
 		/// <summary>
 		/// Appends a line in data coordinates to a caller's clip path. A null path is ignored. The
-		/// linear X branch adds the origin offset and the linear Y branch subtracts it, while the
-		/// log branches add neither.
+		/// X branches add the origin offset and the Y branches subtract it.
 		/// </summary>
 		public void AddClippingSegment(ref GraphicsPath clipPath, double x1, double y1, double x2, double y2)
 		{
@@ -678,8 +677,8 @@ namespace Dratavia.BRABEVIO.Controls
 			double xScaleFactor = XScaleFactor();
 			
 			if(XIsLogarithmic) {
-				gx1 = (float)((Math.Log10(x1) * xScaleFactor) - (Math.Log10(XOrigin) * xScaleFactor));
-				gx2 = (float)((Math.Log10(x2) * xScaleFactor) - (Math.Log10(XOrigin) * xScaleFactor));
+				gx1 = (float)(originOffset.X + (Math.Log10(x1) * xScaleFactor) - (Math.Log10(XOrigin) * xScaleFactor));
+				gx2 = (float)(originOffset.X + (Math.Log10(x2) * xScaleFactor) - (Math.Log10(XOrigin) * xScaleFactor));
 			}
 			else {
 				gx1 = (float)(originOffset.X + ((x1 - XOrigin) * xScaleFactor));
@@ -691,10 +690,10 @@ namespace Dratavia.BRABEVIO.Controls
 			double yScaleFactor = YScaleFactor();
 
 			if(YIsLogarithmic) {
-				gy1 = (float)(ClientRectangle.Height - (Math.Log10(y1)   * yScaleFactor) - 
-						(Math.Log10(YOrigin) * yScaleFactor));
-				gy2 = (float)(ClientRectangle.Height - (Math.Log10(y2)   * yScaleFactor) - 
-						(Math.Log10(YOrigin) * yScaleFactor));
+				gy1 = (float)(ClientRectangle.Height - (Math.Log10(y1)   * yScaleFactor) + 
+						(Math.Log10(YOrigin) * yScaleFactor)) - originOffset.Y;
+				gy2 = (float)(ClientRectangle.Height - (Math.Log10(y2)   * yScaleFactor) + 
+						(Math.Log10(YOrigin) * yScaleFactor)) - originOffset.Y;
 
 			}
 			else {

@@ -93,11 +93,15 @@ namespace Dratavia.BRABEVIO.Pelnerex
             if (rbSpecifyLocation.Checked)
             {
                 string specifiedPath = (string)pageHost.LoadOption("CustomAddressBookPath");
-                // An earlier saved custom path is left in the text box; only when none exists is
-                // the default path shown as a starting point.
+                // The saved custom path is shown again; only when none exists is the default path
+                // shown as a starting point.
                 if (specifiedPath == null || specifiedPath == string.Empty)
                 {
                     customPathTextBox.Text = Application.AddressBookDefaultPath;
+                }
+                else
+                {
+                    customPathTextBox.Text = specifiedPath;
                 }
                 specifyLocationGroupBox.Enabled = true;
             }

@@ -138,6 +138,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.ShowView("SystemMessagesView", Document);
         }
 
+        private void optionsMenuItem_Click(object sender, EventArgs e)
+        {
+            IView view = factory.ShowView("ApplicationOptionsView", Document, ShowViewMode.Modal);
+            factory.DestroyView(view.ViewName);
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -158,6 +164,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 
             this.documentTree.Dock = DockStyle.Fill;

@@ -114,9 +114,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 settings.AddSetting(att.Name, att.Value.ToInvariantString());
                 settings.SaveSettings();
                 NotificationMessage message = (NotificationMessage)option[2];
-                if (message == NotificationMessage.DiscoveryEnableNetwork || message == NotificationMessage.DiscoveryEnableSerial)
-                    SendNotify(message, DocViewNotification.EmptyParameters);
-                else if (message != NotificationMessage.Noop)
+                if (message != NotificationMessage.Noop)
                     SendNotify(message, new object[] { att.Value.PrimitiveValue });
             }
         }

@@ -94,11 +94,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
             for (int i = 0; i < maxEntries; i++)
             {
                 string entry = registryPersistence.GetSetting(string.Format("{0}{1}", registryValueNameBase, i));
-                // Empty or missing values are skipped; the i <= entries.Count check keeps Insert
-                // in range when an earlier slot was skipped, so later entries close the gap.
-                if (entry != null && entry != string.Empty && i <= entries.Count)
+                // Empty or missing values are skipped, so later entries close the gap.
+                if (entry != null && entry != string.Empty)
                 {
-                    entries.Insert(i, entry);
+                    entries.Add(entry);
                 }
             }
         }

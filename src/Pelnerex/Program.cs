@@ -35,6 +35,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddDocumentTemplate("Application", typeof(Application));
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
+            factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
         }
     }
 }

@@ -1,0 +1,68 @@
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using Dratavia.BRABEVIO.Controls;
+using Dratavia.BRABEVIO.DocView;
+using Xunit;
+
+namespace Dratavia.BRABEVIO.Pelnerex.Tests
+{
+    public class OptionsTests
+    {
+        private static CheckBox HideMutedBox(ApplicationOptionsView view)
+        {
+            view.Show();
+            return (CheckBox)view.Pages[0].Controls.Find("checkBoxHideCrosspoints", true)[0];
+        }
+
+        [Fact]
+        public void OkSavesPersistsAndAnnouncesCancelChangesNothing()
+        {
+            Program.Start(new string[0]);
+            DocViewFactory factory = DocViewFactory.Instance;
+            IDocument application = factory.Root;
+            bool original = (bool)application.AttributeStore.GetValue("HideMutedCrosspoints");
+            try
+            {
+                object announced = null;
+                application.Notify += delegate(INotification n)
+                {
+                    if (n.Message == NotificationMessage.MatrixHideMutedCrosspoints) announced = n.Parameters[0];
+                };
+                ApplicationOptionsView view = (ApplicationOptionsView)factory.CreateView("ApplicationOptionsView", application, null);
+                HideMutedBox(view).Checked = !original;
+                ((Button)view.CancelButton).PerformClick();
+                Assert.Equal(original, application.AttributeStore.GetValue("HideMutedCrosspoints"));
+                factory.DestroyView(view.ViewName);
+
+                view = (ApplicationOptionsView)factory.CreateView("ApplicationOptionsView", application, null);
+                HideMutedBox(view).Checked = !original;
+                ((Button)view.AcceptButton).PerformClick();
+                Assert.Equal(!original, announced);
+                Assert.Equal(!original, new Application().AttributeStore.GetValue("HideMutedCrosspoints"));
+            }
+            finally
+            {
+                application.AttributeStore.SetValue("HideMutedCrosspoints", original);
+                factory.Destroy();
+            }
+        }
+
+        [Fact]
+        public void LogarithmicClippingMapsTheOriginToTheOffsetBaseline()
+        {
+            Graph graph = new Graph();
+            graph.Size = new System.Drawing.Size(200, 100);
+            graph.XIsLogarithmic = graph.YIsLogarithmic = true;
+            graph.XMin = graph.XOrigin = 10; graph.XMax = 1000;
+            graph.YMin = graph.YOrigin = 10; graph.YMax = 1000;
+            graph.XOriginOffset = 20; graph.YOriginOffset = 10;
+            GraphicsPath path = new GraphicsPath();
+            graph.AddClippingSegment(ref path, 10, 10, 1000, 1000);
+            System.Drawing.PointF[] points = path.PathPoints;
+            Assert.Equal(20f, points[0].X, 3);
+            Assert.Equal(graph.ClientRectangle.Height - 10f, points[0].Y, 3);
+            Assert.Equal(200f, points[1].X, 3);
+            Assert.Equal(0f, points[1].Y, 3);
+        }
+    }
+}
