@@ -9,6 +9,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 	{
 		Command = 0,
 		Console = 1,
-		FileTransfer = 2
+		FileTransfer = 2,
+		HighPriority = Console
 	}
 }

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Remoting.Metadata.W3cXsd2001;
+using System.Text;
+using Dratavia.BRABEVIO.Comm;
+using Dratavia.BRABEVIO.Data;
+using Dratavia.BRABEVIO.DocView;
+
+namespace Dratavia.BRABEVIO.Pelnerex
+{
+    /// <summary>
+    /// A comm-port document: the link to a unit over a transport that the subclass makes in
+    /// ApplySettings. Commands go out as lines ended by "\r"; received bytes are split into lines
+    /// ended by "\r" and/or "\n". A line "mtr " + hex bytes is meter data (ReceivedMeterData),
+    /// every other line a received command. The console attributes and notifications follow the
+    /// link's state.
+    /// </summary>
+    public abstract class CommPortImpl : DocumentImpl, ICommPort
+    {
+        public const string MeterDataMarker = "mtr ";
+
+        protected Encoding defaultEncoding = Encoding.UTF8;
+        protected ITransport onlineTransport;
+        private Decoder decoder;
+        private StringBuilder partialLine = new StringBuilder();
+
+        public event CommandTransmitEvent ReceivedCommand;
+        public event CommandTransmitEvent SentCommand;
+        public event DataTransmitEvent ReceivedMeterData;
+        public event FileTransferEvent FileTransferEvent;
+
+        protected CommPortImpl()
+        {
+            AttributeStore.AddAttribute("SettingsText", string.Empty, AttributeFlag.DoNotSerialize);
+            AttributeStore.AddAttribute("StatusText", "Offline", AttributeFlag.DoNotSerialize);
+            AttributeStore.AddAttribute("TitleBarText", "Data Console", AttributeFlag.DoNotSerialize);
+            AttributeStore.AddAttribute("ConnectButtonText", "Connect", AttributeFlag.DoNotSerialize);
+            AttributeStore.AddAttribute("ConnectButtonEnabled", true, AttributeFlag.DoNotSerialize);
+            AttributeStore.AddAttribute("Online", false, AttributeFlag.DoNotSerialize);
+            AttributeStore.AddAttribute("Offline", true, AttributeFlag.DoNotSerialize);
+            AttributeStore.AttributeChanged += new AttributeChangedEvent(AttributeStore_AttributeChanged);
+            FileReceiverBlockCount = FileSenderBlockCount = FirmwareFileSenderBlockCount = 10;
+            FileReceiverBlockSize = FileSenderBlockSize = FirmwareFileSenderBlockSize = 240;
+        }
+
+        public int FileReceiverBlockCount { get; set; }
+        public int FileReceiverBlockSize { get; set; }
+        public int FileSenderBlockCount { get; set; }
+        public int FileSenderBlockSize { get; set; }
+        public int FirmwareFileSenderBlockCount { get; set; }
+        public int FirmwareFileSenderBlockSize { get; set; }
+
+        /// <summary>
+        /// Milliseconds between meter updates; the slowest link's period unless a port knows better.
+        /// </summary>
+        public virtual int MeterPeriod
+        {
+            get { return 70; }
+        }
+
+        public bool Online
+        {
+            get { return (bool)AttributeStore.GetValue("Online"); }
+        }
+
+        /// <summary>
+        /// Makes the transport from the port's settings (subclasses, which then call this).
+        /// </summary>
+        public virtual void ApplySettings()
+        {
+            AttributeStore.SetValue("TitleBarText", "Data Console - " + DisplayName);
+        }
+
+        /// <summary>
+        /// Replaces the transport, closing the old one; the port is offline until StartTransport.
+        /// </summary>
+        public void SetTransport(ITransport transport, Encoding encoding)
+        {
+            if (onlineTransport != null)
+                onlineTransport.Close();
+            AttributeStore.SetValue("Online", false);
+            onlineTransport = transport;
+            decoder = encoding.GetDecoder();
+            transport.Connecting += delegate(object sender, EventArgs e) { if (sender == onlineTransport) AttributeStore.SetValue("StatusText", "Connecting..."); };
+            transport.Connected += delegate(object sender, EventArgs e) { if (sender == onlineTransport) AttributeStore.SetValue("Online", true); };
+            transport.Disconnected += delegate(object sender, EventArgs e) { if (sender == onlineTransport) AttributeStore.SetValue("Online", false); };
+            transport.ReceivedBytes += new ReceivedBytesEvent(transport_ReceivedBytes);
+            transport.Error += new TransportErrorEvent(transport_Error);
+        }
+
+        /// <summary>
+        /// Opens (in the background) or closes the link.
+        /// </summary>
+        public void StartTransport(bool start)
+        {
+            if (start)
+                onlineTransport.OpenAsync();
+            else
+                onlineTransport.Close();
+        }
+
+        public void SendCommand(string command)
+        {
+            SendCommand(command, CommPortControl.Command);
+        }
+
+        /// <summary>
+        /// Sends the command when online; offline it is only shown in the console.
+        /// </summary>
+        public void SendCommand(string command, CommPortControl control)
+        {
+            bool online = Online;
+            if (online)
+            {
+                byte[] bytes = defaultEncoding.GetBytes(command + "\r");
+                onlineTransport.Send(bytes, 0, bytes.Length);
+                if (SentCommand != null) SentCommand(this, command, control);
+            }
+            SendNotify(online ? NotificationMessage.CommPortSendOnline : NotificationMessage.CommPortSendOffline, new object[] { new string[] { command }, 1 });
+        }
+
+        public void SendData(byte[] data, int offset, int length)
+        {
+            if (Online)
+                onlineTransport.Send(data, offset, length);
+        }
+
+        protected virtual void AttributeStore_AttributeChanged(IAttributeStore attributeStore, IAttribute att, bool isDeviceUpdate)
+        {
+            if (att.Name != "Online")
+                return;
+            bool online = (bool)att.Value.PrimitiveValue;
+            partialLine.Length = 0;
+            AttributeStore.SetValue("Offline", !online);
+            AttributeStore.SetValue("StatusText", online ? "Online" : "Offline");
+            AttributeStore.SetValue("ConnectButtonText", online ? "Disconnect" : "Connect");
+        }
+
+        private void transport_Error(ITransport sender, TransportError error)
+        {
+            if (sender != onlineTransport)
+                return;
+            AttributeStore.SetValue("StatusText", error.Message);
+            SendNotify(NotificationMessage.CommPortError, new object[] { this, error });
+        }
+
+        private void transport_ReceivedBytes(ITransport sender, TransmittedBytesEventArgs args)
+        {
+            if (sender != onlineTransport)
+                return;
+            char[] chars = new char[decoder.GetCharCount(args.Data, args.Offset, args.Length)];
+            decoder.GetChars(args.Data, args.Offset, args.Length, chars, 0);
+            List<string> lines = new List<string>();
+            List<CommPortCommandType> types = new List<CommPortCommandType>();
+            foreach (char c in chars)
+            {
+                if (c != '\r' && c != '\n')
+                {
+                    partialLine.Append(c);
+                    continue;
+                }
+                string line = partialLine.ToString();
+                partialLine.Length = 0;
+                if (line.StartsWith(MeterDataMarker))
+                {
+                    byte[] data = SoapHexBinary.Parse(line.Substring(MeterDataMarker.Length)).Value;
+                    if (ReceivedMeterData != null) ReceivedMeterData(this, data, data.Length);
+                }
+                else if (line.Length > 0)
+                {
+                    lines.Add(line);
+                    types.Add(line.StartsWith("error") ? CommPortCommandType.Error : CommPortCommandType.ReceiveOnline);
+                    if (ReceivedCommand != null) ReceivedCommand(this, line, CommPortControl.Command);
+                }
+            }
+            if (lines.Count > 0)
+                SendNotify(NotificationMessage.CommPortReceiveOnline, new object[] { lines.ToArray(), lines.Count, types.ToArray() });
+        }
+    }
+}
