@@ -5,13 +5,10 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using DevAge.ComponentModel;
 
 using Dratavia.BRABEVIO.Comm;
 using Dratavia.BRABEVIO.Commands;
 using Dratavia.BRABEVIO.DocView;
-using Dratavia.BRABEVIO.Model;
-using Dratavia.BRABEVIO.Status;
 using Dratavia.BRABEVIO.Util;
 
 namespace Dratavia.BRABEVIO.Pelnerex
@@ -38,8 +35,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         int  commandHistoryIndex = 0;
 
-        [DllImport("user32", CharSet=CharSet.Auto)]
-        private static extern IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, IntPtr lParam);
+        [DllImport("user32", CharSet=CharSet.Auto, EntryPoint="SendMessage")]
+        private static extern IntPtr SendMessageWin32(IntPtr hWnd, int msg, int wParam, IntPtr lParam);
+
+        // Mono has no user32: there the log is trimmed without holding off its painting.
+        private static IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, IntPtr lParam)
+        {
+            return Type.GetType("Mono.Runtime") == null ? SendMessageWin32(hWnd, msg, wParam, lParam) : IntPtr.Zero;
+        }
         
         const int WM_SETREDRAW = 0x000B;
         const int WM_USER      = 0x0400;
@@ -311,7 +314,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             bc.AddBinding(buttonConnect,         "Text", "Validated", "ConnectButtonText");
             bc.AddBinding(buttonConnect,         "Enabled", "Validated", "ConnectButtonEnabled");
             bc.AddBinding(this,                  "Online", "Validated", "Online");
-            bc.AddBinding(buttonProperties,      "Enabled", "Validate",  "Offline");
+            bc.AddBinding(buttonProperties,      "Enabled", "Validated", "Offline");
             
             contextMenu.Popup  += new EventHandler(contextMenu_Popup);
             
@@ -707,7 +710,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void buttonProperties_Click(object sender, EventArgs e)
         {
             DocViewFactory factory = DocViewFactory.Instance;
-            ViewTemplate   viewTemplate = factory.FindView("AppView", factory.Root);            
+            IView          viewTemplate = factory.FindView("AppView", factory.Root);            
             IView   view  = factory.CreateView(this.Document.Template.DefaultViewTemplate.ViewClassName,
                                                this.Document,
                                                null);

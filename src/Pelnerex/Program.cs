@@ -35,6 +35,13 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddDocumentTemplate("Application", typeof(Application));
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
+            factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
+            factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
+            foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })
+            {
+                factory.AddViewTemplate("CommPortPropertiesView", typeof(CommPortPropertiesView), commPort, ViewTemplateFlags.DefaultView);
+                factory.AddViewTemplate("DataConsoleView", typeof(DataConsoleView), commPort);
+            }
         }
     }
 }
