@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace Dratavia.BRABEVIO.LxControls
@@ -9,6 +10,32 @@ namespace Dratavia.BRABEVIO.LxControls
     /// </summary>
     public class LxNumericUpDown : LxTextBox
     {
+        private decimal value;
+
+        public event ValueChangedEventHandler ValueChanged;
+
+        public decimal Minimum { get; set; } = decimal.MinValue;
+
+        public decimal Maximum { get; set; } = decimal.MaxValue;
+
+        public decimal Increment { get; set; } = 1;
+
+        public int DecimalPlaces { get; set; }
+
+        public decimal Value
+        {
+            get { return value; }
+            set
+            {
+                Text = value.ToString("F" + DecimalPlaces, CultureInfo.InvariantCulture);
+                if (value != this.value)
+                {
+                    this.value = value;
+                    ValueChanged?.Invoke(this, System.EventArgs.Empty);
+                }
+            }
+        }
+
         public override void Paint(Graphics g)
         {
             base.Paint(g);
