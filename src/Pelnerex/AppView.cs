@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
@@ -15,6 +16,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
     {
         public static readonly Font SubPanelCaptionFont = new Font("Tahoma", 7.5f);
         public static readonly Font MeterScaleFont = new Font("Tahoma", 6.5f);
+        /// <summary>
+        /// The meters an expanded level subpanel shows below the input meters.
+        /// </summary>
+        public static readonly List<string> CRTriuneDisplayList = new List<string> { "level_triune_cr_post" };
+        public static readonly List<string> SRTriuneDisplayList = new List<string> { "level_triune_raw_post" };
+        public static readonly List<string> SRDelayDisplayList = new List<string> { "level_post" };
 
         private MenuStrip menuStrip;
         private ToolStripMenuItem fileMenu;
