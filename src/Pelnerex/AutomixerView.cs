@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Dratavia.BRABEVIO.Commands;
 using Dratavia.BRABEVIO.Controls;
 using Dratavia.BRABEVIO.DocView;
-using Dratavia.BRABEVIO.Message;
 using Dratavia.BRABEVIO.Util;
 
 using Dratavia.BRABEVIO.LxControls;
@@ -882,7 +881,6 @@ namespace Dratavia.BRABEVIO.Pelnerex
             // scrollablePanelGrid1
             // 
             this.scrollablePanelGrid1.AutoScroll = true;
-            this.tableLayoutPanel1.SetColumnSpan(this.scrollablePanelGrid1, 2);
             this.scrollablePanelGrid1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.scrollablePanelGrid1.Location = new System.Drawing.Point(0, 286);
             this.scrollablePanelGrid1.Margin = new System.Windows.Forms.Padding(0, 4, 4, 4);
@@ -895,7 +893,6 @@ namespace Dratavia.BRABEVIO.Pelnerex
             // 
             this.flowLayoutPanel1.AutoSize = true;
             this.flowLayoutPanel1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.tableLayoutPanel1.SetColumnSpan(this.flowLayoutPanel1, 2);
             this.flowLayoutPanel1.Controls.Add(this.safetyMute);
             this.flowLayoutPanel1.Controls.Add(this.label1);
             this.flowLayoutPanel1.Controls.Add(this.comboBox1);
