@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Data;
 
@@ -175,6 +176,18 @@ namespace Dratavia.BRABEVIO.DocView
         }
 
         #endregion
+
+        /// <summary>
+        /// Raises Validated on the focused control, which writes its bindings back. Mono's
+        /// ContainerControl.Validate does nothing, so there the event is raised here.
+        /// </summary>
+        public new bool Validate()
+        {
+            if (Type.GetType("Mono.Runtime") == null || ActiveControl == null)
+                return base.Validate();
+            typeof(Control).GetMethod("OnValidated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ActiveControl, new object[] { EventArgs.Empty });
+            return true;
+        }
 
         #region Notifications
 
