@@ -4,10 +4,6 @@ using Dratavia.BRABEVIO.Data;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
-    /// <summary>
-    /// Carries the new text, which may be null, because the Text setter does not reject it.
-    /// </summary>
-    public delegate void CaptionItemTextChangedEvent(MatrixCaptionItem sender, string newValue);
     public class MatrixCaptionItem
     {
         public Bitmap TextBitmap;
