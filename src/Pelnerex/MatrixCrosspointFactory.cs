@@ -134,7 +134,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             
             // Runs for every outcome. With no crosspoint built, the callee returns without doing
             // anything.
-            CreateCrosspointAttributes(inChan.Name, vcTypesIn, pcTypesIn, outChan.Name, vcTypesOut, pcTypesOut, crosspoint);
+            CreateCrosspointAttributes(inputChannel, vcTypesIn, pcTypesIn, outputChannel, vcTypesOut, pcTypesOut, crosspoint);
 
             // inVC is set only when the input is a single VirtualChannel, so a group input never
             // gets routing defaults. A group output leaves outVC null, so the microphone, program

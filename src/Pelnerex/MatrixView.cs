@@ -4,7 +4,6 @@ using Dratavia.BRABEVIO;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.Devices;
 using Dratavia.BRABEVIO.DocView;
-using Dratavia.BRABEVIO.IO;
 using Dratavia.BRABEVIO.Util;
 
 using System;
@@ -14,7 +13,6 @@ using System.Resources;
 using System.Reflection;
 using System.Windows.Forms;
 
-using DevAge.Drawing;
 using SourceGrid3;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Models;
@@ -1070,7 +1068,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
             // havePreviousItem marks that a group caption came earlier in the run, so later
             // channel captions are indented by 8 and shown under it. A blank separator ends the
-            // run. The flag is not reset between the column and row passes.
+            // run.
             bool havePreviousItem = false;
             bool haveRows = false;
             bool haveColumns = false;
@@ -1185,6 +1183,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
             // Rebuild the row headers
             rowCaption.ClearCaptions();
+            havePreviousItem = false;
 
             for (int r = 0; r < devChain.Matrix.MatrixRowHeaders.Count; r++)
             {
