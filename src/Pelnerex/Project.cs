@@ -40,8 +40,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             AttributeStore.AddAttribute("FullPath", string.Empty, AttributeFlag.DoNotSerialize);
 
-            // Both versions start as the running product version; loading a project is expected to
-            // replace them with the stored values.
+            // Both versions start as the running product version; loading a project replaces them
+            // with the stored values.
             version = new Version(System.Windows.Forms.Application.ProductVersion);
             createdInVersion = new Version(System.Windows.Forms.Application.ProductVersion);
         }
@@ -76,6 +76,15 @@ namespace Dratavia.BRABEVIO.Pelnerex
         public Dictionary<string, IDocument> DeviceChains
         {
             get { return Children; }
+        }
+
+        /// <summary>
+        /// The version of the product that saved the project.
+        /// </summary>
+        public string Version
+        {
+            get { return version.ToString(); }
+            set { version = new Version(value); }
         }
 
         public string CreatedInVersion

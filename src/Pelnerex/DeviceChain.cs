@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Dratavia.BRABEVIO.Commands;
+using Dratavia.BRABEVIO.Data;
+using Dratavia.BRABEVIO.Devices;
+using Dratavia.BRABEVIO.DocView;
+
+namespace Dratavia.BRABEVIO.Pelnerex
+{
+    /// <summary>
+    /// A chain of devices and its design: channels and groups (through ChannelManager; the
+    /// Instant Designer works on InstantDesignerChannelManager), presets and events. Its own
+    /// attributes are the global and device parameters. A changed attribute is sent to the
+    /// devices as its command; a changed "name" renames the channel or group.
+    /// </summary>
+    public class DeviceChain : DocumentImpl
+    {
+        private static readonly ChannelDisplayFlags[] sections = { ChannelDisplayFlags.Inputs, ChannelDisplayFlags.Outputs, ChannelDisplayFlags.Submix,
+            ChannelDisplayFlags.LogicInputs, ChannelDisplayFlags.LogicOutputs, ChannelDisplayFlags.RemoteControls, ChannelDisplayFlags.TouchControls };
+        private static readonly string[] sectionNames = { "Inputs", "Outputs", "Submixes", "Logic Inputs", "Logic Outputs", "Remote Controls", "Touch Controls" };
+
+        /// <summary>
+        /// Which parts of the design the views show; all at first.
+        /// </summary>
+        public ChannelDisplayFlags ChannelDisplayFlags = ChannelDisplayFlags.Groups | ChannelDisplayFlags.Inputs | ChannelDisplayFlags.Outputs | ChannelDisplayFlags.Submix
+            | ChannelDisplayFlags.LogicInputs | ChannelDisplayFlags.LogicOutputs | ChannelDisplayFlags.RemoteControls | ChannelDisplayFlags.TouchControls;
+
+        private ChannelManager channelManager;
+        private InstantDesignerChannelManager instantDesignerChannelManager;
+        private List<SerendipityDevice> devices = new List<SerendipityDevice>();
+        private PresetCollection presets = new PresetCollection();
+        private EventCollection events = new EventCollection();
+        private List<IChannel> channelDisplayList = new List<IChannel>();
+
+        public DeviceChain()
+        {
+            foreach (SerendipityCommandParameter scp in SerendipityCommandParameters.Instance)
+            {
+                if (scp.ChannelType == SerendipityCommandChannelType.Global || scp.ChannelType == SerendipityCommandChannelType.Device)
+                    ChannelBase.AddParameterAttributes(AttributeStore, scp, null);
+            }
+            AttributeStore.AttributeChanged += ChannelAttributeChanged;
+            DisplayName = "Device Chain";
+            channelManager = new ChannelManager(this);
+            channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
+            instantDesignerChannelManager = new InstantDesignerChannelManager(this);
+            instantDesignerChannelManager.Init(new List<IChannel>(), new List<IChannel>(), new List<SerendipityDevice>(), this);
+        }
+
+        public ChannelManager ChannelManager
+        {
+            get { return channelManager; }
+        }
+
+        public InstantDesignerChannelManager InstantDesignerChannelManager
+        {
+            get { return instantDesignerChannelManager; }
+        }
+
+        public List<SerendipityDevice> Devices
+        {
+            get { return devices; }
+        }
+
+        public PresetCollection Presets
+        {
+            get { return presets; }
+        }
+
+        public EventCollection Events
+        {
+            get { return events; }
+        }
+
+        /// <summary>
+        /// What RebuildChannelDisplayList last made.
+        /// </summary>
+        public List<IChannel> ChannelDisplayList
+        {
+            get { return channelDisplayList; }
+        }
+
+        /// <summary>
+        /// Lists, as the display flags ask: each group followed by its channels, then for each
+        /// part (inputs, outputs, submixes, logic inputs, logic outputs, remote and touch
+        /// controls) a NullChannelGroup heading followed by its channels that are in no listed
+        /// group, in the order they were added.
+        /// </summary>
+        public void RebuildChannelDisplayList()
+        {
+            channelDisplayList.Clear();
+            bool showGroups = IsChannelDisplayFlagSet(ChannelDisplayFlags, ChannelDisplayFlags.Groups);
+            List<VirtualChannel> grouped = new List<VirtualChannel>();
+            foreach (VirtualChannelGroup group in (showGroups ? channelManager.ChannelGroups : new List<IChannel>()))
+            {
+                channelDisplayList.Add(group);
+                channelDisplayList.AddRange(group.Channels.Cast<IChannel>());
+                grouped.AddRange(group.Channels);
+            }
+            for (int i = 0; i < sections.Length; i++)
+            {
+                if (!IsChannelDisplayFlagSet(ChannelDisplayFlags, sections[i]))
+                    continue;
+                channelDisplayList.Add(new NullChannelGroup(sectionNames[i]));
+                channelDisplayList.AddRange(channelManager.Channels.Cast<VirtualChannel>().Where(vc => Section(vc) == sections[i] && !grouped.Contains(vc)).Cast<IChannel>());
+            }
+        }
+
+        private static ChannelDisplayFlags Section(VirtualChannel vc)
+        {
+            if (PhysicalChannel.IsLogicInput(vc.PhysicalChannelType))
+                return ChannelDisplayFlags.LogicInputs;
+            if (PhysicalChannel.IsLogicOutput(vc.PhysicalChannelType))
+                return ChannelDisplayFlags.LogicOutputs;
+            if (PhysicalChannel.IsRemoteControl(vc.PhysicalChannelType))
+                return ChannelDisplayFlags.RemoteControls;
+            if (PhysicalChannel.IsTouchControl(vc.PhysicalChannelType))
+                return ChannelDisplayFlags.TouchControls;
+            if (vc.SignalDirection == SignalDirection.Submix)
+                return ChannelDisplayFlags.Submix;
+            return vc.SignalDirection == SignalDirection.Output ? ChannelDisplayFlags.Outputs : ChannelDisplayFlags.Inputs;
+        }
+
+        public static bool IsChannelDisplayFlagSet(ChannelDisplayFlags flags, ChannelDisplayFlags flag)
+        {
+            return (flags & flag) == flag;
+        }
+
+        public static void SetChannelDisplayFlag(ref ChannelDisplayFlags flags, ChannelDisplayFlags flag, bool set)
+        {
+            flags = set ? flags | flag : flags & ~flag;
+        }
+
+        /// <summary>
+        /// Starts or stops the chain's comm port; the chain has none until the connection adds it.
+        /// </summary>
+        public void StartTransports(bool start)
+        {
+        }
+
+        /// <summary>
+        /// Sends one command line to the devices. Nothing is sent while the chain has no comm
+        /// port; the connection adds it.
+        /// </summary>
+        protected internal virtual void SendCommand(string command)
+        {
+        }
+
+        /// <summary>
+        /// A command line: the name (which may hold more bare words), then each argument, text
+        /// double quoted and numbers bare.
+        /// </summary>
+        internal static string CommandText(string name, params object[] args)
+        {
+            SerendipityCommand command = new SerendipityCommand();
+            command.CommandName = name;
+            foreach (object arg in args)
+            {
+                command.Tokens.Add(new SerendipityCommandToken(Convert.ToString(arg, CultureInfo.InvariantCulture),
+                    arg is string ? SerendipityCommandArgumentType.UserString : SerendipityCommandArgumentType.Integer));
+            }
+            return command.CommandString;
+        }
+
+        public void SendCommands(string[] commands)
+        {
+            foreach (string command in commands)
+                SendCommand(command);
+        }
+
+        private IEnumerable<IChannel> AllChannels
+        {
+            get { return channelManager.Channels.Concat(channelManager.ChannelGroups); }
+        }
+
+        /// <summary>
+        /// Sends a changed attribute as its command, unless the change came from the device or
+        /// the attribute is not sent. A changed "name" of a channel or group asks the manager to
+        /// rename it, and is put back when that is refused.
+        /// </summary>
+        internal void ChannelAttributeChanged(IAttributeStore store, IAttribute att, bool isDeviceUpdate)
+        {
+            if (isDeviceUpdate || att.IsFlagSet(AttributeFlag.DoNotSend))
+                return;
+            IChannel channel = att.Name == "name" ? AllChannels.FirstOrDefault(ch => ch.AttributeStore == store) : null;
+            if (channel == null)
+            {
+                string command = att.GenerateDeviceCommandString();
+                if (command != null)
+                    SendCommand(command);
+            }
+            else if (channel.Name != (string)att.Value.PrimitiveValue && !(channel is VirtualChannelGroup
+                ? channelManager.RequestRenameChannelGroup(channel.Name, (string)att.Value.PrimitiveValue)
+                : channelManager.RequestRenameChannel(channel.Name, (string)att.Value.PrimitiveValue)))
+                store.SetDeviceValue("name", channel.Name);
+        }
+
+        /// <summary>
+        /// Saves the preset-stored values of the chain, its channels and groups as a full preset
+        /// and sends the presets.
+        /// </summary>
+        public void SaveFullPreset(string presetName)
+        {
+            StringWriter text = new StringWriter();
+            XmlTextWriter writer = new XmlTextWriter(text);
+            writer.WriteStartElement("parameters");
+            foreach (IAttributeStore store in new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)))
+            {
+                foreach (string name in store)
+                {
+                    IAttribute att = store[name];
+                    SerendipityCommandParameter scp = att.DeviceCommand == null ? null : SerendipityCommandParameters.Instance.GetParameter(att.DeviceCommand.CommandName);
+                    if (scp == null || scp.StorageType != SerendipityCommandParameterStorageType.Preset || att.IsFlagSet(AttributeFlag.DoNotSend))
+                        continue;
+                    SerendipityCommand command = new SerendipityCommand();
+                    command.Copy(att.DeviceCommand);
+                    command.Tokens.Add(new SerendipityCommandToken(att.Value.ToInvariantString(), scp.ValueType));
+                    ProjectSerializer.WritePartialPresetNodeAndAttributesFromCommand(command, writer);
+                }
+            }
+            writer.WriteEndElement();
+            writer.Close();
+            presets.SavePreset(presetName, PresetType.Full, false, text.ToString());
+            SendAllPresets();
+        }
+
+        /// <summary>
+        /// Sends each preset as presetdef "name" "command;command;...".
+        /// </summary>
+        public void SendAllPresets()
+        {
+            foreach (Preset preset in presets)
+                SendCommand(CommandText("presetdef", preset.Name, string.Join(";", ProjectSerializer.CommandsFromPresetXml(preset.Xml))));
+        }
+
+        /// <summary>
+        /// Sets and sends the fader limits of a channel.
+        /// </summary>
+        public void SendFaderLimits(string channelName, float min, float max)
+        {
+            IChannel channel = channelManager.LookupChannel(channelName);
+            foreach (KeyValuePair<SerendipityCommandLimit, float> limit in new Dictionary<SerendipityCommandLimit, float> { { SerendipityCommandLimit.Min, min }, { SerendipityCommandLimit.Max, max } })
+            {
+                IAttribute att = channel == null ? null : channel.AttributeStore[SerendipityCommand.AttributeNameFromCommand("fader", limit.Key, null)];
+                if (att == null)
+                    continue;
+                channel.AttributeStore.SetDeviceValue(att.Name, limit.Value);
+                SendCommand(att.GenerateDeviceCommandString());
+            }
+        }
+
+        public void SendRemoveEvent(string eventName)
+        {
+            events.RemoveEvent(eventName);
+            SendCommand(CommandText("evtundef", eventName));
+        }
+    }
+}
