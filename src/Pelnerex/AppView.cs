@@ -25,10 +25,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private OwnerDrawStatusBar statusBar;
         private SystemMessagePanel systemMessagePanel;
         private ProgressPanel progressPanel;
+        private ToolStripMenuItem recentFilesMenu;
+        private MostRecentlyUsedFileManager recentFiles = new MostRecentlyUsedFileManager(Application.SettingsRegKeyBase + @"\RecentFiles");
+        private const string ProjectFileFilter = "Pelnerex projects (*.pxp)|*.pxp|All files (*.*)|*.*";
 
         public AppView()
         {
             InitializeComponent();
+            UpdateRecentFiles();
         }
 
         /// <summary>
@@ -138,6 +142,70 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.ShowView("SystemMessagesView", Document);
         }
 
+        private void newMenuItem_Click(object sender, EventArgs e)
+        {
+            Application.NewProject();
+        }
+
+        private void openMenuItem_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = ProjectFileFilter;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    ShowFileResult(Application.OpenProject(dialog.FileName), dialog.FileName);
+            }
+        }
+
+        private void recentFileMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowFileResult(Application.OpenProject(((ToolStripItem)sender).Text), ((ToolStripItem)sender).Text);
+        }
+
+        private void saveMenuItem_Click(object sender, EventArgs e)
+        {
+            Project project = Application.CurrentProject;
+            if (project.NeedsAFileName)
+                saveAsMenuItem_Click(sender, e);
+            else
+                ShowFileResult(Application.SaveProject(project, (string)project.AttributeStore.GetValue("FullPath")), (string)project.AttributeStore.GetValue("FullPath"));
+        }
+
+        private void saveAsMenuItem_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = ProjectFileFilter;
+                Application.CurrentProject.SaveCanceled = dialog.ShowDialog(this) != DialogResult.OK;
+                if (!Application.CurrentProject.SaveCanceled)
+                    ShowFileResult(Application.SaveProject(Application.CurrentProject, dialog.FileName), dialog.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Shows why a file could not be opened or saved, else puts it first in the recent files.
+        /// </summary>
+        private void ShowFileResult(string error, string path)
+        {
+            if (error != null)
+            {
+                MessageBox.Show(this, error, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            recentFiles.AddEntry(path);
+            recentFiles.SaveEntries();
+            UpdateRecentFiles();
+            RebuildTree();
+        }
+
+        private void UpdateRecentFiles()
+        {
+            recentFilesMenu.DropDownItems.Clear();
+            foreach (string path in recentFiles.Entries)
+                recentFilesMenu.DropDownItems.Add(path, null, new EventHandler(this.recentFileMenuItem_Click));
+            recentFilesMenu.Enabled = recentFilesMenu.DropDownItems.Count > 0;
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -156,6 +224,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.progressPanel = new ProgressPanel();
             this.SuspendLayout();
 
+            this.recentFilesMenu = new ToolStripMenuItem("&Recent Files");
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&New", null, new EventHandler(this.newMenuItem_Click), Keys.Control | Keys.N));
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Open...", null, new EventHandler(this.openMenuItem_Click), Keys.Control | Keys.O));
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Save", null, new EventHandler(this.saveMenuItem_Click), Keys.Control | Keys.S));
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("Save &As...", null, new EventHandler(this.saveAsMenuItem_Click)));
+            this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.recentFilesMenu, new ToolStripSeparator() });
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.DocView;
 using Dratavia.BRABEVIO.Util;
+using Dratavia.BRABEVIO.Xml;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
@@ -87,6 +89,105 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     return custom;
                 return AddressBookDefaultPath;
             }
+        }
+
+        /// <summary>
+        /// The open project, a child of the root document.
+        /// </summary>
+        public static Project CurrentProject
+        {
+            get
+            {
+                IDocument root = DocViewFactory.Instance.Root;
+                return root == null ? null : root.Children.Values.OfType<Project>().FirstOrDefault();
+            }
+        }
+
+        /// <summary>
+        /// The first device chain of the open project.
+        /// </summary>
+        public static DeviceChain CurrentDeviceChain
+        {
+            get { return CurrentProject == null ? null : CurrentProject.DeviceChains.Values.OfType<DeviceChain>().FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// Replaces the open project with a new one holding one device chain.
+        /// </summary>
+        public Project NewProject()
+        {
+            Project project = (Project)factory.CreateDocument("Project", this);
+            project.DisplayName = "Untitled";
+            factory.CreateDocument("DeviceChain", project);
+            CloseOtherProjects(project);
+            return project;
+        }
+
+        private void CloseOtherProjects(Project project)
+        {
+            foreach (IDocument doc in Children.Values.Where(doc => doc is Project && doc != project).ToList())
+                factory.DestroyDocument(doc);
+        }
+
+        /// <summary>
+        /// Opens a project file in place of the open project. Returns null when done, else why
+        /// not: no file name, a file that cannot be read as a project, or a project saved by a
+        /// version older than MinValidProjectVersion.
+        /// </summary>
+        public string OpenProject(string path)
+        {
+            if (path == null || path.Trim() == string.Empty)
+                return "No file name was given.";
+            Project project = (Project)factory.CreateDocument("Project", this);
+            project.DisplayName = Path.GetFileNameWithoutExtension(path);
+            string error = null;
+            try
+            {
+                using (FileStream stream = File.OpenRead(path))
+                    new ProjectSerializer(project, factory).ReadFromXml(new XmlStreamReader(stream), null);
+                if (!project.IsVersionValid)
+                    error = string.Format("\"{0}\" was saved by version {1}. Projects older than version {2} cannot be opened.", path, project.Version, MinValidProjectVersion);
+            }
+            catch (Exception e)
+            {
+                error = string.Format("\"{0}\" could not be opened: {1}", path, e.Message);
+            }
+            if (error != null)
+            {
+                factory.DestroyDocument(project);
+                return error;
+            }
+            project.LoadAborted = false;
+            project.AttributeStore.SetValue("FullPath", path);
+            project.IsDirty = false;
+            CloseOtherProjects(project);
+            return null;
+        }
+
+        /// <summary>
+        /// Saves the project to a file. Returns null when done, else why not.
+        /// </summary>
+        public string SaveProject(Project project, string path)
+        {
+            if (path == null || path.Trim() == string.Empty)
+                return "No file name was given.";
+            try
+            {
+                using (FileStream stream = File.Create(path))
+                {
+                    XmlStreamWriter writer = new XmlStreamWriter(stream);
+                    new ProjectSerializer(project, factory).SaveToXml(writer, "project", null);
+                    writer.Close();
+                }
+            }
+            catch (Exception e)
+            {
+                return string.Format("\"{0}\" could not be saved: {1}", path, e.Message);
+            }
+            project.AttributeStore.SetValue("FullPath", path);
+            project.DisplayName = Path.GetFileNameWithoutExtension(path);
+            project.IsDirty = false;
+            return null;
         }
 
         /// <summary>

@@ -25,7 +25,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             DocViewFactory factory = DocViewFactory.Instance;
             RegisterTemplates(factory);
-            IDocument application = factory.CreateDocument("Application", null);
+            Application application = (Application)factory.CreateDocument("Application", null);
+            application.NewProject();
             AppView appView = (AppView)factory.CreateView("AppView", application, null);
             return appView;
         }
@@ -33,6 +34,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         public static void RegisterTemplates(DocViewFactory factory)
         {
             factory.AddDocumentTemplate("Application", typeof(Application));
+            factory.AddDocumentTemplate("Project", typeof(Project));
+            factory.AddDocumentTemplate("DeviceChain", typeof(DeviceChain));
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
         }
