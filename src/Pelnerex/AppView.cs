@@ -219,6 +219,24 @@ namespace Dratavia.BRABEVIO.Pelnerex
             recentFilesMenu.Enabled = recentFilesMenu.DropDownItems.Count > 0;
         }
 
+        /// <summary>
+        /// Opens or closes the link of the current chain.
+        /// </summary>
+        private void connectMenuItem_Click(object sender, EventArgs e)
+        {
+            CommPortImpl port = Application.CurrentDeviceChain.CommPort;
+            if (port == null)
+                MessageBox.Show(this, "The design has no connection yet.", Text);
+            else
+                Application.CurrentDeviceChain.StartTransports(!port.Online);
+        }
+
+        private void dataConsoleMenuItem_Click(object sender, EventArgs e)
+        {
+            if (Application.CurrentDeviceChain.CommPort != null)
+                factory.ShowView("DataConsoleView", Application.CurrentDeviceChain.CommPort);
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -246,6 +264,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 
             this.documentTree.Dock = DockStyle.Fill;

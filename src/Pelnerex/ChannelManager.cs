@@ -76,6 +76,15 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 channel.AttributeStore.AttributeChanged += owner.ChannelAttributeChanged;
         }
 
+        /// <summary>
+        /// vcdef "name" vc_type pc_type bus_id index.
+        /// </summary>
+        internal static string DefineCommand(VirtualChannel vc)
+        {
+            return string.Format("{0} {1} {2} {3} {4}", DeviceChain.CommandText("vcdef", vc.Name), vcWords[(int)vc.VirtualChannelType],
+                Regex.Replace(vc.PhysicalChannelType.ToString(), "(?<=[a-z])([A-Z])", "_$1").ToLowerInvariant(), vc.BusID, vc.PhysicalChannelIndex);
+        }
+
         private void Send(string command)
         {
             if (live)
@@ -225,8 +234,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             {
                 VirtualChannel vc = added[i];
                 Attach(vc, true);
-                Send(string.Format("{0} {1} {2} {3} {4}", DeviceChain.CommandText("vcdef", vc.Name), vcWords[(int)vc.VirtualChannelType],
-                    Regex.Replace(vc.PhysicalChannelType.ToString(), "(?<=[a-z])([A-Z])", "_$1").ToLowerInvariant(), vc.BusID, vc.PhysicalChannelIndex));
+                Send(DefineCommand(vc));
                 Notify(NotificationMessage.ChannelAdded, vc, live && i == added.Count - 1);
             }
             for (int i = 0; i < added.Count; i++)

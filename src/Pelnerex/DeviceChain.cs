@@ -8,6 +8,7 @@ using Dratavia.BRABEVIO.Commands;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.Devices;
 using Dratavia.BRABEVIO.DocView;
+using Dratavia.BRABEVIO.Util;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
@@ -35,6 +36,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private PresetCollection presets = new PresetCollection();
         private EventCollection events = new EventCollection();
         private List<IChannel> channelDisplayList = new List<IChannel>();
+        private CommPortImpl commPort;
+        private SerendipityCommandParser parser = new SerendipityCommandParser();
 
         public DeviceChain()
         {
@@ -136,18 +139,143 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Starts or stops the chain's comm port; the chain has none until the connection adds it.
+        /// The link to the devices, a child document; null until the chain is connected.
         /// </summary>
-        public void StartTransports(bool start)
+        public CommPortImpl CommPort
         {
+            get { return commPort; }
         }
 
         /// <summary>
-        /// Sends one command line to the devices. Nothing is sent while the chain has no comm
-        /// port; the connection adds it.
+        /// Links the chain to its devices over a serial port or, for an address, the network, in
+        /// place of any earlier link, and opens it.
+        /// </summary>
+        public void Connect(CommandLineConnectParser connect)
+        {
+            if (commPort != null)
+            {
+                commPort.StartTransport(false);
+                factory.DestroyDocument(commPort);
+            }
+            commPort = (CommPortImpl)factory.CreateDocument(connect.IsSerial ? "RS232CommPort" : "NetworkCommPort", this);
+            if (connect.IsSerial)
+            {
+                commPort.AttributeStore.SetValue("PortName", connect.SerialPort);
+                commPort.AttributeStore.SetValue("BaudRate", connect.BaudRate);
+                commPort.AttributeStore.SetValue("FlowControl", connect.FlowControl);
+            }
+            else
+            {
+                commPort.AttributeStore.SetValue("Address", connect.Address);
+            }
+            commPort.ApplySettings();
+            commPort.ReceivedCommand += delegate(ICommPort sender, string command, CommPortControl control)
+            {
+                factory.InvokeTarget.BeginInvoke(new Action<string>(ApplyDeviceCommand), command);
+            };
+            commPort.AttributeStore.AttributeChanged += delegate(IAttributeStore store, IAttribute att, bool isDeviceUpdate)
+            {
+                if (att.Name == "Online")
+                    factory.InvokeTarget.BeginInvoke(new Action<bool>(OnlineChanged), (bool)att.Value.PrimitiveValue);
+            };
+            StartTransports(true);
+        }
+
+        /// <summary>
+        /// Opens or closes the chain's comm port, if it has one.
+        /// </summary>
+        public void StartTransports(bool start)
+        {
+            if (commPort != null)
+                commPort.StartTransport(start);
+        }
+
+        /// <summary>
+        /// On going online the design is sent to the devices; both changes are announced.
+        /// </summary>
+        private void OnlineChanged(bool online)
+        {
+            if (online)
+                SendDesign();
+            SendNotify(NotificationMessage.DeviceChainOnlineStatus, new object[] { this, online });
+            SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage(
+                (online ? "Online: " : "Offline: ") + commPort.AttributeStore.GetValue("SettingsText")) });
+        }
+
+        /// <summary>
+        /// Sends the whole design: the channels and groups, every value, the presets and events.
+        /// </summary>
+        public void SendDesign()
+        {
+            foreach (VirtualChannel vc in channelManager.Channels)
+                SendCommand(ChannelManager.DefineCommand(vc));
+            foreach (VirtualChannelGroup group in channelManager.ChannelGroups)
+            {
+                SendCommand(CommandText("vcgdef", group.Name));
+                foreach (VirtualChannel vc in group.Channels)
+                    SendCommand(CommandText("vcgadd", group.Name, vc.Name));
+            }
+            foreach (IAttributeStore store in DeviceStores)
+            {
+                foreach (string name in store)
+                {
+                    IAttribute att = store[name];
+                    if (att.DeviceCommand != null && !att.IsFlagSet(AttributeFlag.DoNotSend) && !att.ReadOnly)
+                        SendCommand(att.GenerateDeviceCommandString());
+                }
+            }
+            SendAllPresets();
+            foreach (SerendipityEvent evt in events)
+                SendCommand(evt.CommandString);
+        }
+
+        /// <summary>
+        /// Takes a value the devices report (a val line) into the chain, channel or group
+        /// attribute it names; other lines are left to the console.
+        /// </summary>
+        internal void ApplyDeviceCommand(string line)
+        {
+            SerendipityCommand command = new SerendipityCommand();
+            if (parser.Parse(line, null, command) != ParseResult.Success || command.Action != SerendipityCommandAction.Val)
+                return;
+            SerendipityCommandParameter scp = SerendipityCommandParameters.Instance.GetParameter(command.CommandName);
+            int channelCount = scp.ChannelType == SerendipityCommandChannelType.VChannel ? 1 : scp.ChannelType == SerendipityCommandChannelType.Matrix ? 2 : 0;
+            List<int> indices = new List<int>();
+            for (int i = channelCount; i < command.Tokens.Count - 1; i++)
+                indices.Add(InvariantCultureFormat.ParseInt(command.Tokens[i].Value));
+            IAttributeStore store = DeviceStore(command.Tokens.Take(channelCount).Select(token => token.Value).ToList());
+            if (store != null)
+                store.SetDeviceValue(SerendipityCommand.AttributeNameFromCommand(command.CommandName, command.Limit, indices), command.Tokens[command.Tokens.Count - 1].Value);
+        }
+
+        /// <summary>
+        /// The store the named channels address: the chain's own for none, a channel's or group's
+        /// for one.
+        /// </summary>
+        private IAttributeStore DeviceStore(List<string> channelNames)
+        {
+            if (channelNames.Count == 0)
+                return AttributeStore;
+            IChannel channel = channelNames.Count == 1 ? AllChannels.FirstOrDefault(ch => ch.Name == channelNames[0]) : null;
+            return channel == null ? null : channel.AttributeStore;
+        }
+
+        /// <summary>
+        /// The stores whose attributes are device parameters.
+        /// </summary>
+        private IEnumerable<IAttributeStore> DeviceStores
+        {
+            get { return new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)); }
+        }
+
+        /// <summary>
+        /// Sends one command line to the devices through the comm port; offline it only reaches
+        /// the console.
         /// </summary>
         protected internal virtual void SendCommand(string command)
         {
+            if (commPort != null)
+                commPort.SendCommand(command);
         }
 
         /// <summary>
@@ -208,7 +336,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             StringWriter text = new StringWriter();
             XmlTextWriter writer = new XmlTextWriter(text);
             writer.WriteStartElement("parameters");
-            foreach (IAttributeStore store in new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)))
+            foreach (IAttributeStore store in DeviceStores)
             {
                 foreach (string name in store)
                 {

@@ -1,5 +1,6 @@
 using System;
 using Dratavia.BRABEVIO.DocView;
+using Dratavia.BRABEVIO.Util;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
@@ -28,6 +29,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             Application application = (Application)factory.CreateDocument("Application", null);
             application.NewProject();
             AppView appView = (AppView)factory.CreateView("AppView", application, null);
+            if (args.Length > 0)
+                Application.CurrentDeviceChain.Connect(new CommandLineConnectParser(args[0]));
             return appView;
         }
 

@@ -7,7 +7,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Comm;
+using Dratavia.BRABEVIO.Devices;
 using Dratavia.BRABEVIO.DocView;
+using Dratavia.BRABEVIO.Util;
 using Xunit;
 
 namespace Dratavia.BRABEVIO.Pelnerex.Tests
@@ -31,28 +33,45 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             return item;
         }
 
+        private static void Until(Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(delegate() { System.Windows.Forms.Application.DoEvents(); return condition(); }, 5000));
+        }
+
         [Fact]
-        public void SetSentToTheStandInComesBackAsVal()
+        public void ConnectArgumentLinksTheChainToTheStandInBothWays()
         {
             Process standIn = Process.Start(new ProcessStartInfo("mono", "DeviceStandIn.exe 0") { UseShellExecute = false,
                 RedirectStandardOutput = true, RedirectStandardInput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+            RegistryPersistence connect = new RegistryPersistence(Application.SettingsRegKeyBase + @"\Connect");
             try
             {
-                BlockingCollection<string> received = new BlockingCollection<string>();
-                NetworkCommPort port = Port(int.Parse(standIn.StandardOutput.ReadLine().Split(':')[1]), received);
-                port.StartTransport(true);
-                Assert.True(SpinWait.SpinUntil(delegate() { return port.Online; }, 5000));
-                port.SendCommand("vcdef \"Mic 1\" mono analog 1 1");
-                port.SendCommand("set fader \"Mic 1\" -10");
-                port.SendCommand("get fader");
-                Assert.Equal("vcdef \"Mic 1\" mono analog 1 1", Next(received));
-                Assert.Equal("val fader \"Mic 1\" -10", Next(received));
-                Assert.Equal("error ArgumentMismatch get fader", Next(received));
-                port.StartTransport(false);
+                connect.AddSetting("TcpPort", standIn.StandardOutput.ReadLine().Split(':')[1]);
+                connect.SaveSettings();
+                BlockingCollection<string> output = new BlockingCollection<string>();
+                new Thread(delegate() { string l; while ((l = standIn.StandardOutput.ReadLine()) != null) output.Add(l); }) { IsBackground = true }.Start();
+                Program.Start(new string[0]);
+                DeviceChain chain = Application.CurrentDeviceChain;
+                chain.ChannelManager.AddDevice(SerendipityDeviceDescription.Find("C8"));
+                chain.ChannelManager.RequestAddChannel(new VirtualChannelDefinition("Mic", VirtualChannelType.Mono, new[] { PhysicalChannelType.Reserved },
+                    SignalClass.MicrophoneWired, SignalInput.TableMicrophone, SignalOutput.None, 0f, 0f, null), 1);
+                chain.Connect(new CommandLineConnectParser("127.0.0.1"));
+                Until(delegate() { return chain.CommPort.Online; });
+
+                standIn.StandardInput.WriteLine("set mute \"Mic 1\" 1");
+                Until(delegate() { return (bool)chain.ChannelManager.LookupChannel("Mic 1").AttributeStore.GetValue("mute"); });
+                chain.AttributeStore.SetValue("safety_mute", true);
+                standIn.StandardInput.WriteLine("get safety_mute");
+                string line = null;
+                Until(delegate() { return output.TryTake(out line) && line.EndsWith(" val safety_mute 1"); });
+                chain.StartTransports(false);
             }
             finally
             {
                 standIn.Kill();
+                connect.AddSetting("TcpPort", string.Empty);
+                connect.SaveSettings();
+                DocViewFactory.Instance.Destroy();
             }
         }
 
