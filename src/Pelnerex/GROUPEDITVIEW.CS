@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -298,14 +299,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
 					VirtualChannelGroup group = deviceChain.ChannelManager.LookupChannel(groupNode.Tag as string) as VirtualChannelGroup;
 
 					int counter = 1;
+					int count = this.channelsList.SelectedItems.Cast<ListViewItem>().Count(t => !group.ContainsChannel(t.Tag as string));
 					foreach (ListViewItem t in this.channelsList.SelectedItems)
 					{
-						if (!group.ContainsChannel(t.Tag as string) && !deviceChain.ChannelManager.RequestAddChannelToGroup(groupNode.Tag as string, t.Tag as string, counter == this.channelsList.SelectedItems.Count))
+						if (!group.ContainsChannel(t.Tag as string) && !deviceChain.ChannelManager.RequestAddChannelToGroup(groupNode.Tag as string, t.Tag as string, counter++ == count))
 						{
 							++errors;
 							SetErrorText(String.Format("Channel \"{0}\" is not compatible with the other channels in group \"{1}\".", t.Tag, groupNode.Tag));
 						}
-						++counter;
 					}
 				}
 				if (errors == 0)
@@ -459,7 +460,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 							break;
 						}
 					}
-					if (this.channelGroupsTree.Nodes[groupIndex].Nodes.Count > 0)
+					if (newIndex >= 0 && this.channelGroupsTree.Nodes[groupIndex].Nodes.Count > 0)
 					{
 						if (newIndex < this.channelGroupsTree.Nodes[groupIndex].Nodes.Count)
 						{
