@@ -202,6 +202,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             if (notification.Message == NotificationMessage.SystemMessage)
                 systemMessages.Add((SystemMessage)notification.Parameters[0]);
+            // From the Instant Designer (chain, option) or the conversion wizard (its chain, option,
+            // the project's chain, discarded channels): the wizard's design becomes the chain's.
+            if (notification.Message == NotificationMessage.InstantDesignerFinalizeConfiguration)
+                ((DeviceChain)notification.Parameters[notification.Parameters.Length > 2 ? 2 : 0]).FinalizeConfiguration(((DeviceChain)notification.Parameters[0]).InstantDesignerChannelManager);
         }
 
         private void AttributeStore_AttributeChanged(IAttributeStore attributeStore, IAttribute att, bool isDeviceUpdate)

@@ -386,5 +386,30 @@ namespace Dratavia.BRABEVIO.Pelnerex
             events.RemoveEvent(eventName);
             SendCommand(CommandText("evtundef", eventName));
         }
+
+        /// <summary>
+        /// The connect argument (an address or a serial port) of the device the Instant Designer
+        /// sends its design to; null to work offline.
+        /// </summary>
+        public string DesignDevice;
+
+        /// <summary>
+        /// Makes a wizard's design this chain's: its devices, channels and groups, mapped to the
+        /// devices. The channels are announced as added (the matrix makes their crosspoints); with
+        /// a device chosen the chain connects, and going online sends the design.
+        /// </summary>
+        public void FinalizeConfiguration(IChannelManager design)
+        {
+            List<SerendipityDevice> chosen = design.Devices.Cast<SerendipityDevice>().ToList();
+            devices.Clear();
+            devices.AddRange(chosen);
+            channelManager.Init(design.Channels, design.ChannelGroups, devices, this);
+            channelManager.MapChannelsToDevices();
+            IChannel last = design.Channels.LastOrDefault();
+            foreach (IChannel channel in design.Channels)
+                SendNotify(NotificationMessage.ChannelAdded, new object[] { channel, channel == last });
+            if (DesignDevice != null)
+                Connect(new CommandLineConnectParser(DesignDevice));
+        }
     }
 }
