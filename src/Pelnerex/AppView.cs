@@ -237,6 +237,16 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 factory.ShowView("DataConsoleView", Application.CurrentDeviceChain.CommPort);
         }
 
+        private void editChannelsMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("ChannelEditView", Application.CurrentDeviceChain);
+        }
+
+        private void editGroupsMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("GroupEditView", Application.CurrentDeviceChain);
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -266,6 +276,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Channels...", null, new EventHandler(this.editChannelsMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Groups...", null, new EventHandler(this.editGroupsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 
             this.documentTree.Dock = DockStyle.Fill;
