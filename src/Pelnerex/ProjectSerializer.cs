@@ -25,6 +25,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         private static readonly string[] presetAttributes = { "action", null, "limit", "channel1", "channel2", "index1", "index2", "value" };
 
+        private static readonly string[] ethernetKeys = { "mode", "ip", "mask", "gateway", "dns1", "dns2" };
+
         private Project project;
         private DocViewFactory factory;
 
@@ -267,6 +269,37 @@ namespace Dratavia.BRABEVIO.Pelnerex
             }
             values[7] = channelCount + indexCount < args.Count ? args[channelCount + indexCount] : string.Empty;
             WriteNodeAndAttributesFromArray(param, values, writer);
+        }
+
+        /// <summary>
+        /// The Ethernet settings as text: mode='dhcp' or mode='static', then each address that
+        /// is given, e.g. mode='static' ip='10.0.0.5' mask='255.0.0.0'.
+        /// </summary>
+        public static string SerializeEthernetSettings(string configMode, string ip, string mask, string gateway, string dns1, string dns2)
+        {
+            string[] values = { configMode, ip, mask, gateway, dns1, dns2 };
+            return string.Join(" ", Enumerable.Range(0, values.Length).Where(i => i == 0 || values[i] != string.Empty)
+                .Select(i => string.Format("{0}='{1}'", ethernetKeys[i], values[i])));
+        }
+
+        /// <summary>
+        /// Reads what SerializeEthernetSettings writes; what is missing comes out empty.
+        /// </summary>
+        public static void DeserializeEthernetSettings(string settings, out string configMode, out string ip, out string mask, out string gateway, out string dns1, out string dns2)
+        {
+            string[] values = { string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(settings ?? string.Empty, @"(\w+)='([^']*)'"))
+            {
+                int i = Array.IndexOf(ethernetKeys, m.Groups[1].Value);
+                if (i >= 0)
+                    values[i] = m.Groups[2].Value;
+            }
+            configMode = values[0];
+            ip = values[1];
+            mask = values[2];
+            gateway = values[3];
+            dns1 = values[4];
+            dns2 = values[5];
         }
 
         /// <summary>
