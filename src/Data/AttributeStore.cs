@@ -6,8 +6,8 @@ namespace Dratavia.BRABEVIO.Data
 {
     /// <summary>
     /// Attributes by name, in the order they were added; enumerating the store gives the names.
-    /// A change of value raises AttributeChanged, a value reported by the device with
-    /// isDeviceUpdate set.
+    /// A change of value (any set of a write-only one) raises AttributeChanged, a value reported
+    /// by the device with isDeviceUpdate set.
     /// </summary>
     public class AttributeStore : IAttributeStore
     {
@@ -136,7 +136,7 @@ namespace Dratavia.BRABEVIO.Data
                 return;
             if (linkedAtt != null)
                 att.LinkedName = linkedAtt;
-            if (Change(att, val))
+            if (Change(att, val) || att.WriteOnly)
             {
                 isDirty = true;
                 if (AttributeChanged != null) AttributeChanged(this, att, false);

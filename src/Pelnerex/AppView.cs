@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Controls;
@@ -149,6 +150,22 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.ShowView("SystemMessagesView", Document);
         }
 
+        /// <summary>
+        /// Opens the VoIP settings of the current chain's first VoIP channel.
+        /// </summary>
+        private void voipSettingsMenuItem_Click(object sender, EventArgs e)
+        {
+            DeviceChain chain = Application.CurrentDeviceChain;
+            IChannel voip = chain.ChannelManager.Channels.OfType<VirtualChannel>().FirstOrDefault(vc => vc.SignalClass == SignalClass.VoIP);
+            if (voip == null)
+            {
+                MessageBox.Show(this, "The design has no VoIP channel.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            IView view = factory.ShowView("VoipSettingsView", chain);
+            chain.SendNotify(NotificationMessage.ChannelBindToView, new object[] { voip.Name, view.ViewName });
+        }
+
         private void optionsMenuItem_Click(object sender, EventArgs e)
         {
             IView view = factory.ShowView("ApplicationOptionsView", Document, ShowViewMode.Modal);
@@ -245,6 +262,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.recentFilesMenu, new ToolStripSeparator() });
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&VoIP Settings...", null, new EventHandler(this.voipSettingsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 

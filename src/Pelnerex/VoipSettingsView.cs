@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Commands;
-using Dratavia.BRABEVIO.DocModel.State;
 using Dratavia.BRABEVIO.Controls;
 using Dratavia.BRABEVIO.Data;
-using Dratavia.BRABEVIO.Device;
-using Dratavia.BRABEVIO.Device.Simulation;
 using Dratavia.BRABEVIO.DocView;
 using Dratavia.BRABEVIO.Util;
 
