@@ -150,6 +150,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.ShowView("SystemMessagesView", Document);
         }
 
+        private void logicMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("LogicView", Application.CurrentDeviceChain);
+        }
+
         /// <summary>
         /// Opens the VoIP settings of the current chain's first VoIP channel.
         /// </summary>
@@ -262,6 +267,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.recentFilesMenu, new ToolStripSeparator() });
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Logic", null, new EventHandler(this.logicMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&VoIP Settings...", null, new EventHandler(this.voipSettingsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });

@@ -64,7 +64,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 }
                 else if (i == numSecondRowPins)
                 {
-                    this.pins[i].GlobalIndex = (i - 11) + (this.DeviceId - 1) + (this.PortIndex - 1);
+                    this.pins[i].GlobalIndex = (i - 11) + ((this.DeviceId - 1) * 2) + (this.PortIndex - 1);
                 }
                 else if (i > numSecondRowPins)
                 {

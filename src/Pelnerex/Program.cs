@@ -39,6 +39,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
             factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
+            factory.AddViewTemplate("LogicView", typeof(LogicView), "DeviceChain", ViewTemplateFlags.SubView);
             factory.AddViewTemplate("VoipSettingsView", typeof(VoipSettingsView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
