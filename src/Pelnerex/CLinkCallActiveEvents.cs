@@ -199,10 +199,9 @@ namespace Dratavia.BRABEVIO.Pelnerex {
                                     (valueStr == "1")) {
                                     // We only permit indexes that are within the device count
                                     int index = -1;
-                                    // Indexes are treated as 1-based. An index of 0 passes this
-                                    // check but would write to position -1, and indexes above
+                                    // Indexes are treated as 1-based, and indexes above
                                     // deviceCount are ignored rather than rejected.
-                                    if (InvariantCultureFormat.TryParseInt(indexes[0], out index) && (index >= 0)) {
+                                    if (InvariantCultureFormat.TryParseInt(indexes[0], out index) && (index > 0)) {
                                         if ((index-1) < foundIndexes.Length) {
                                             foundIndexes[(index-1)] = true;
                                         }

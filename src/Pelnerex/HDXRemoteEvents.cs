@@ -2,8 +2,6 @@ namespace Dratavia.BRABEVIO.Pelnerex {
 	using System;
 	using System.Collections.Generic;
 	using Dratavia.BRABEVIO.Commands;
-	using Dratavia.BRABEVIO.DriverTemplates;
-	using Dratavia.BRABEVIO.Template;
 	using Dratavia.BRABEVIO.Util;
 
 	/// <summary>
