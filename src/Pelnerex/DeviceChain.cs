@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml;
 using Dratavia.BRABEVIO.Commands;
 using Dratavia.BRABEVIO.Data;
@@ -38,6 +39,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private List<IChannel> channelDisplayList = new List<IChannel>();
         private CommPortImpl commPort;
         private SerendipityCommandParser parser = new SerendipityCommandParser();
+        private ViewMeterRegistry viewMeterRegistry = new ViewMeterRegistry();
+        private System.Windows.Forms.Timer meterTimer = new System.Windows.Forms.Timer();
+        private List<(IAttributeStore Channel, string Meter)>[] metersAsked = new List<(IAttributeStore Channel, string Meter)>[256];
+        private int meterRequest;
 
         public DeviceChain()
         {
@@ -52,6 +57,15 @@ namespace Dratavia.BRABEVIO.Pelnerex
             channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
             instantDesignerChannelManager = new InstantDesignerChannelManager(this);
             instantDesignerChannelManager.Init(new List<IChannel>(), new List<IChannel>(), new List<SerendipityDevice>(), this);
+            meterTimer.Tick += delegate { RequestMeters(); };
+        }
+
+        /// <summary>
+        /// The meters the chain's views show, which the chain asks the devices for while online.
+        /// </summary>
+        public ViewMeterRegistry ViewMeterRegistry
+        {
+            get { return viewMeterRegistry; }
         }
 
         public ChannelManager ChannelManager
@@ -178,6 +192,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 if (att.Name == "Online")
                     factory.InvokeTarget.BeginInvoke(new Action<bool>(OnlineChanged), (bool)att.Value.PrimitiveValue);
             };
+            commPort.ReceivedMeterData += delegate(ICommPort sender, byte[] data, int length) { ApplyMeterData(data); };
+            meterTimer.Interval = commPort.MeterPeriod;
             StartTransports(true);
         }
 
@@ -195,6 +211,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         private void OnlineChanged(bool online)
         {
+            meterTimer.Enabled = online;
             if (online)
                 SendDesign();
             SendNotify(NotificationMessage.DeviceChainOnlineStatus, new object[] { this, online });
@@ -246,6 +263,34 @@ namespace Dratavia.BRABEVIO.Pelnerex
             IAttributeStore store = DeviceStore(command.Tokens.Take(channelCount).Select(token => token.Value).ToList());
             if (store != null)
                 store.SetDeviceValue(SerendipityCommand.AttributeNameFromCommand(command.CommandName, command.Limit, indices), command.Tokens[command.Tokens.Count - 1].Value);
+        }
+
+        /// <summary>
+        /// With meters enabled, asks the devices for the meters the views show, as request n (0..255):
+        /// mtrreq n "channel" "meter" "channel" "meter" ... (not shown in the console).
+        /// </summary>
+        private void RequestMeters()
+        {
+            List<(IAttributeStore Channel, string Meter)> meters = viewMeterRegistry.MeterSet;
+            if (meters.Count == 0 || !(bool)AppView.Application.AttributeStore.GetValue("EnableMeters"))
+                return;
+            meterRequest = (meterRequest + 1) % metersAsked.Length;
+            metersAsked[meterRequest] = meters;
+            byte[] line = Encoding.UTF8.GetBytes(CommandText("mtrreq", new object[] { meterRequest }.Concat(meters.SelectMany(m => new object[] { m.Channel.GetValue("name"), m.Meter })).ToArray()) + "\r");
+            commPort.SendData(line, 0, line.Length);
+        }
+
+        /// <summary>
+        /// Meter data (mtr): the request number, then one signed byte in dB per meter asked, in order.
+        /// </summary>
+        private void ApplyMeterData(byte[] data)
+        {
+            List<(IAttributeStore Channel, string Meter)> meters = data.Length > 0 ? metersAsked[data[0]] : null;
+            if (meters == null || meters.Count != data.Length - 1)
+                return;
+            for (int i = 0; i < meters.Count; i++)
+                viewMeterRegistry.SetMeterValue(meters[i].Channel, meters[i].Meter, (sbyte)data[i + 1]);
+            viewMeterRegistry.MetersReceived();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.Devices;
 
 namespace Dratavia.BRABEVIO.Pelnerex
@@ -9,13 +10,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
     public class VirtualChannelGroup : ChannelBase
     {
         private List<VirtualChannel> channels = new List<VirtualChannel>();
-        private bool expanded;
 
         public VirtualChannelGroup(string name, bool expanded)
             : base(name)
         {
-            this.expanded = expanded;
             AddChannelParameters(VirtualChannelType.Mono, PhysicalChannelType.Reserved);
+            AttributeStore.AddAttribute("Expanded", expanded, AttributeFlag.DoNotSerialize | AttributeFlag.DoNotSend);
         }
 
         public List<VirtualChannel> Channels
@@ -24,12 +24,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Whether views show the member channels under the group.
+        /// Whether views show the member channels under the group: the store's "Expanded", which group panels follow.
         /// </summary>
         public bool Expanded
         {
-            get { return expanded; }
-            set { expanded = value; }
+            get { return (bool)AttributeStore.GetValue("Expanded"); }
+            set { AttributeStore.SetValue("Expanded", value); }
         }
 
         public bool ContainsInputs
