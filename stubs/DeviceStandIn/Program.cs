@@ -14,9 +14,12 @@
 //   vcgrename "group" "new name"                              e.g. bus ID and channel number, is
 //   vcgadd "group" "chan"  /  vcgremove "group" "chan"        not checked)
 //   vcglist "group"                       ->  vcglist "group" "chan"...
+//   mtrreq n "chan" "meter" ["chan" "meter"...]  ->  mtr <hex>: the byte n, then per meter a signed byte
+//       in dB: a level swinging between -42 and -6 dB (phase by channel), plus the channel's fader, -128
+//       when muted; "am_gate" is 1 while am_en is on and that level is above -30 dB, else 0
 //   anything else                         ->  error <reason> <the line>
 // Lines typed on its stdin run the same way (a value changed at the device: its val goes to every
-// client). Not served yet: meter data, presets, events, firmware transfer, discovery.
+// client). Not served yet: presets, events, firmware transfer, discovery.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,7 +53,7 @@ namespace DeviceStandIn
 
         public static void Main(string[] args)
         {
-            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist".Split(' '))
+            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist mtrreq".Split(' '))
                 parser.AddHandler(name, new SerendipityCommandHandler(Define, SerendipityCommandArgumentType.UserString));
             TcpListener listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 7000);
             listener.Start();
@@ -90,7 +93,8 @@ namespace DeviceStandIn
                         continue;
                     bool changed;
                     string answer = Run(line.ToString(), out changed);
-                    Console.WriteLine((writer == null ? "stdin: " : "client: ") + line + "  ->  " + answer);
+                    if (!answer.StartsWith("mtr "))
+                        Console.WriteLine((writer == null ? "stdin: " : "client: ") + line + "  ->  " + answer);
                     line.Length = 0;
                     lock (clients)
                     {
@@ -203,7 +207,7 @@ namespace DeviceStandIn
         private static ParseResult Define(SerendipityCommand command, SerendipityCommandArgumentType argType, object userArgument)
         {
             List<string> a = command.Tokens.ConvertAll(delegate(SerendipityCommandToken t) { return t.Value; });
-            int needed = command.CommandName == "ping" ? 0 : Array.IndexOf("vcundef vcgdef vcgundef vcglist".Split(' '), command.CommandName) >= 0 ? 1 : 2;
+            int needed = command.CommandName == "mtrreq" ? a.Count | 1 : command.CommandName == "ping" ? 0 : Array.IndexOf("vcundef vcgdef vcgundef vcglist".Split(' '), command.CommandName) >= 0 ? 1 : 2;
             if (command.CommandName == "vcdef" ? a.Count < 3 : a.Count != needed)
                 return ParseResult.ArgumentMismatch;
             switch (command.CommandName)
@@ -258,8 +262,28 @@ namespace DeviceStandIn
                     list.Channels.AddRange(Find(groups, a[0], "UnknownGroup"));
                     reply = list.CommandString;
                     break;
+                case "mtrreq":
+                    List<byte> data = new List<byte> { byte.Parse(a[0]) };
+                    for (int i = 1; i < a.Count; i += 2)
+                        data.Add((byte)Meter(Find(channels, a[i], "UnknownChannel"), a[i + 1]));
+                    reply = "mtr " + BitConverter.ToString(data.ToArray()).Replace("-", "");
+                    break;
             }
             return ParseResult.Success;
+        }
+
+        private static sbyte Meter(Channel channel, string meter)
+        {
+            double level = Stored("mute", channel) != 0 ? -128 : Stored("fader", channel) - 24 + 18 * Math.Sin(Environment.TickCount / 400.0 + channel.Id);
+            if (meter == "am_gate")
+                return (sbyte)(Stored("am_en", channel) != 0 && level > -30 ? 1 : 0);
+            return (sbyte)Math.Max(-128, Math.Min(127, level));
+        }
+
+        private static double Stored(string name, Channel channel)
+        {
+            AttributeValue value;
+            return Convert.ToDouble(values.TryGetValue(name + " None #" + channel.Id, out value) ? value.PrimitiveValue : SerendipityCommandParameters.Instance.GetParameter(name).DefaultValue);
         }
 
         private static T Find<T>(Dictionary<string, T> names, string name, string reason)
