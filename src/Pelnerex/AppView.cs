@@ -237,6 +237,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 factory.ShowView("DataConsoleView", Application.CurrentDeviceChain.CommPort);
         }
 
+        private void automixerMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("AutomixerView", Application.CurrentDeviceChain);
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -266,6 +271,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Automixer", null, new EventHandler(this.automixerMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 
             this.documentTree.Dock = DockStyle.Fill;

@@ -42,6 +42,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
             factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
+            factory.AddViewTemplate("AutomixerView", typeof(AutomixerView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("AMAddChannelView", typeof(AMAddChannelView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })
