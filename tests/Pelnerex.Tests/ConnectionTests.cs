@@ -33,7 +33,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             return item;
         }
 
-        private static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             Assert.True(SpinWait.SpinUntil(delegate() { System.Windows.Forms.Application.DoEvents(); return condition(); }, 5000));
         }
