@@ -14,6 +14,7 @@
 //   vcgrename "group" "new name"                              e.g. bus ID and channel number, is
 //   vcgadd "group" "chan"  /  vcgremove "group" "chan"        not checked)
 //   vcglist "group"                       ->  vcglist "group" "chan"...
+//   (a group takes parameters like a mono input channel of its name)
 //   mtrreq n "chan" "meter" ["chan" "meter"...]  ->  mtr <hex>: the byte n, then per meter a signed byte
 //       in dB: a level swinging between -42 and -6 dB (phase by channel), plus the channel's fader, -128
 //       when muted; "am_gate" is 1 while am_en is on and that level is above -30 dB, else 0
@@ -236,15 +237,19 @@ namespace DeviceStandIn
                 case "vcgdef":
                     New(groups, a[0]);
                     groups[a[0]] = new List<string>();
+                    channels[a[0]] = new Channel { Id = nextChannelId++, VcType = VirtualChannelType.Mono, PcType = PhysicalChannelType.Reserved };
                     break;
                 case "vcgundef":
                     Find(groups, a[0], "UnknownGroup");
                     groups.Remove(a[0]);
+                    channels.Remove(a[0]);
                     break;
                 case "vcgrename":
                     New(groups, a[1]);
                     groups[a[1]] = Find(groups, a[0], "UnknownGroup");
                     groups.Remove(a[0]);
+                    channels[a[1]] = channels[a[0]];
+                    channels.Remove(a[0]);
                     break;
                 case "vcgadd":
                     Find(channels, a[1], "UnknownChannel");

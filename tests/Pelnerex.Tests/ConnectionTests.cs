@@ -55,14 +55,18 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 chain.ChannelManager.AddDevice(SerendipityDeviceDescription.Find("C8"));
                 chain.ChannelManager.RequestAddChannel(new VirtualChannelDefinition("Mic", VirtualChannelType.Mono, new[] { PhysicalChannelType.Reserved },
                     SignalClass.MicrophoneWired, SignalInput.TableMicrophone, SignalOutput.None, 0f, 0f, null), 1);
+                bool designSent = false;
+                chain.Notify += delegate(INotification n) { designSent |= n.Message == NotificationMessage.DeviceChainOnlineStatus; };
                 chain.Connect(new CommandLineConnectParser("127.0.0.1"));
-                Until(delegate() { return chain.CommPort.Online; });
+                Until(delegate() { return designSent; });
+                chain.CommPort.SendCommand("ping");
+                string line = null;
+                Until(delegate() { return output.TryTake(out line) && line.StartsWith("client: ping"); });
 
                 standIn.StandardInput.WriteLine("set mute \"Mic 1\" 1");
                 Until(delegate() { return (bool)chain.ChannelManager.LookupChannel("Mic 1").AttributeStore.GetValue("mute"); });
                 chain.AttributeStore.SetValue("safety_mute", true);
                 standIn.StandardInput.WriteLine("get safety_mute");
-                string line = null;
                 Until(delegate() { return output.TryTake(out line) && line.EndsWith(" val safety_mute 1"); });
                 chain.StartTransports(false);
             }
