@@ -75,6 +75,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             }
             AttributeStore.IsDirty = false;
             AttributeStore.AttributeChanged += new AttributeChangedEvent(AttributeStore_AttributeChanged);
+            MatrixCrosspointFactory.Instance.EnableCrosspointRouting = (bool)AttributeStore.GetValue("EnableMatrixRouting");
         }
 
         /// <summary>
@@ -206,6 +207,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
         private void AttributeStore_AttributeChanged(IAttributeStore attributeStore, IAttribute att, bool isDeviceUpdate)
         {
+            MatrixCrosspointFactory.Instance.EnableCrosspointRouting = (bool)AttributeStore.GetValue("EnableMatrixRouting");
             foreach (object[] option in options)
             {
                 if ((string)option[0] != att.Name)

@@ -104,15 +104,20 @@ namespace Dratavia.BRABEVIO.Pelnerex
             get { return name; }
             set
             {
-                foreach (string attName in attributeStore)
-                {
-                    SerendipityCommand command = attributeStore[attName].DeviceCommand;
-                    int i = command == null ? -1 : command.Channels.IndexOf(name);
-                    if (i >= 0)
-                        command.Channels[i] = value;
-                }
+                RenameInCommands(attributeStore, name, value);
                 name = value;
                 attributeStore.SetDeviceValue("name", value);
+            }
+        }
+
+        internal static void RenameInCommands(IAttributeStore store, string oldName, string newName)
+        {
+            foreach (string attName in store)
+            {
+                SerendipityCommand command = store[attName].DeviceCommand;
+                int i = command == null ? -1 : command.Channels.IndexOf(oldName);
+                if (i >= 0)
+                    command.Channels[i] = newName;
             }
         }
 

@@ -49,6 +49,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
             foreach (IChannel channel in channels.Concat(groups))
                 Attach(channel, true);
             UpdateCLinkMicrophoneCounts();
+            if (live)
+            {
+                owner.Matrix.Clear();
+                owner.Matrix.CreateCrosspoints(this, false);
+            }
         }
 
         /// <summary>

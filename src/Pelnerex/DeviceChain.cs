@@ -35,6 +35,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private PresetCollection presets = new PresetCollection();
         private EventCollection events = new EventCollection();
         private List<IChannel> channelDisplayList = new List<IChannel>();
+        private MatrixDataSource matrix = new MatrixDataSource();
 
         public DeviceChain()
         {
@@ -44,6 +45,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     ChannelBase.AddParameterAttributes(AttributeStore, scp, null);
             }
             AttributeStore.AttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += delegate { SendNotify(NotificationMessage.MatrixInvalidate, new object[0]); };
             DisplayName = "Device Chain";
             channelManager = new ChannelManager(this);
             channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
@@ -64,6 +67,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
         public List<SerendipityDevice> Devices
         {
             get { return devices; }
+        }
+
+        /// <summary>
+        /// The crosspoints of the live design's channels and groups.
+        /// </summary>
+        public MatrixDataSource Matrix
+        {
+            get { return matrix; }
         }
 
         public PresetCollection Presets
@@ -172,6 +183,31 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 SendCommand(command);
         }
 
+        /// <summary>
+        /// Keeps the matrix's crosspoints with the live design's channels and groups.
+        /// </summary>
+        protected override void OnNotify(INotification notification)
+        {
+            object[] p = notification.Parameters;
+            switch (notification.Message)
+            {
+                case NotificationMessage.ChannelAdded:
+                case NotificationMessage.ChannelGroupAddedChannel:
+                    matrix.CreateCrosspoints(channelManager, true);
+                    break;
+                case NotificationMessage.ChannelRemoved:
+                case NotificationMessage.ChannelGroupRemoved:
+                    if (channelManager.LookupChannel((string)p[0]) == null)
+                        matrix.RemoveCrosspoints((string)p[0]);
+                    break;
+                case NotificationMessage.ChannelRenamed:
+                case NotificationMessage.ChannelGroupRenamed:
+                    if (channelManager.LookupChannel((string)p[0]) == null && channelManager.LookupChannel((string)p[1]) != null)
+                        matrix.RenameChannel((string)p[0], (string)p[1]);
+                    break;
+            }
+        }
+
         private IEnumerable<IChannel> AllChannels
         {
             get { return channelManager.Channels.Concat(channelManager.ChannelGroups); }
@@ -200,7 +236,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Saves the preset-stored values of the chain, its channels and groups as a full preset
+        /// Saves the preset-stored values of the chain, its channels, groups and crosspoints as a full preset
         /// and sends the presets.
         /// </summary>
         public void SaveFullPreset(string presetName)
@@ -208,7 +244,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             StringWriter text = new StringWriter();
             XmlTextWriter writer = new XmlTextWriter(text);
             writer.WriteStartElement("parameters");
-            foreach (IAttributeStore store in new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)))
+            foreach (IAttributeStore store in new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)).Concat(matrix.Crosspoints.Select(mp => mp.AttributeStore)))
             {
                 foreach (string name in store)
                 {

@@ -5,7 +5,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
     /// <summary>
     /// The crosspoint of an input (row) and an output (column) channel: its matrix parameters
     /// are attributes of its store (matrix_gain, matrix_mute, matrix_gate, matrix_gate_type...);
-    /// the Has* tests tell which ones it carries.
+    /// the Has* tests tell which ones it carries. Its data source raises their changes.
     /// </summary>
     public class MatrixCrosspoint
     {
@@ -19,6 +19,17 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.dataSource = dataSource;
             this.rowName = inputChannel;
             this.colName = outputChannel;
+            attributeStore.AttributeChanged += dataSource.OnCrosspointAttributeChanged;
+        }
+
+        /// <summary>
+        /// Renames its input or output channel, in its commands too.
+        /// </summary>
+        internal void Rename(string oldName, string newName)
+        {
+            rowName = rowName == oldName ? newName : rowName;
+            colName = colName == oldName ? newName : colName;
+            ChannelBase.RenameInCommands(attributeStore, oldName, newName);
         }
 
         public MatrixDataSource DataSource { get { return dataSource; } }

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Dratavia.BRABEVIO.Data;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
     /// <summary>
     /// The matrix of a device chain: its row and column headers (blanks included, one per grid
     /// row and column), its crosspoints by row and column channel name, and the cell under the
-    /// mouse (-1 when none).
+    /// mouse (-1 when none). Inputs and submixes are rows, outputs and submixes columns.
     /// </summary>
     public class MatrixDataSource
     {
@@ -15,6 +17,22 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private Dictionary<Tuple<string, string>, MatrixCrosspoint> crosspoints = new Dictionary<Tuple<string, string>, MatrixCrosspoint>();
         private int mouseOverRow = -1;
         private int mouseOverColumn = -1;
+
+        /// <summary>
+        /// Raised when an attribute of one of its crosspoints changes.
+        /// </summary>
+        public event AttributeChangedEvent CrosspointAttributeChanged;
+
+        internal void OnCrosspointAttributeChanged(IAttributeStore store, IAttribute att, bool isDeviceUpdate)
+        {
+            if (CrosspointAttributeChanged != null)
+                CrosspointAttributeChanged(store, att, isDeviceUpdate);
+        }
+
+        public IEnumerable<MatrixCrosspoint> Crosspoints
+        {
+            get { return crosspoints.Values; }
+        }
 
         public List<MatrixDisplayItem> MatrixRowHeaders
         {
@@ -69,6 +87,50 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 if (key.Item1 == channelName || key.Item2 == channelName)
                     crosspoints.Remove(key);
             }
+        }
+
+        /// <summary>
+        /// Gives the crosspoints of a renamed channel or group the new name.
+        /// </summary>
+        public void RenameChannel(string oldName, string newName)
+        {
+            foreach (MatrixCrosspoint crosspoint in crosspoints.Values.Where(mp => mp.RowName == oldName || mp.ColumnName == oldName).ToList())
+            {
+                crosspoints.Remove(Tuple.Create(crosspoint.RowName, crosspoint.ColumnName));
+                crosspoint.Rename(oldName, newName);
+                AddCrosspoint(crosspoint);
+            }
+        }
+
+        /// <summary>
+        /// Whether the channel, or the channels of the group, are audio channels of a row (not
+        /// an output) or of a column (not an input).
+        /// </summary>
+        public static bool IsMatrixChannel(IChannel channel, bool row)
+        {
+            VirtualChannelGroup group = channel as VirtualChannelGroup;
+            VirtualChannel vc = group == null ? channel as VirtualChannel : group.Channels.FirstOrDefault();
+            return vc != null && vc.VirtualChannelType != VirtualChannelType.Control && vc.VirtualChannelType != VirtualChannelType.ControlArray
+                && vc.SignalDirection != (row ? SignalDirection.Output : SignalDirection.Input);
+        }
+
+        /// <summary>
+        /// Makes through the factory, with its routing defaults, each crosspoint still missing
+        /// between a row and another column channel or group of the manager.
+        /// </summary>
+        public void CreateCrosspoints(IChannelManager chanMgr, bool generateCommand)
+        {
+            List<IChannel> all = chanMgr.Channels.Concat(chanMgr.ChannelGroups).ToList();
+            foreach (IChannel row in all.Where(ch => IsMatrixChannel(ch, true)))
+            {
+                foreach (IChannel column in all.Where(ch => ch != row && IsMatrixChannel(ch, false) && this[row.Name, ch.Name] == null))
+                    AddCrosspoint(MatrixCrosspointFactory.Instance.CreateCrosspoint(chanMgr, this, row.Name, column.Name, true, generateCommand));
+            }
+        }
+
+        public void Clear()
+        {
+            crosspoints.Clear();
         }
 
         /// <summary>

@@ -14,8 +14,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
 {
     /// <summary>
     /// Reads and writes a project file: &lt;project version created&gt; holding per device chain
-    /// its devices, channels, groups, attribute values (those without DoNotSerialize), presets
-    /// and events. Also writes and reads the &lt;parameter&gt; elements of presets.
+    /// its devices, channels, groups, crosspoints, attribute values (those without DoNotSerialize),
+    /// presets and events. Also writes and reads the &lt;parameter&gt; elements of presets.
     /// </summary>
     public class ProjectSerializer : IXmlSerialization
     {
@@ -72,6 +72,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
                         writer.WriteEndElement();
                     }
                     WriteAttributes(writer, group.AttributeStore);
+                    writer.WriteEndElement();
+                }
+                foreach (MatrixCrosspoint crosspoint in chain.Matrix.Crosspoints)
+                {
+                    WriteElement(writer, "crosspoint", "row", crosspoint.RowName, "column", crosspoint.ColumnName);
+                    WriteAttributes(writer, crosspoint.AttributeStore);
                     writer.WriteEndElement();
                 }
                 foreach (Preset preset in chain.Presets)
@@ -185,6 +191,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     groups.Add(group);
                 }
                 chain.ChannelManager.Init(channels, groups, chain.Devices, chain);
+                foreach (XmlElement e in chainElement.SelectNodes("crosspoint"))
+                    ReadAttributes(e, chain.Matrix[e.GetAttribute("row"), e.GetAttribute("column")].AttributeStore);
                 foreach (XmlElement e in chainElement.SelectNodes("preset"))
                     chain.Presets.SavePreset(e.GetAttribute("name"), Parse<PresetType>(e, "type"), e.GetAttribute("globalmute") == "1", e.InnerXml);
                 foreach (XmlElement e in chainElement.SelectNodes("event"))
