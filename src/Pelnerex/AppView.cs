@@ -149,6 +149,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.ShowView("SystemMessagesView", Document);
         }
 
+        private void matrixMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("MatrixView", Application.CurrentDeviceChain);
+        }
+
         private void optionsMenuItem_Click(object sender, EventArgs e)
         {
             IView view = factory.ShowView("ApplicationOptionsView", Document, ShowViewMode.Modal);
@@ -244,6 +249,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("Save &As...", null, new EventHandler(this.saveAsMenuItem_Click)));
             this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.recentFilesMenu, new ToolStripSeparator() });
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Matrix", null, new EventHandler(this.matrixMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Data;
-using Dratavia.BRABEVIO.Devices;
 using SourceGrid3;
 using SourceGrid3.Cells;
 
@@ -74,10 +73,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Rebuilds the headers and the rows and columns from the chain's display list: inputs,
-        /// signal generators and submixes become rows, outputs and submixes columns; a group (on
-        /// the side of its channels) shows the channels that follow it when it is expanded; each
-        /// group or run of ungrouped channels starts after a blank.
+        /// Rebuilds the headers and the rows and columns from the chain's display list, each
+        /// channel or group on the side(s) MatrixDataSource.IsMatrixChannel gives it; a group shows
+        /// the channels that follow it when it is expanded; each group or run of ungrouped
+        /// channels starts after a blank.
         /// </summary>
         public void RebuildMatrix(IEnumerable<IChannel> channelDisplayList)
         {
@@ -87,33 +86,24 @@ namespace Dratavia.BRABEVIO.Pelnerex
             MatrixDisplayItem columnGroup = null;
             foreach (IChannel channel in channelDisplayList)
             {
-                VirtualChannel vc = channel as VirtualChannel;
-                if (vc != null)
+                bool row = MatrixDataSource.IsMatrixChannel(channel, true);
+                bool column = MatrixDataSource.IsMatrixChannel(channel, false);
+                if (channel is VirtualChannel)
                 {
-                    if (IsRowChannel(vc.PhysicalChannelType))
-                        rowItems.Add(new MatrixDisplayItem(vc.Name, false, rowGroup));
-                    if (IsColumnChannel(vc.PhysicalChannelType))
-                        columnItems.Add(new MatrixDisplayItem(vc.Name, false, columnGroup));
+                    if (row)
+                        rowItems.Add(new MatrixDisplayItem(channel.Name, false, rowGroup));
+                    if (column)
+                        columnItems.Add(new MatrixDisplayItem(channel.Name, false, columnGroup));
                     continue;
                 }
                 rowItems.Add(new MatrixDisplayItem());
                 columnItems.Add(new MatrixDisplayItem());
                 rowGroup = columnGroup = null;
-                VirtualChannelGroup group = channel as VirtualChannelGroup;
-                if (group != null)
-                {
-                    bool rows = false;
-                    bool columns = false;
-                    foreach (VirtualChannel member in group.Channels)
-                    {
-                        rows |= IsRowChannel(member.PhysicalChannelType);
-                        columns |= IsColumnChannel(member.PhysicalChannelType);
-                    }
-                    if (rows)
-                        rowItems.Add(rowGroup = new MatrixDisplayItem(group.Name, group.Expanded, null));
-                    if (columns)
-                        columnItems.Add(columnGroup = new MatrixDisplayItem(group.Name, group.Expanded, null));
-                }
+                bool expanded = channel is VirtualChannelGroup && ((VirtualChannelGroup)channel).Expanded;
+                if (row)
+                    rowItems.Add(rowGroup = new MatrixDisplayItem(channel.Name, expanded, null));
+                if (column)
+                    columnItems.Add(columnGroup = new MatrixDisplayItem(channel.Name, expanded, null));
             }
             matrixDataSource.RebuildHeaders(rowItems, columnItems, FixedRows, FixedColumns);
 
@@ -126,18 +116,6 @@ namespace Dratavia.BRABEVIO.Pelnerex
             Selection.Clear();
             mouseOver = Position.Empty;
             RecalcScrollBars();
-        }
-
-        private static bool IsRowChannel(PhysicalChannelType pcType)
-        {
-            return PhysicalChannel.IsInput(pcType) || PhysicalChannel.IsSignalGenerator(pcType) || PhysicalChannel.IsSubmix(pcType) ||
-                pcType == PhysicalChannelType.AnalogPhoneTip || pcType == PhysicalChannelType.AnalogLocalPhoneCheck || pcType == PhysicalChannelType.SipLocalCheck;
-        }
-
-        private static bool IsColumnChannel(PhysicalChannelType pcType)
-        {
-            return PhysicalChannel.IsOutput(pcType) || PhysicalChannel.IsSubmix(pcType) ||
-                pcType == PhysicalChannelType.AnalogTelecomPhoneCheck || pcType == PhysicalChannelType.SipTelecomCheck;
         }
 
         /// <summary>

@@ -39,6 +39,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
             factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
+            factory.AddViewTemplate("MatrixView", typeof(MatrixView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("GridEditView", typeof(GridEditView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })
