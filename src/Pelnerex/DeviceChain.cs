@@ -43,6 +43,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private System.Windows.Forms.Timer meterTimer = new System.Windows.Forms.Timer();
         private List<(IAttributeStore Channel, string Meter)>[] metersAsked = new List<(IAttributeStore Channel, string Meter)>[256];
         private int meterRequest;
+        private MatrixDataSource matrix = new MatrixDataSource();
 
         public DeviceChain()
         {
@@ -52,6 +53,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     ChannelBase.AddParameterAttributes(AttributeStore, scp, null);
             }
             AttributeStore.AttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += delegate { SendNotify(NotificationMessage.MatrixInvalidate, new object[0]); };
             DisplayName = "Device Chain";
             channelManager = new ChannelManager(this);
             channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
@@ -81,6 +84,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
         public List<SerendipityDevice> Devices
         {
             get { return devices; }
+        }
+
+        /// <summary>
+        /// The crosspoints of the live design's channels and groups.
+        /// </summary>
+        public MatrixDataSource Matrix
+        {
+            get { return matrix; }
         }
 
         public PresetCollection Presets
@@ -295,12 +306,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
         /// <summary>
         /// The store the named channels address: the chain's own for none, a channel's or group's
-        /// for one.
+        /// for one, a crosspoint's for two.
         /// </summary>
         private IAttributeStore DeviceStore(List<string> channelNames)
         {
             if (channelNames.Count == 0)
                 return AttributeStore;
+            if (channelNames.Count == 2)
+                return matrix[channelNames[0], channelNames[1]] == null ? null : matrix[channelNames[0], channelNames[1]].AttributeStore;
             IChannel channel = channelNames.Count == 1 ? AllChannels.FirstOrDefault(ch => ch.Name == channelNames[0]) : null;
             return channel == null ? null : channel.AttributeStore;
         }
@@ -310,7 +323,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         private IEnumerable<IAttributeStore> DeviceStores
         {
-            get { return new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)); }
+            get { return new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)).Concat(matrix.Crosspoints.Select(mp => mp.AttributeStore)); }
         }
 
         /// <summary>
@@ -345,6 +358,31 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 SendCommand(command);
         }
 
+        /// <summary>
+        /// Keeps the matrix's crosspoints with the live design's channels and groups.
+        /// </summary>
+        protected override void OnNotify(INotification notification)
+        {
+            object[] p = notification.Parameters;
+            switch (notification.Message)
+            {
+                case NotificationMessage.ChannelAdded:
+                case NotificationMessage.ChannelGroupAddedChannel:
+                    matrix.CreateCrosspoints(channelManager, true);
+                    break;
+                case NotificationMessage.ChannelRemoved:
+                case NotificationMessage.ChannelGroupRemoved:
+                    if (channelManager.LookupChannel((string)p[0]) == null)
+                        matrix.RemoveCrosspoints((string)p[0]);
+                    break;
+                case NotificationMessage.ChannelRenamed:
+                case NotificationMessage.ChannelGroupRenamed:
+                    if (channelManager.LookupChannel((string)p[0]) == null && channelManager.LookupChannel((string)p[1]) != null)
+                        matrix.RenameChannel((string)p[0], (string)p[1]);
+                    break;
+            }
+        }
+
         private IEnumerable<IChannel> AllChannels
         {
             get { return channelManager.Channels.Concat(channelManager.ChannelGroups); }
@@ -373,7 +411,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Saves the preset-stored values of the chain, its channels and groups as a full preset
+        /// Saves the preset-stored values of the chain, its channels, groups and crosspoints as a full preset
         /// and sends the presets.
         /// </summary>
         public void SaveFullPreset(string presetName)

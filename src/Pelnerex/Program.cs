@@ -44,6 +44,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
             factory.AddViewTemplate("AutomixerView", typeof(AutomixerView), "DeviceChain", ViewTemplateFlags.SubView);
             factory.AddViewTemplate("AMAddChannelView", typeof(AMAddChannelView), "DeviceChain");
+            factory.AddViewTemplate("MatrixView", typeof(MatrixView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("GridEditView", typeof(GridEditView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })
