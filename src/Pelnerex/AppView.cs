@@ -171,6 +171,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
             chain.SendNotify(NotificationMessage.ChannelBindToView, new object[] { voip.Name, view.ViewName });
         }
 
+        private void matrixMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("MatrixView", Application.CurrentDeviceChain);
+        }
+
         private void optionsMenuItem_Click(object sender, EventArgs e)
         {
             IView view = factory.ShowView("ApplicationOptionsView", Document, ShowViewMode.Modal);
@@ -241,6 +246,29 @@ namespace Dratavia.BRABEVIO.Pelnerex
             recentFilesMenu.Enabled = recentFilesMenu.DropDownItems.Count > 0;
         }
 
+        /// <summary>
+        /// Opens or closes the link of the current chain.
+        /// </summary>
+        private void connectMenuItem_Click(object sender, EventArgs e)
+        {
+            CommPortImpl port = Application.CurrentDeviceChain.CommPort;
+            if (port == null)
+                MessageBox.Show(this, "The design has no connection yet.", Text);
+            else
+                Application.CurrentDeviceChain.StartTransports(!port.Online);
+        }
+
+        private void dataConsoleMenuItem_Click(object sender, EventArgs e)
+        {
+            if (Application.CurrentDeviceChain.CommPort != null)
+                factory.ShowView("DataConsoleView", Application.CurrentDeviceChain.CommPort);
+        }
+
+        private void automixerMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("AutomixerView", Application.CurrentDeviceChain);
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -266,10 +294,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("Save &As...", null, new EventHandler(this.saveAsMenuItem_Click)));
             this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.recentFilesMenu, new ToolStripSeparator() });
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Matrix", null, new EventHandler(this.matrixMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Logic", null, new EventHandler(this.logicMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&VoIP Settings...", null, new EventHandler(this.voipSettingsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Automixer", null, new EventHandler(this.automixerMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 
             this.documentTree.Dock = DockStyle.Fill;

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml;
 using Dratavia.BRABEVIO.Commands;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.Devices;
 using Dratavia.BRABEVIO.DocView;
+using Dratavia.BRABEVIO.Util;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
@@ -35,6 +37,13 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private PresetCollection presets = new PresetCollection();
         private EventCollection events = new EventCollection();
         private List<IChannel> channelDisplayList = new List<IChannel>();
+        private CommPortImpl commPort;
+        private SerendipityCommandParser parser = new SerendipityCommandParser();
+        private ViewMeterRegistry viewMeterRegistry = new ViewMeterRegistry();
+        private System.Windows.Forms.Timer meterTimer = new System.Windows.Forms.Timer();
+        private List<(IAttributeStore Channel, string Meter)>[] metersAsked = new List<(IAttributeStore Channel, string Meter)>[256];
+        private int meterRequest;
+        private MatrixDataSource matrix = new MatrixDataSource();
 
         public DeviceChain()
         {
@@ -44,11 +53,22 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     ChannelBase.AddParameterAttributes(AttributeStore, scp, null);
             }
             AttributeStore.AttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += delegate { SendNotify(NotificationMessage.MatrixInvalidate, new object[0]); };
             DisplayName = "Device Chain";
             channelManager = new ChannelManager(this);
             channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
             instantDesignerChannelManager = new InstantDesignerChannelManager(this);
             instantDesignerChannelManager.Init(new List<IChannel>(), new List<IChannel>(), new List<SerendipityDevice>(), this);
+            meterTimer.Tick += delegate { RequestMeters(); };
+        }
+
+        /// <summary>
+        /// The meters the chain's views show, which the chain asks the devices for while online.
+        /// </summary>
+        public ViewMeterRegistry ViewMeterRegistry
+        {
+            get { return viewMeterRegistry; }
         }
 
         public ChannelManager ChannelManager
@@ -64,6 +84,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
         public List<SerendipityDevice> Devices
         {
             get { return devices; }
+        }
+
+        /// <summary>
+        /// The crosspoints of the live design's channels and groups.
+        /// </summary>
+        public MatrixDataSource Matrix
+        {
+            get { return matrix; }
         }
 
         public PresetCollection Presets
@@ -136,18 +164,176 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Starts or stops the chain's comm port; the chain has none until the connection adds it.
+        /// The link to the devices, a child document; null until the chain is connected.
         /// </summary>
-        public void StartTransports(bool start)
+        public CommPortImpl CommPort
         {
+            get { return commPort; }
         }
 
         /// <summary>
-        /// Sends one command line to the devices. Nothing is sent while the chain has no comm
-        /// port; the connection adds it.
+        /// Links the chain to its devices over a serial port or, for an address, the network, in
+        /// place of any earlier link, and opens it.
+        /// </summary>
+        public void Connect(CommandLineConnectParser connect)
+        {
+            if (commPort != null)
+            {
+                commPort.StartTransport(false);
+                factory.DestroyDocument(commPort);
+            }
+            commPort = (CommPortImpl)factory.CreateDocument(connect.IsSerial ? "RS232CommPort" : "NetworkCommPort", this);
+            if (connect.IsSerial)
+            {
+                commPort.AttributeStore.SetValue("PortName", connect.SerialPort);
+                commPort.AttributeStore.SetValue("BaudRate", connect.BaudRate);
+                commPort.AttributeStore.SetValue("FlowControl", connect.FlowControl);
+            }
+            else
+            {
+                commPort.AttributeStore.SetValue("Address", connect.Address);
+            }
+            commPort.ApplySettings();
+            commPort.ReceivedCommand += delegate(ICommPort sender, string command, CommPortControl control)
+            {
+                factory.InvokeTarget.BeginInvoke(new Action<string>(ApplyDeviceCommand), command);
+            };
+            commPort.AttributeStore.AttributeChanged += delegate(IAttributeStore store, IAttribute att, bool isDeviceUpdate)
+            {
+                if (att.Name == "Online")
+                    factory.InvokeTarget.BeginInvoke(new Action<bool>(OnlineChanged), (bool)att.Value.PrimitiveValue);
+            };
+            commPort.ReceivedMeterData += delegate(ICommPort sender, byte[] data, int length) { ApplyMeterData(data); };
+            meterTimer.Interval = commPort.MeterPeriod;
+            StartTransports(true);
+        }
+
+        /// <summary>
+        /// Opens or closes the chain's comm port, if it has one.
+        /// </summary>
+        public void StartTransports(bool start)
+        {
+            if (commPort != null)
+                commPort.StartTransport(start);
+        }
+
+        /// <summary>
+        /// On going online the design is sent to the devices; both changes are announced.
+        /// </summary>
+        private void OnlineChanged(bool online)
+        {
+            meterTimer.Enabled = online;
+            if (online)
+                SendDesign();
+            SendNotify(NotificationMessage.DeviceChainOnlineStatus, new object[] { this, online });
+            SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage(
+                (online ? "Online: " : "Offline: ") + commPort.AttributeStore.GetValue("SettingsText")) });
+        }
+
+        /// <summary>
+        /// Sends the whole design: the channels and groups, every value, the presets and events.
+        /// </summary>
+        public void SendDesign()
+        {
+            foreach (VirtualChannel vc in channelManager.Channels)
+                SendCommand(ChannelManager.DefineCommand(vc));
+            foreach (VirtualChannelGroup group in channelManager.ChannelGroups)
+            {
+                SendCommand(CommandText("vcgdef", group.Name));
+                foreach (VirtualChannel vc in group.Channels)
+                    SendCommand(CommandText("vcgadd", group.Name, vc.Name));
+            }
+            foreach (IAttributeStore store in DeviceStores)
+            {
+                foreach (string name in store)
+                {
+                    IAttribute att = store[name];
+                    if (att.DeviceCommand != null && !att.IsFlagSet(AttributeFlag.DoNotSend) && !att.ReadOnly)
+                        SendCommand(att.GenerateDeviceCommandString());
+                }
+            }
+            SendAllPresets();
+            foreach (SerendipityEvent evt in events)
+                SendCommand(evt.CommandString);
+        }
+
+        /// <summary>
+        /// Takes a value the devices report (a val line) into the chain, channel or group
+        /// attribute it names; other lines are left to the console.
+        /// </summary>
+        internal void ApplyDeviceCommand(string line)
+        {
+            SerendipityCommand command = new SerendipityCommand();
+            if (parser.Parse(line, null, command) != ParseResult.Success || command.Action != SerendipityCommandAction.Val)
+                return;
+            SerendipityCommandParameter scp = SerendipityCommandParameters.Instance.GetParameter(command.CommandName);
+            int channelCount = scp.ChannelType == SerendipityCommandChannelType.VChannel ? 1 : scp.ChannelType == SerendipityCommandChannelType.Matrix ? 2 : 0;
+            List<int> indices = new List<int>();
+            for (int i = channelCount; i < command.Tokens.Count - 1; i++)
+                indices.Add(InvariantCultureFormat.ParseInt(command.Tokens[i].Value));
+            IAttributeStore store = DeviceStore(command.Tokens.Take(channelCount).Select(token => token.Value).ToList());
+            if (store != null)
+                store.SetDeviceValue(SerendipityCommand.AttributeNameFromCommand(command.CommandName, command.Limit, indices), command.Tokens[command.Tokens.Count - 1].Value);
+        }
+
+        /// <summary>
+        /// With meters enabled, asks the devices for the meters the views show, as request n (0..255):
+        /// mtrreq n "channel" "meter" "channel" "meter" ... (not shown in the console).
+        /// </summary>
+        private void RequestMeters()
+        {
+            List<(IAttributeStore Channel, string Meter)> meters = viewMeterRegistry.MeterSet;
+            if (meters.Count == 0 || !(bool)AppView.Application.AttributeStore.GetValue("EnableMeters"))
+                return;
+            meterRequest = (meterRequest + 1) % metersAsked.Length;
+            metersAsked[meterRequest] = meters;
+            byte[] line = Encoding.UTF8.GetBytes(CommandText("mtrreq", new object[] { meterRequest }.Concat(meters.SelectMany(m => new object[] { m.Channel.GetValue("name"), m.Meter })).ToArray()) + "\r");
+            commPort.SendData(line, 0, line.Length);
+        }
+
+        /// <summary>
+        /// Meter data (mtr): the request number, then one signed byte in dB per meter asked, in order.
+        /// </summary>
+        private void ApplyMeterData(byte[] data)
+        {
+            List<(IAttributeStore Channel, string Meter)> meters = data.Length > 0 ? metersAsked[data[0]] : null;
+            if (meters == null || meters.Count != data.Length - 1)
+                return;
+            for (int i = 0; i < meters.Count; i++)
+                viewMeterRegistry.SetMeterValue(meters[i].Channel, meters[i].Meter, (sbyte)data[i + 1]);
+            viewMeterRegistry.MetersReceived();
+        }
+
+        /// <summary>
+        /// The store the named channels address: the chain's own for none, a channel's or group's
+        /// for one, a crosspoint's for two.
+        /// </summary>
+        private IAttributeStore DeviceStore(List<string> channelNames)
+        {
+            if (channelNames.Count == 0)
+                return AttributeStore;
+            if (channelNames.Count == 2)
+                return matrix[channelNames[0], channelNames[1]] == null ? null : matrix[channelNames[0], channelNames[1]].AttributeStore;
+            IChannel channel = channelNames.Count == 1 ? AllChannels.FirstOrDefault(ch => ch.Name == channelNames[0]) : null;
+            return channel == null ? null : channel.AttributeStore;
+        }
+
+        /// <summary>
+        /// The stores whose attributes are device parameters.
+        /// </summary>
+        private IEnumerable<IAttributeStore> DeviceStores
+        {
+            get { return new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)).Concat(matrix.Crosspoints.Select(mp => mp.AttributeStore)); }
+        }
+
+        /// <summary>
+        /// Sends one command line to the devices through the comm port; offline it only reaches
+        /// the console.
         /// </summary>
         protected internal virtual void SendCommand(string command)
         {
+            if (commPort != null)
+                commPort.SendCommand(command);
         }
 
         /// <summary>
@@ -170,6 +356,31 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             foreach (string command in commands)
                 SendCommand(command);
+        }
+
+        /// <summary>
+        /// Keeps the matrix's crosspoints with the live design's channels and groups.
+        /// </summary>
+        protected override void OnNotify(INotification notification)
+        {
+            object[] p = notification.Parameters;
+            switch (notification.Message)
+            {
+                case NotificationMessage.ChannelAdded:
+                case NotificationMessage.ChannelGroupAddedChannel:
+                    matrix.CreateCrosspoints(channelManager, true);
+                    break;
+                case NotificationMessage.ChannelRemoved:
+                case NotificationMessage.ChannelGroupRemoved:
+                    if (channelManager.LookupChannel((string)p[0]) == null)
+                        matrix.RemoveCrosspoints((string)p[0]);
+                    break;
+                case NotificationMessage.ChannelRenamed:
+                case NotificationMessage.ChannelGroupRenamed:
+                    if (channelManager.LookupChannel((string)p[0]) == null && channelManager.LookupChannel((string)p[1]) != null)
+                        matrix.RenameChannel((string)p[0], (string)p[1]);
+                    break;
+            }
         }
 
         private IEnumerable<IChannel> AllChannels
@@ -200,7 +411,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Saves the preset-stored values of the chain, its channels and groups as a full preset
+        /// Saves the preset-stored values of the chain, its channels, groups and crosspoints as a full preset
         /// and sends the presets.
         /// </summary>
         public void SaveFullPreset(string presetName)
@@ -208,7 +419,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             StringWriter text = new StringWriter();
             XmlTextWriter writer = new XmlTextWriter(text);
             writer.WriteStartElement("parameters");
-            foreach (IAttributeStore store in new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)))
+            foreach (IAttributeStore store in DeviceStores)
             {
                 foreach (string name in store)
                 {

@@ -1,5 +1,6 @@
 using System;
 using Dratavia.BRABEVIO.DocView;
+using Dratavia.BRABEVIO.Util;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
@@ -28,6 +29,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             Application application = (Application)factory.CreateDocument("Application", null);
             application.NewProject();
             AppView appView = (AppView)factory.CreateView("AppView", application, null);
+            if (args.Length > 0)
+                Application.CurrentDeviceChain.Connect(new CommandLineConnectParser(args[0]));
             return appView;
         }
 
@@ -41,6 +44,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
             factory.AddViewTemplate("LogicView", typeof(LogicView), "DeviceChain", ViewTemplateFlags.SubView);
             factory.AddViewTemplate("VoipSettingsView", typeof(VoipSettingsView), "DeviceChain");
+            factory.AddViewTemplate("AutomixerView", typeof(AutomixerView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("AMAddChannelView", typeof(AMAddChannelView), "DeviceChain");
+            factory.AddViewTemplate("MatrixView", typeof(MatrixView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("GridEditView", typeof(GridEditView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })
