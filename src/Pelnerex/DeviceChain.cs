@@ -231,7 +231,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Sends the whole design: the channels and groups, every value, the presets and events.
+        /// Sends the whole design: the channels and groups, every value that is not read-only or
+        /// write-only, the presets and events.
         /// </summary>
         public void SendDesign()
         {
@@ -248,7 +249,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 foreach (string name in store)
                 {
                     IAttribute att = store[name];
-                    if (att.DeviceCommand != null && !att.IsFlagSet(AttributeFlag.DoNotSend) && !att.ReadOnly)
+                    if (att.DeviceCommand != null && !att.IsFlagSet(AttributeFlag.DoNotSend) && !att.ReadOnly && !att.WriteOnly)
                         SendCommand(att.GenerateDeviceCommandString());
                 }
             }
