@@ -122,7 +122,7 @@ namespace Dratavia.BRABEVIO.DocView
             ShowView(x, y, mode, parent);
         }
 
-        public void ShowView(Int32 x, Int32 y, ShowViewMode mode, IView owner)
+        public virtual void ShowView(Int32 x, Int32 y, ShowViewMode mode, IView owner)
         {
             MoveView(x, y);
             ShowView(mode, owner);

@@ -327,12 +327,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 prevCmd = recordingQueue[recordingQueueLength - 1];
 
             // Text that fails to parse is dropped without notice.
-            if (parser.Parse(command, null, cmd) == SerendipityCommandParseError.Successful)
+            if (parser.Parse(command, null, cmd) == ParseResult.Success)
             {
                 SerendipityCommandParameter commandParam = SerendipityCommandParameters.Instance.GetParameter(cmd.CommandName);
 
                 // Only parameters marked Shown that are not dev-debug are recorded.
-                if ((commandParam != null && commandParam.Visibility != SerendipityCommandVisibility.Shown) || commandParam.DevDebug)
+                if (commandParam == null || commandParam.Visibility != SerendipityCommandVisibility.Shown || commandParam.DevDebug)
                     return;
                 else
                 {

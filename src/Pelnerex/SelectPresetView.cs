@@ -299,7 +299,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     // notifications only in power-on mode.
                     device.SendNotify(NotificationMessage.PresetContentsUpdating, new object[] { device });
                     device.SaveFullPreset(this.selectedPresetName);
-                    this.AppView.Application.SendNotify(NotificationMessage.SystemMessage, new object[] 
+                    AppView.Application.SendNotify(NotificationMessage.SystemMessage, new object[] 
                         { new SystemMessage(string.Format("Saved full preset \"{0}\".", this.selectedPresetName)) });
                     device.SendNotify(NotificationMessage.PresetSaved, new object[] { device, this.selectedPresetName });                    
                     device.SendNotify(NotificationMessage.PresetContentsUpdated, new object[] { device, new List<string>(new[] { presetsList.SelectedItems[0].Text }) });
