@@ -237,6 +237,24 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 factory.ShowView("DataConsoleView", Application.CurrentDeviceChain.CommPort);
         }
 
+        /// <summary>
+        /// Saves the current settings to a full preset, an existing one or a new one.
+        /// </summary>
+        private void savePresetMenuItem_Click(object sender, EventArgs e)
+        {
+            DeviceChain chain = Application.CurrentDeviceChain;
+            IView view = factory.CreateView("SelectPresetView", chain, this);
+            view.QueueModalViewNotification(chain, NotificationMessage.PresetSelectionCreateNewPreset, new object[] { chain.Presets.GetFreePresetName("Preset") });
+            view.CenterView(this);
+            view.ShowView(ShowViewMode.Modal);
+            factory.DestroyView(view.ViewName);
+        }
+
+        private void presetRecorderMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("PresetRecorderView", Application.CurrentDeviceChain);
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -265,6 +283,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Save &Preset...", null, new EventHandler(this.savePresetMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Preset &Recorder", null, new EventHandler(this.presetRecorderMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 

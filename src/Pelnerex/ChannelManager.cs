@@ -72,8 +72,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
             if (!live)
                 return;
             channel.AttributeStore.AttributeChanged -= owner.ChannelAttributeChanged;
+            owner.PresetRecorder.UnregisterForUndo(channel.AttributeStore);
             if (attach)
+            {
                 channel.AttributeStore.AttributeChanged += owner.ChannelAttributeChanged;
+                owner.PresetRecorder.RegisterForUndo(channel.AttributeStore);
+            }
         }
 
         /// <summary>

@@ -38,9 +38,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private List<IChannel> channelDisplayList = new List<IChannel>();
         private CommPortImpl commPort;
         private SerendipityCommandParser parser = new SerendipityCommandParser();
+        private PresetRecorder presetRecorder = new PresetRecorder();
 
         public DeviceChain()
         {
+            presetRecorder.DeviceChain = this;
+            presetRecorder.RegisterForUndo(AttributeStore);
             foreach (SerendipityCommandParameter scp in SerendipityCommandParameters.Instance)
             {
                 if (scp.ChannelType == SerendipityCommandChannelType.Global || scp.ChannelType == SerendipityCommandChannelType.Device)
@@ -52,6 +55,28 @@ namespace Dratavia.BRABEVIO.Pelnerex
             channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
             instantDesignerChannelManager = new InstantDesignerChannelManager(this);
             instantDesignerChannelManager.Init(new List<IChannel>(), new List<IChannel>(), new List<SerendipityDevice>(), this);
+        }
+
+        /// <summary>
+        /// The recorder starts with the current PresetRecorderStoreOnlyFinalParameterValues option.
+        /// </summary>
+        public override void Create(DocumentTemplate template, IDocument parent, DocViewFactory factory)
+        {
+            base.Create(template, parent, factory);
+            presetRecorder.StoreOnlyFinalParameterValues = (bool)factory.Root.AttributeStore.GetValue("PresetRecorderStoreOnlyFinalParameterValues");
+        }
+
+        /// <summary>
+        /// Every notification reaching the chain goes to its preset recorder.
+        /// </summary>
+        protected override void OnNotify(INotification notification)
+        {
+            presetRecorder.OnNotify(notification);
+        }
+
+        public PresetRecorder PresetRecorder
+        {
+            get { return presetRecorder; }
         }
 
         public ChannelManager ChannelManager
@@ -269,11 +294,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Sends one command line to the devices through the comm port; offline it only reaches
-        /// the console.
+        /// Sends one command line to the devices through the comm port (offline it only reaches
+        /// the console); the preset recorder sees each one.
         /// </summary>
         protected internal virtual void SendCommand(string command)
         {
+            presetRecorder.RecordCommand(command);
             if (commPort != null)
                 commPort.SendCommand(command);
         }

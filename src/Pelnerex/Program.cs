@@ -42,6 +42,9 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
             factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
+            factory.AddViewTemplate("SelectPresetView", typeof(SelectPresetView), "DeviceChain");
+            factory.AddViewTemplate("PresetRecorderView", typeof(PresetRecorderView), "DeviceChain");
+            factory.AddViewTemplate("NamePresetView", typeof(NamePresetView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })
