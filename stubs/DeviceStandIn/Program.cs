@@ -14,9 +14,11 @@
 //   vcgrename "group" "new name"                              e.g. bus ID and channel number, is
 //   vcgadd "group" "chan"  /  vcgremove "group" "chan"        not checked)
 //   vcglist "group"                       ->  vcglist "group" "chan"...
+//   presetdef "name" "cmd;cmd..."         ->  the same line (the preset is kept)
+//   presetdef "name"                      ->  presetdef "name" "cmd;cmd..."
 //   anything else                         ->  error <reason> <the line>
 // Lines typed on its stdin run the same way (a value changed at the device: its val goes to every
-// client). Not served yet: meter data, presets, events, firmware transfer, discovery.
+// client). Not served yet: meter data, running presets, events, firmware transfer, discovery.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,13 +46,14 @@ namespace DeviceStandIn
         private static Dictionary<string, AttributeValue> values = new Dictionary<string, AttributeValue>();
         private static Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
         private static Dictionary<string, List<string>> groups = new Dictionary<string, List<string>>();
+        private static Dictionary<string, string> presets = new Dictionary<string, string>();
         private static List<TextWriter> clients = new List<TextWriter>();
         private static int nextChannelId = 1;
         private static string reply;
 
         public static void Main(string[] args)
         {
-            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist".Split(' '))
+            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist presetdef".Split(' '))
                 parser.AddHandler(name, new SerendipityCommandHandler(Define, SerendipityCommandArgumentType.UserString));
             TcpListener listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 7000);
             listener.Start();
@@ -204,7 +207,7 @@ namespace DeviceStandIn
         {
             List<string> a = command.Tokens.ConvertAll(delegate(SerendipityCommandToken t) { return t.Value; });
             int needed = command.CommandName == "ping" ? 0 : Array.IndexOf("vcundef vcgdef vcgundef vcglist".Split(' '), command.CommandName) >= 0 ? 1 : 2;
-            if (command.CommandName == "vcdef" ? a.Count < 3 : a.Count != needed)
+            if (command.CommandName == "presetdef" ? a.Count < 1 || a.Count > 2 : command.CommandName == "vcdef" ? a.Count < 3 : a.Count != needed)
                 return ParseResult.ArgumentMismatch;
             switch (command.CommandName)
             {
@@ -250,6 +253,15 @@ namespace DeviceStandIn
                 case "vcgremove":
                     if (!Find(groups, a[0], "UnknownGroup").Remove(a[1]))
                         throw new FormatException("UnknownChannel");
+                    break;
+                case "presetdef":
+                    if (a.Count == 2)
+                        presets[a[0]] = a[1];
+                    else
+                    {
+                        command.Tokens.Add(new SerendipityCommandToken(Find(presets, a[0], "UnknownPreset"), SerendipityCommandArgumentType.UserString));
+                        reply = command.CommandString;
+                    }
                     break;
                 case "vcglist":
                     SerendipityCommand list = new SerendipityCommand();
