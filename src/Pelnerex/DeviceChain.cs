@@ -44,9 +44,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private List<(IAttributeStore Channel, string Meter)>[] metersAsked = new List<(IAttributeStore Channel, string Meter)>[256];
         private int meterRequest;
         private MatrixDataSource matrix = new MatrixDataSource();
+        private PresetRecorder presetRecorder = new PresetRecorder();
 
         public DeviceChain()
         {
+            presetRecorder.DeviceChain = this;
+            presetRecorder.RegisterForUndo(AttributeStore);
             foreach (SerendipityCommandParameter scp in SerendipityCommandParameters.Instance)
             {
                 if (scp.ChannelType == SerendipityCommandChannelType.Global || scp.ChannelType == SerendipityCommandChannelType.Device)
@@ -54,6 +57,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             }
             AttributeStore.AttributeChanged += ChannelAttributeChanged;
             matrix.CrosspointAttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += presetRecorder.UndoUpdate;
             matrix.CrosspointAttributeChanged += delegate { SendNotify(NotificationMessage.MatrixInvalidate, new object[0]); };
             DisplayName = "Device Chain";
             channelManager = new ChannelManager(this);
@@ -69,6 +73,23 @@ namespace Dratavia.BRABEVIO.Pelnerex
         public ViewMeterRegistry ViewMeterRegistry
         {
             get { return viewMeterRegistry; }
+        }
+
+        /// <summary>
+        /// The recorder starts with the current PresetRecorderStoreOnlyFinalParameterValues option.
+        /// </summary>
+        public override void Create(DocumentTemplate template, IDocument parent, DocViewFactory factory)
+        {
+            base.Create(template, parent, factory);
+            presetRecorder.StoreOnlyFinalParameterValues = (bool)factory.Root.AttributeStore.GetValue("PresetRecorderStoreOnlyFinalParameterValues");
+        }
+
+        /// <summary>
+        /// Every notification reaching the chain goes to its preset recorder.
+        /// </summary>
+        public PresetRecorder PresetRecorder
+        {
+            get { return presetRecorder; }
         }
 
         public ChannelManager ChannelManager
@@ -328,11 +349,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Sends one command line to the devices through the comm port; offline it only reaches
-        /// the console.
+        /// Sends one command line to the devices through the comm port (offline it only reaches
+        /// the console); the preset recorder sees each one.
         /// </summary>
         protected internal virtual void SendCommand(string command)
         {
+            presetRecorder.RecordCommand(command);
             if (commPort != null)
                 commPort.SendCommand(command);
         }
@@ -364,6 +386,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         protected override void OnNotify(INotification notification)
         {
+            presetRecorder.OnNotify(notification);
             object[] p = notification.Parameters;
             switch (notification.Message)
             {

@@ -48,6 +48,9 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("AMAddChannelView", typeof(AMAddChannelView), "DeviceChain");
             factory.AddViewTemplate("MatrixView", typeof(MatrixView), "DeviceChain", ViewTemplateFlags.SubView);
             factory.AddViewTemplate("GridEditView", typeof(GridEditView), "DeviceChain");
+            factory.AddViewTemplate("SelectPresetView", typeof(SelectPresetView), "DeviceChain");
+            factory.AddViewTemplate("PresetRecorderView", typeof(PresetRecorderView), "DeviceChain");
+            factory.AddViewTemplate("NamePresetView", typeof(NamePresetView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })
