@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Net;
+using Dratavia.BRABEVIO.Comm;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.DocView;
 using Dratavia.BRABEVIO.Util;
@@ -59,6 +61,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         };
 
         private List<SystemMessage> systemMessages = new List<SystemMessage>();
+        private DeviceDiscovery discovery;
 
         public Application()
         {
@@ -73,6 +76,20 @@ namespace Dratavia.BRABEVIO.Pelnerex
             }
             AttributeStore.IsDirty = false;
             AttributeStore.AttributeChanged += new AttributeChangedEvent(AttributeStore_AttributeChanged);
+
+            // The beacon goes to the address and UDP port in SettingsRegKeyBase\Connect (DiscoveryAddress, DiscoveryPort).
+            RegistryPersistence connect = new RegistryPersistence(SettingsRegKeyBase + @"\Connect");
+            connect.ReadSettings();
+            bool exists = false;
+            discovery = new DeviceDiscovery(IPAddress.Parse(connect.GetSetting("DiscoveryAddress") ?? "127.0.0.1"), connect.GetIntSetting("DiscoveryPort", 7001, ref exists));
+            discovery.UDPDiscoveryBegin += delegate(IPAddress address) { SendNotify(NotificationMessage.DiscoveryUDPStarted, new object[] { address }); };
+            discovery.UDPDiscoveryEnd += delegate(bool canceled) { SendNotify(NotificationMessage.DiscoveryUDPFinished, new object[] { canceled }); };
+            discovery.RS232DiscoveryBegin += delegate(string portName) { SendNotify(NotificationMessage.DiscoveryRS232Started, new object[] { portName }); };
+            discovery.RS232DiscoveryEnd += delegate(bool canceled) { SendNotify(NotificationMessage.DiscoveryRS232Finished, new object[] { canceled }); };
+            discovery.DeviceDiscovered += delegate(DiscoveredDevice device)
+            {
+                SendNotify(device.IsSerial ? NotificationMessage.DiscoveryRS232FoundDevice : NotificationMessage.DiscoveryUDPFoundDevice, new object[] { device });
+            };
         }
 
         /// <summary>
@@ -101,6 +118,31 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             if (notification.Message == NotificationMessage.SystemMessage)
                 systemMessages.Add((SystemMessage)notification.Parameters[0]);
+            else if (notification.Message == NotificationMessage.DiscoverySendBeacon)
+                discovery.Start((bool)AttributeStore.GetValue("EnableNetworkDiscovery"), (bool)AttributeStore.GetValue("EnableSerialDiscovery"));
+            else if (notification.Message == NotificationMessage.DiscoveryCancel)
+                discovery.Cancel();
+        }
+
+        /// <summary>
+        /// Connects to an address in the connect argument's form (a network address, or
+        /// "COM3,115200,1"): makes the comm port under this document and brings it online.
+        /// </summary>
+        public CommPortImpl ConnectToAddress(string address)
+        {
+            CommandLineConnectParser parsed = new CommandLineConnectParser(address);
+            CommPortImpl port = (CommPortImpl)factory.CreateDocument(parsed.IsSerial ? "RS232CommPort" : "NetworkCommPort", this);
+            if (parsed.IsSerial)
+            {
+                port.AttributeStore.SetValue("PortName", parsed.SerialPort);
+                port.AttributeStore.SetValue("BaudRate", parsed.BaudRate);
+                port.AttributeStore.SetValue("FlowControl", parsed.FlowControl);
+            }
+            else
+                port.AttributeStore.SetValue("Address", address);
+            port.ApplySettings();
+            port.StartTransport(true);
+            return port;
         }
 
         private void AttributeStore_AttributeChanged(IAttributeStore attributeStore, IAttribute att, bool isDeviceUpdate)
