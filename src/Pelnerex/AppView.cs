@@ -151,6 +151,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.DestroyView(view.ViewName);
         }
 
+        private void connectMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("ConnectView", Document);
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -171,6 +176,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect...", null, new EventHandler(this.connectMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 
