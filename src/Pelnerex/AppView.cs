@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Resources;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Controls;
@@ -107,6 +108,17 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 case NotificationMessage.SystemMessage:
                     systemMessagePanel.ShowMessage((SystemMessage)notification.Parameters[0]);
                     break;
+                case NotificationMessage.FileSendProgress:
+                    progressPanel.Text = notification.Parameters[0] + "%";
+                    progressPanel.Value = (int)notification.Parameters[0];
+                    break;
+                case NotificationMessage.FileSendDone:
+                case NotificationMessage.FileSendAbort:
+                    progressPanel.Text = string.Empty;
+                    progressPanel.Value = 0;
+                    bool done = notification.Message == NotificationMessage.FileSendDone;
+                    Application.SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage(done ? "Firmware update done" : "Firmware update aborted", done ? Color.Black : Color.Red) });
+                    break;
             }
         }
 
@@ -156,6 +168,35 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.ShowView("ConnectView", Document);
         }
 
+        /// <summary>
+        /// Sends a firmware file picked by the user to the unit on the first online comm port.
+        /// </summary>
+        private void firmwareMenuItem_Click(object sender, EventArgs e)
+        {
+            CommPortImpl port = ConnectedPort(Document);
+            if (port == null)
+            {
+                Application.SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage("Firmware update: no device is connected", Color.Red) });
+                return;
+            }
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    port.SendFirmware(File.OpenRead(dialog.FileName), 1);
+            }
+        }
+
+        private static CommPortImpl ConnectedPort(IDocument document)
+        {
+            foreach (IDocument child in document.Children.Values)
+            {
+                CommPortImpl port = child as CommPortImpl ?? ConnectedPort(child);
+                if (port != null && port.Online)
+                    return port;
+            }
+            return null;
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -174,6 +215,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.progressPanel = new ProgressPanel();
             this.SuspendLayout();
 
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Update Firmware...", null, new EventHandler(this.firmwareMenuItem_Click)));
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect...", null, new EventHandler(this.connectMenuItem_Click)));

@@ -1,23 +1,28 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Text;
+using System.Threading;
 using Dratavia.BRABEVIO.Comm;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.DocView;
+using Dratavia.BRABEVIO.Serendipity;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
     /// <summary>
     /// A comm-port document: the link to a unit over a transport that the subclass makes in
     /// ApplySettings. Commands go out as lines ended by "\r"; received bytes are split into lines
-    /// ended by "\r" and/or "\n". A line "mtr " + hex bytes is meter data (ReceivedMeterData),
+    /// ended by "\r" and/or "\n". A line "mtr " + hex bytes is meter data (ReceivedMeterData), a
+    /// line "fw_..." file transfer traffic (ReceivedCommand with FileTransfer, not in the console),
     /// every other line a received command. The console attributes and notifications follow the
     /// link's state.
     /// </summary>
     public abstract class CommPortImpl : DocumentImpl, ICommPort
     {
         public const string MeterDataMarker = "mtr ";
+        public const string FileTransferMarker = "fw_";
 
         protected Encoding defaultEncoding = Encoding.UTF8;
         protected ITransport onlineTransport;
@@ -125,6 +130,46 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 onlineTransport.Send(data, offset, length);
         }
 
+        /// <summary>
+        /// Sends a firmware file (header and images) to numDevs units with a FirmwareFileSender in
+        /// the firmware block size and count, its lines as data (not shown in the console); each
+        /// phase is raised as FileTransferEvent and FileSend* notification. The file is closed at the end.
+        /// </summary>
+        public Thread SendFirmware(Stream file, int numDevs)
+        {
+            FirmwareFileSender sender = new FirmwareFileSender(FirmwareFileSenderBlockSize, FirmwareFileSenderBlockCount);
+            CommandTransmitEvent received = delegate(ICommPort port, string line, CommPortControl control)
+            {
+                byte[] bytes = defaultEncoding.GetBytes(line);
+                sender.ReceiveCommand(bytes, 0, bytes.Length);
+            };
+            ReceivedCommand += received;
+            sender.OnSendCommand += delegate(byte[] cmd, int offset, int count)
+            {
+                byte[] line = defaultEncoding.GetBytes(defaultEncoding.GetString(cmd, offset, count) + "\r");
+                SendData(line, 0, line.Length);
+            };
+            sender.OnPreProgress += delegate(int progress) { FileSendPhase(CommPortFileTransferEvent.SendPreProgress, progress); };
+            sender.OnXferProgress += delegate(int progress) { FileSendPhase(CommPortFileTransferEvent.SendProgress, progress); };
+            sender.OnPostProgress += delegate(int progress) { FileSendPhase(CommPortFileTransferEvent.SendPostProgress, progress); };
+            Action<CommPortFileTransferEvent, int> end = delegate(CommPortFileTransferEvent phase, int progress)
+            {
+                ReceivedCommand -= received;
+                file.Close();
+                FileSendPhase(phase, progress);
+            };
+            sender.OnDone += delegate(int progress) { end(CommPortFileTransferEvent.SendDone, progress); };
+            sender.OnAbort += delegate(int progress) { end(CommPortFileTransferEvent.SendAbort, progress); };
+            SendNotify(NotificationMessage.FileSendStart, new object[] { FileTransferType.Firmware });
+            return sender.SendFirmware(file, file.Length, numDevs);
+        }
+
+        private void FileSendPhase(CommPortFileTransferEvent phase, int progress)
+        {
+            if (FileTransferEvent != null) FileTransferEvent(this, phase, progress);
+            SendNotify(NotificationMessage.FileSendPreProgress + (int)phase, new object[] { progress });
+        }
+
         protected virtual void AttributeStore_AttributeChanged(IAttributeStore attributeStore, IAttribute att, bool isDeviceUpdate)
         {
             if (att.Name != "Online")
@@ -165,6 +210,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 {
                     byte[] data = SoapHexBinary.Parse(line.Substring(MeterDataMarker.Length)).Value;
                     if (ReceivedMeterData != null) ReceivedMeterData(this, data, data.Length);
+                }
+                else if (line.StartsWith(FileTransferMarker))
+                {
+                    if (ReceivedCommand != null) ReceivedCommand(this, line, CommPortControl.FileTransfer);
                 }
                 else if (line.Length > 0)
                 {

@@ -281,7 +281,7 @@ namespace Dratavia.BRABEVIO.Serendipity
                 line.Append((char)b);
                 b = sourceStream.ReadByte();
                 count++;
-                if(count>256)  return null; //there's no reason why a line should be over 256 characters
+                if(count>256)  return string.Empty; //there's no reason why a line should be over 256 characters
             }
             return line.ToString();
         }
@@ -337,8 +337,8 @@ namespace Dratavia.BRABEVIO.Serendipity
                         return null;
                 }
 
-                int size = Convert.ToInt32(keyValue[1]);
-                if(size <=0) { return null;}
+                int size;
+                if(!int.TryParse(keyValue[1], out size) || size <=0) { return null;}
 
                 retval.totalDataSize += size;
                 retval.transfers.Add(new FirmwareTransferInfo(type,size));
