@@ -16,7 +16,8 @@
 //   vcglist "group"                       ->  vcglist "group" "chan"...
 //   anything else                         ->  error <reason> <the line>
 // Lines typed on its stdin run the same way (a value changed at the device: its val goes to every
-// client). Not served yet: meter data, presets, events, firmware transfer, discovery.
+// client). Firmware.cs receives firmware images, Discovery.cs answers the discovery beacon.
+// Not served yet: meter data, presets, events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +32,7 @@ using Dratavia.BRABEVIO.Pelnerex;
 
 namespace DeviceStandIn
 {
-    public static class Program
+    public static partial class Program
     {
         private class Channel
         {
@@ -52,9 +53,12 @@ namespace DeviceStandIn
         {
             foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist".Split(' '))
                 parser.AddHandler(name, new SerendipityCommandHandler(Define, SerendipityCommandArgumentType.UserString));
+            foreach (string name in "fw_begin fw_data fw_end accept_flash_image sys_reboot".Split(' '))
+                parser.AddHandler(name, new SerendipityCommandHandler(Firmware, SerendipityCommandArgumentType.UserString));
             TcpListener listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 7000);
             listener.Start();
             Console.WriteLine("listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            AnswerDiscovery(args.Length > 1 ? int.Parse(args[1]) : 7001, ((IPEndPoint)listener.LocalEndpoint).Port);
             new Thread(delegate() { Serve(Console.In, null); }).Start();
             while (true)
             {
@@ -90,12 +94,13 @@ namespace DeviceStandIn
                         continue;
                     bool changed;
                     string answer = Run(line.ToString(), out changed);
-                    Console.WriteLine((writer == null ? "stdin: " : "client: ") + line + "  ->  " + answer);
+                    if (answer != null)
+                        Console.WriteLine((writer == null ? "stdin: " : "client: ") + line + "  ->  " + answer);
                     line.Length = 0;
                     lock (clients)
                     {
                         foreach (TextWriter client in changed ? clients.ToArray() : new TextWriter[] { writer })
-                            if (client != null) client.WriteLine(answer);
+                            if (client != null && answer != null) client.WriteLine(answer);
                     }
                 }
             }
