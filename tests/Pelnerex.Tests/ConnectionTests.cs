@@ -14,7 +14,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
 {
     public class ConnectionTests
     {
-        private static NetworkCommPort Port(int tcpPort, BlockingCollection<string> received)
+        internal static NetworkCommPort Port(int tcpPort, BlockingCollection<string> received)
         {
             NetworkCommPort port = new NetworkCommPort();
             port.AttributeStore.SetValue("Address", "127.0.0.1");
@@ -24,7 +24,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             return port;
         }
 
-        private static T Next<T>(BlockingCollection<T> received)
+        internal static T Next<T>(BlockingCollection<T> received)
         {
             T item;
             Assert.True(received.TryTake(out item, 5000));
