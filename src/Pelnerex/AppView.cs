@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.IO;
 using System.Resources;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Controls;
@@ -111,6 +112,17 @@ namespace Dratavia.BRABEVIO.Pelnerex
             {
                 case NotificationMessage.SystemMessage:
                     systemMessagePanel.ShowMessage((SystemMessage)notification.Parameters[0]);
+                    break;
+                case NotificationMessage.FileSendProgress:
+                    progressPanel.Text = notification.Parameters[0] + "%";
+                    progressPanel.Value = (int)notification.Parameters[0];
+                    break;
+                case NotificationMessage.FileSendDone:
+                case NotificationMessage.FileSendAbort:
+                    progressPanel.Text = string.Empty;
+                    progressPanel.Value = 0;
+                    bool done = notification.Message == NotificationMessage.FileSendDone;
+                    Application.SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage(done ? "Firmware update done" : "Firmware update aborted", done ? Color.Black : Color.Red) });
                     break;
             }
         }
@@ -249,7 +261,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// <summary>
         /// Opens or closes the link of the current chain.
         /// </summary>
-        private void connectMenuItem_Click(object sender, EventArgs e)
+        private void connectDisconnectMenuItem_Click(object sender, EventArgs e)
         {
             CommPortImpl port = Application.CurrentDeviceChain.CommPort;
             if (port == null)
@@ -287,6 +299,29 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.ShowView("PresetRecorderView", Application.CurrentDeviceChain);
         }
 
+        private void connectMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("ConnectView", Document);
+        }
+
+        /// <summary>
+        /// Sends a firmware file picked by the user to the devices of the current chain.
+        /// </summary>
+        private void firmwareMenuItem_Click(object sender, EventArgs e)
+        {
+            DeviceChain chain = Application.CurrentDeviceChain;
+            if (chain.CommPort == null || !chain.CommPort.Online)
+            {
+                Application.SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage("Firmware update: no device is connected", Color.Red) });
+                return;
+            }
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    chain.CommPort.SendFirmware(File.OpenRead(dialog.FileName), Math.Max(1, chain.Devices.Count));
+            }
+        }
+
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
@@ -311,13 +346,15 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Save", null, new EventHandler(this.saveMenuItem_Click), Keys.Control | Keys.S));
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("Save &As...", null, new EventHandler(this.saveAsMenuItem_Click)));
             this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.recentFilesMenu, new ToolStripSeparator() });
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Update Firmware...", null, new EventHandler(this.firmwareMenuItem_Click)));
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Matrix", null, new EventHandler(this.matrixMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Logic", null, new EventHandler(this.logicMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&VoIP Settings...", null, new EventHandler(this.voipSettingsMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect...", null, new EventHandler(this.connectMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
-            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectDisconnectMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Save &Preset...", null, new EventHandler(this.savePresetMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Preset &Recorder", null, new EventHandler(this.presetRecorderMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));

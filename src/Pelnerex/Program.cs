@@ -51,6 +51,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("SelectPresetView", typeof(SelectPresetView), "DeviceChain");
             factory.AddViewTemplate("PresetRecorderView", typeof(PresetRecorderView), "DeviceChain");
             factory.AddViewTemplate("NamePresetView", typeof(NamePresetView), "DeviceChain");
+            factory.AddViewTemplate("ConnectView", typeof(ConnectView), "Application");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })

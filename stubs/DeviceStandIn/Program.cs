@@ -22,7 +22,8 @@
 //   presetdef "name"                      ->  presetdef "name" "cmd;cmd..."
 //   anything else                         ->  error <reason> <the line>
 // Lines typed on its stdin run the same way (a value changed at the device: its val goes to every
-// client). Not served yet: running presets, events, firmware transfer, discovery.
+// client). Firmware.cs receives firmware images, Discovery.cs answers the discovery beacon.
+// Not served yet: running presets, events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,7 +38,7 @@ using Dratavia.BRABEVIO.Pelnerex;
 
 namespace DeviceStandIn
 {
-    public static class Program
+    public static partial class Program
     {
         private class Channel
         {
@@ -59,9 +60,12 @@ namespace DeviceStandIn
         {
             foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist mtrreq presetdef".Split(' '))
                 parser.AddHandler(name, new SerendipityCommandHandler(Define, SerendipityCommandArgumentType.UserString));
+            foreach (string name in "fw_begin fw_data fw_end accept_flash_image sys_reboot".Split(' '))
+                parser.AddHandler(name, new SerendipityCommandHandler(Firmware, SerendipityCommandArgumentType.UserString));
             TcpListener listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 7000);
             listener.Start();
             Console.WriteLine("listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            AnswerDiscovery(args.Length > 1 ? int.Parse(args[1]) : 7001, ((IPEndPoint)listener.LocalEndpoint).Port);
             new Thread(delegate() { Serve(Console.In, null); }).Start();
             while (true)
             {
@@ -97,13 +101,13 @@ namespace DeviceStandIn
                         continue;
                     bool changed;
                     string answer = Run(line.ToString(), out changed);
-                    if (!answer.StartsWith("mtr "))
+                    if (answer != null && !answer.StartsWith("mtr "))
                         Console.WriteLine((writer == null ? "stdin: " : "client: ") + line + "  ->  " + answer);
                     line.Length = 0;
                     lock (clients)
                     {
                         foreach (TextWriter client in changed ? clients.ToArray() : new TextWriter[] { writer })
-                            if (client != null) client.WriteLine(answer);
+                            if (client != null && answer != null) client.WriteLine(answer);
                     }
                 }
             }
