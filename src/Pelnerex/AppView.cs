@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.IO;
 using System.Resources;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Controls;
@@ -111,6 +113,17 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 case NotificationMessage.SystemMessage:
                     systemMessagePanel.ShowMessage((SystemMessage)notification.Parameters[0]);
                     break;
+                case NotificationMessage.FileSendProgress:
+                    progressPanel.Text = notification.Parameters[0] + "%";
+                    progressPanel.Value = (int)notification.Parameters[0];
+                    break;
+                case NotificationMessage.FileSendDone:
+                case NotificationMessage.FileSendAbort:
+                    progressPanel.Text = string.Empty;
+                    progressPanel.Value = 0;
+                    bool done = notification.Message == NotificationMessage.FileSendDone;
+                    Application.SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage(done ? "Firmware update done" : "Firmware update aborted", done ? Color.Black : Color.Red) });
+                    break;
             }
         }
 
@@ -147,6 +160,32 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void systemMessagesMenuItem_Click(object sender, EventArgs e)
         {
             factory.ShowView("SystemMessagesView", Document);
+        }
+
+        private void logicMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("LogicView", Application.CurrentDeviceChain);
+        }
+
+        /// <summary>
+        /// Opens the VoIP settings of the current chain's first VoIP channel.
+        /// </summary>
+        private void voipSettingsMenuItem_Click(object sender, EventArgs e)
+        {
+            DeviceChain chain = Application.CurrentDeviceChain;
+            IChannel voip = chain.ChannelManager.Channels.OfType<VirtualChannel>().FirstOrDefault(vc => vc.SignalClass == SignalClass.VoIP);
+            if (voip == null)
+            {
+                MessageBox.Show(this, "The design has no VoIP channel.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            IView view = factory.ShowView("VoipSettingsView", chain);
+            chain.SendNotify(NotificationMessage.ChannelBindToView, new object[] { voip.Name, view.ViewName });
+        }
+
+        private void matrixMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("MatrixView", Application.CurrentDeviceChain);
         }
 
         private void optionsMenuItem_Click(object sender, EventArgs e)
@@ -222,7 +261,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// <summary>
         /// Opens or closes the link of the current chain.
         /// </summary>
-        private void connectMenuItem_Click(object sender, EventArgs e)
+        private void connectDisconnectMenuItem_Click(object sender, EventArgs e)
         {
             CommPortImpl port = Application.CurrentDeviceChain.CommPort;
             if (port == null)
@@ -235,6 +274,52 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             if (Application.CurrentDeviceChain.CommPort != null)
                 factory.ShowView("DataConsoleView", Application.CurrentDeviceChain.CommPort);
+        }
+
+        private void automixerMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("AutomixerView", Application.CurrentDeviceChain);
+        }
+
+        /// <summary>
+        /// Saves the current settings to a full preset, an existing one or a new one.
+        /// </summary>
+        private void savePresetMenuItem_Click(object sender, EventArgs e)
+        {
+            DeviceChain chain = Application.CurrentDeviceChain;
+            IView view = factory.CreateView("SelectPresetView", chain, this);
+            view.QueueModalViewNotification(chain, NotificationMessage.PresetSelectionCreateNewPreset, new object[] { chain.Presets.GetFreePresetName("Preset") });
+            view.CenterView(this);
+            view.ShowView(ShowViewMode.Modal);
+            factory.DestroyView(view.ViewName);
+        }
+
+        private void presetRecorderMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("PresetRecorderView", Application.CurrentDeviceChain);
+        }
+
+        private void connectMenuItem_Click(object sender, EventArgs e)
+        {
+            factory.ShowView("ConnectView", Document);
+        }
+
+        /// <summary>
+        /// Sends a firmware file picked by the user to the devices of the current chain.
+        /// </summary>
+        private void firmwareMenuItem_Click(object sender, EventArgs e)
+        {
+            DeviceChain chain = Application.CurrentDeviceChain;
+            if (chain.CommPort == null || !chain.CommPort.Online)
+            {
+                Application.SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage("Firmware update: no device is connected", Color.Red) });
+                return;
+            }
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    chain.CommPort.SendFirmware(File.OpenRead(dialog.FileName), Math.Max(1, chain.Devices.Count));
+            }
         }
 
         private void editChannelsMenuItem_Click(object sender, EventArgs e)
@@ -271,11 +356,19 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Save", null, new EventHandler(this.saveMenuItem_Click), Keys.Control | Keys.S));
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("Save &As...", null, new EventHandler(this.saveAsMenuItem_Click)));
             this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.recentFilesMenu, new ToolStripSeparator() });
+            this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Update Firmware...", null, new EventHandler(this.firmwareMenuItem_Click)));
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Matrix", null, new EventHandler(this.matrixMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Logic", null, new EventHandler(this.logicMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&VoIP Settings...", null, new EventHandler(this.voipSettingsMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect...", null, new EventHandler(this.connectMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
-            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectDisconnectMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Save &Preset...", null, new EventHandler(this.savePresetMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Preset &Recorder", null, new EventHandler(this.presetRecorderMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Automixer", null, new EventHandler(this.automixerMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Channels...", null, new EventHandler(this.editChannelsMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Groups...", null, new EventHandler(this.editGroupsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using Dratavia.BRABEVIO.Comm;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.DocView;
 using Dratavia.BRABEVIO.Util;
@@ -61,6 +63,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         };
 
         private List<SystemMessage> systemMessages = new List<SystemMessage>();
+        private DeviceDiscovery discovery;
 
         public Application()
         {
@@ -75,6 +78,21 @@ namespace Dratavia.BRABEVIO.Pelnerex
             }
             AttributeStore.IsDirty = false;
             AttributeStore.AttributeChanged += new AttributeChangedEvent(AttributeStore_AttributeChanged);
+            MatrixCrosspointFactory.Instance.EnableCrosspointRouting = (bool)AttributeStore.GetValue("EnableMatrixRouting");
+
+            // The beacon goes to the address and UDP port in SettingsRegKeyBase\Connect (DiscoveryAddress, DiscoveryPort).
+            RegistryPersistence connect = new RegistryPersistence(SettingsRegKeyBase + @"\Connect");
+            connect.ReadSettings();
+            bool exists = false;
+            discovery = new DeviceDiscovery(IPAddress.Parse(connect.GetSetting("DiscoveryAddress") ?? "127.0.0.1"), connect.GetIntSetting("DiscoveryPort", 7001, ref exists));
+            discovery.UDPDiscoveryBegin += delegate(IPAddress address) { SendNotify(NotificationMessage.DiscoveryUDPStarted, new object[] { address }); };
+            discovery.UDPDiscoveryEnd += delegate(bool canceled) { SendNotify(NotificationMessage.DiscoveryUDPFinished, new object[] { canceled }); };
+            discovery.RS232DiscoveryBegin += delegate(string portName) { SendNotify(NotificationMessage.DiscoveryRS232Started, new object[] { portName }); };
+            discovery.RS232DiscoveryEnd += delegate(bool canceled) { SendNotify(NotificationMessage.DiscoveryRS232Finished, new object[] { canceled }); };
+            discovery.DeviceDiscovered += delegate(DiscoveredDevice device)
+            {
+                SendNotify(device.IsSerial ? NotificationMessage.DiscoveryRS232FoundDevice : NotificationMessage.DiscoveryUDPFoundDevice, new object[] { device });
+            };
         }
 
         /// <summary>
@@ -202,14 +220,29 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             if (notification.Message == NotificationMessage.SystemMessage)
                 systemMessages.Add((SystemMessage)notification.Parameters[0]);
+            else if (notification.Message == NotificationMessage.DiscoverySendBeacon)
+                discovery.Start((bool)AttributeStore.GetValue("EnableNetworkDiscovery"), (bool)AttributeStore.GetValue("EnableSerialDiscovery"));
+            else if (notification.Message == NotificationMessage.DiscoveryCancel)
+                discovery.Cancel();
             // From the Instant Designer (chain, option) or the conversion wizard (its chain, option,
             // the project's chain, discarded channels): the wizard's design becomes the chain's.
-            if (notification.Message == NotificationMessage.InstantDesignerFinalizeConfiguration)
+            else if (notification.Message == NotificationMessage.InstantDesignerFinalizeConfiguration)
                 ((DeviceChain)notification.Parameters[notification.Parameters.Length > 2 ? 2 : 0]).FinalizeConfiguration(((DeviceChain)notification.Parameters[0]).InstantDesignerChannelManager);
+        }
+
+        /// <summary>
+        /// Connects the current chain to an address in the connect argument's form (a network
+        /// address, or "COM3,115200,1") and brings it online.
+        /// </summary>
+        public CommPortImpl ConnectToAddress(string address)
+        {
+            CurrentDeviceChain.Connect(new CommandLineConnectParser(address));
+            return CurrentDeviceChain.CommPort;
         }
 
         private void AttributeStore_AttributeChanged(IAttributeStore attributeStore, IAttribute att, bool isDeviceUpdate)
         {
+            MatrixCrosspointFactory.Instance.EnableCrosspointRouting = (bool)AttributeStore.GetValue("EnableMatrixRouting");
             foreach (object[] option in options)
             {
                 if ((string)option[0] != att.Name)

@@ -49,6 +49,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
             foreach (IChannel channel in channels.Concat(groups))
                 Attach(channel, true);
             UpdateCLinkMicrophoneCounts();
+            if (live)
+            {
+                owner.Matrix.Clear();
+                owner.Matrix.CreateCrosspoints(this, false);
+            }
         }
 
         /// <summary>
@@ -72,8 +77,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
             if (!live)
                 return;
             channel.AttributeStore.AttributeChanged -= owner.ChannelAttributeChanged;
+            owner.PresetRecorder.UnregisterForUndo(channel.AttributeStore);
             if (attach)
+            {
                 channel.AttributeStore.AttributeChanged += owner.ChannelAttributeChanged;
+                owner.PresetRecorder.RegisterForUndo(channel.AttributeStore);
+            }
         }
 
         /// <summary>

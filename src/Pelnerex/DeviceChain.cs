@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml;
 using Dratavia.BRABEVIO.Commands;
 using Dratavia.BRABEVIO.Data;
@@ -38,20 +39,57 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private List<IChannel> channelDisplayList = new List<IChannel>();
         private CommPortImpl commPort;
         private SerendipityCommandParser parser = new SerendipityCommandParser();
+        private ViewMeterRegistry viewMeterRegistry = new ViewMeterRegistry();
+        private System.Windows.Forms.Timer meterTimer = new System.Windows.Forms.Timer();
+        private List<(IAttributeStore Channel, string Meter)>[] metersAsked = new List<(IAttributeStore Channel, string Meter)>[256];
+        private int meterRequest;
+        private MatrixDataSource matrix = new MatrixDataSource();
+        private PresetRecorder presetRecorder = new PresetRecorder();
 
         public DeviceChain()
         {
+            presetRecorder.DeviceChain = this;
+            presetRecorder.RegisterForUndo(AttributeStore);
             foreach (SerendipityCommandParameter scp in SerendipityCommandParameters.Instance)
             {
                 if (scp.ChannelType == SerendipityCommandChannelType.Global || scp.ChannelType == SerendipityCommandChannelType.Device)
                     ChannelBase.AddParameterAttributes(AttributeStore, scp, null);
             }
             AttributeStore.AttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += ChannelAttributeChanged;
+            matrix.CrosspointAttributeChanged += presetRecorder.UndoUpdate;
+            matrix.CrosspointAttributeChanged += delegate { SendNotify(NotificationMessage.MatrixInvalidate, new object[0]); };
             DisplayName = "Device Chain";
             channelManager = new ChannelManager(this);
             channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
             instantDesignerChannelManager = new InstantDesignerChannelManager(this);
             instantDesignerChannelManager.Init(new List<IChannel>(), new List<IChannel>(), new List<SerendipityDevice>(), this);
+            meterTimer.Tick += delegate { RequestMeters(); };
+        }
+
+        /// <summary>
+        /// The meters the chain's views show, which the chain asks the devices for while online.
+        /// </summary>
+        public ViewMeterRegistry ViewMeterRegistry
+        {
+            get { return viewMeterRegistry; }
+        }
+
+        /// <summary>
+        /// The recorder starts with the current PresetRecorderStoreOnlyFinalParameterValues option.
+        /// </summary>
+        public override void Create(DocumentTemplate template, IDocument parent, DocViewFactory factory)
+        {
+            base.Create(template, parent, factory);
+            presetRecorder.StoreOnlyFinalParameterValues = (bool)factory.Root.AttributeStore.GetValue("PresetRecorderStoreOnlyFinalParameterValues");
+        }
+
+        /// <summary>
+        /// Every notification reaching the chain goes to its preset recorder.
+        /// </summary>
+        public PresetRecorder PresetRecorder
+        {
+            get { return presetRecorder; }
         }
 
         public ChannelManager ChannelManager
@@ -67,6 +105,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
         public List<SerendipityDevice> Devices
         {
             get { return devices; }
+        }
+
+        /// <summary>
+        /// The crosspoints of the live design's channels and groups.
+        /// </summary>
+        public MatrixDataSource Matrix
+        {
+            get { return matrix; }
         }
 
         public PresetCollection Presets
@@ -178,6 +224,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 if (att.Name == "Online")
                     factory.InvokeTarget.BeginInvoke(new Action<bool>(OnlineChanged), (bool)att.Value.PrimitiveValue);
             };
+            commPort.ReceivedMeterData += delegate(ICommPort sender, byte[] data, int length) { ApplyMeterData(data); };
+            meterTimer.Interval = commPort.MeterPeriod;
             StartTransports(true);
         }
 
@@ -195,6 +243,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         private void OnlineChanged(bool online)
         {
+            meterTimer.Enabled = online;
             if (online)
                 SendDesign();
             SendNotify(NotificationMessage.DeviceChainOnlineStatus, new object[] { this, online });
@@ -203,7 +252,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Sends the whole design: the channels and groups, every value, the presets and events.
+        /// Sends the whole design: the channels and groups, every value that is not read-only or
+        /// write-only, the presets and events.
         /// </summary>
         public void SendDesign()
         {
@@ -220,7 +270,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 foreach (string name in store)
                 {
                     IAttribute att = store[name];
-                    if (att.DeviceCommand != null && !att.IsFlagSet(AttributeFlag.DoNotSend) && !att.ReadOnly)
+                    if (att.DeviceCommand != null && !att.IsFlagSet(AttributeFlag.DoNotSend) && !att.ReadOnly && !att.WriteOnly)
                         SendCommand(att.GenerateDeviceCommandString());
                 }
             }
@@ -249,13 +299,43 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
+        /// With meters enabled, asks the devices for the meters the views show, as request n (0..255):
+        /// mtrreq n "channel" "meter" "channel" "meter" ... (not shown in the console).
+        /// </summary>
+        private void RequestMeters()
+        {
+            List<(IAttributeStore Channel, string Meter)> meters = viewMeterRegistry.MeterSet;
+            if (meters.Count == 0 || !(bool)AppView.Application.AttributeStore.GetValue("EnableMeters"))
+                return;
+            meterRequest = (meterRequest + 1) % metersAsked.Length;
+            metersAsked[meterRequest] = meters;
+            byte[] line = Encoding.UTF8.GetBytes(CommandText("mtrreq", new object[] { meterRequest }.Concat(meters.SelectMany(m => new object[] { m.Channel.GetValue("name"), m.Meter })).ToArray()) + "\r");
+            commPort.SendData(line, 0, line.Length);
+        }
+
+        /// <summary>
+        /// Meter data (mtr): the request number, then one signed byte in dB per meter asked, in order.
+        /// </summary>
+        private void ApplyMeterData(byte[] data)
+        {
+            List<(IAttributeStore Channel, string Meter)> meters = data.Length > 0 ? metersAsked[data[0]] : null;
+            if (meters == null || meters.Count != data.Length - 1)
+                return;
+            for (int i = 0; i < meters.Count; i++)
+                viewMeterRegistry.SetMeterValue(meters[i].Channel, meters[i].Meter, (sbyte)data[i + 1]);
+            viewMeterRegistry.MetersReceived();
+        }
+
+        /// <summary>
         /// The store the named channels address: the chain's own for none, a channel's or group's
-        /// for one.
+        /// for one, a crosspoint's for two.
         /// </summary>
         private IAttributeStore DeviceStore(List<string> channelNames)
         {
             if (channelNames.Count == 0)
                 return AttributeStore;
+            if (channelNames.Count == 2)
+                return matrix[channelNames[0], channelNames[1]] == null ? null : matrix[channelNames[0], channelNames[1]].AttributeStore;
             IChannel channel = channelNames.Count == 1 ? AllChannels.FirstOrDefault(ch => ch.Name == channelNames[0]) : null;
             return channel == null ? null : channel.AttributeStore;
         }
@@ -265,15 +345,16 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         private IEnumerable<IAttributeStore> DeviceStores
         {
-            get { return new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)); }
+            get { return new IAttributeStore[] { AttributeStore }.Concat(AllChannels.Select(ch => ch.AttributeStore)).Concat(matrix.Crosspoints.Select(mp => mp.AttributeStore)); }
         }
 
         /// <summary>
-        /// Sends one command line to the devices through the comm port; offline it only reaches
-        /// the console.
+        /// Sends one command line to the devices through the comm port (offline it only reaches
+        /// the console); the preset recorder sees each one.
         /// </summary>
         protected internal virtual void SendCommand(string command)
         {
+            presetRecorder.RecordCommand(command);
             if (commPort != null)
                 commPort.SendCommand(command);
         }
@@ -298,6 +379,32 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             foreach (string command in commands)
                 SendCommand(command);
+        }
+
+        /// <summary>
+        /// Keeps the matrix's crosspoints with the live design's channels and groups.
+        /// </summary>
+        protected override void OnNotify(INotification notification)
+        {
+            presetRecorder.OnNotify(notification);
+            object[] p = notification.Parameters;
+            switch (notification.Message)
+            {
+                case NotificationMessage.ChannelAdded:
+                case NotificationMessage.ChannelGroupAddedChannel:
+                    matrix.CreateCrosspoints(channelManager, true);
+                    break;
+                case NotificationMessage.ChannelRemoved:
+                case NotificationMessage.ChannelGroupRemoved:
+                    if (channelManager.LookupChannel((string)p[0]) == null)
+                        matrix.RemoveCrosspoints((string)p[0]);
+                    break;
+                case NotificationMessage.ChannelRenamed:
+                case NotificationMessage.ChannelGroupRenamed:
+                    if (channelManager.LookupChannel((string)p[0]) == null && channelManager.LookupChannel((string)p[1]) != null)
+                        matrix.RenameChannel((string)p[0], (string)p[1]);
+                    break;
+            }
         }
 
         private IEnumerable<IChannel> AllChannels
@@ -328,7 +435,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Saves the preset-stored values of the chain, its channels and groups as a full preset
+        /// Saves the preset-stored values of the chain, its channels, groups and crosspoints as a full preset
         /// and sends the presets.
         /// </summary>
         public void SaveFullPreset(string presetName)

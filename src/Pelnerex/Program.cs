@@ -42,6 +42,16 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("AppView", typeof(AppView), "Application", ViewTemplateFlags.DefaultView);
             factory.AddViewTemplate("SystemMessagesView", typeof(SystemMessagesView), "Application");
             factory.AddViewTemplate("ApplicationOptionsView", typeof(ApplicationOptionsView), "Application");
+            factory.AddViewTemplate("LogicView", typeof(LogicView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("VoipSettingsView", typeof(VoipSettingsView), "DeviceChain");
+            factory.AddViewTemplate("AutomixerView", typeof(AutomixerView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("AMAddChannelView", typeof(AMAddChannelView), "DeviceChain");
+            factory.AddViewTemplate("MatrixView", typeof(MatrixView), "DeviceChain", ViewTemplateFlags.SubView);
+            factory.AddViewTemplate("GridEditView", typeof(GridEditView), "DeviceChain");
+            factory.AddViewTemplate("SelectPresetView", typeof(SelectPresetView), "DeviceChain");
+            factory.AddViewTemplate("PresetRecorderView", typeof(PresetRecorderView), "DeviceChain");
+            factory.AddViewTemplate("NamePresetView", typeof(NamePresetView), "DeviceChain");
+            factory.AddViewTemplate("ConnectView", typeof(ConnectView), "Application");
             factory.AddViewTemplate("ChannelEditView", typeof(ChannelEditView), "DeviceChain");
             factory.AddViewTemplate("GroupEditView", typeof(GroupEditView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));

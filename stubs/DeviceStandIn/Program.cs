@@ -14,9 +14,16 @@
 //   vcgrename "group" "new name"                              e.g. bus ID and channel number, is
 //   vcgadd "group" "chan"  /  vcgremove "group" "chan"        not checked)
 //   vcglist "group"                       ->  vcglist "group" "chan"...
+//   (a group takes parameters like a mono input channel of its name)
+//   mtrreq n "chan" "meter" ["chan" "meter"...]  ->  mtr <hex>: the byte n, then per meter a signed byte
+//       in dB: a level swinging between -42 and -6 dB (phase by channel), plus the channel's fader, -128
+//       when muted; "am_gate" is 1 while am_en is on and that level is above -30 dB, else 0
+//   presetdef "name" "cmd;cmd..."         ->  the same line (the preset is kept)
+//   presetdef "name"                      ->  presetdef "name" "cmd;cmd..."
 //   anything else                         ->  error <reason> <the line>
 // Lines typed on its stdin run the same way (a value changed at the device: its val goes to every
-// client). Not served yet: meter data, presets, events, firmware transfer, discovery.
+// client). Firmware.cs receives firmware images, Discovery.cs answers the discovery beacon.
+// Not served yet: running presets, events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +38,7 @@ using Dratavia.BRABEVIO.Pelnerex;
 
 namespace DeviceStandIn
 {
-    public static class Program
+    public static partial class Program
     {
         private class Channel
         {
@@ -44,17 +51,21 @@ namespace DeviceStandIn
         private static Dictionary<string, AttributeValue> values = new Dictionary<string, AttributeValue>();
         private static Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
         private static Dictionary<string, List<string>> groups = new Dictionary<string, List<string>>();
+        private static Dictionary<string, string> presets = new Dictionary<string, string>();
         private static List<TextWriter> clients = new List<TextWriter>();
         private static int nextChannelId = 1;
         private static string reply;
 
         public static void Main(string[] args)
         {
-            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist".Split(' '))
+            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist mtrreq presetdef".Split(' '))
                 parser.AddHandler(name, new SerendipityCommandHandler(Define, SerendipityCommandArgumentType.UserString));
+            foreach (string name in "fw_begin fw_data fw_end accept_flash_image sys_reboot".Split(' '))
+                parser.AddHandler(name, new SerendipityCommandHandler(Firmware, SerendipityCommandArgumentType.UserString));
             TcpListener listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 7000);
             listener.Start();
             Console.WriteLine("listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            AnswerDiscovery(args.Length > 1 ? int.Parse(args[1]) : 7001, ((IPEndPoint)listener.LocalEndpoint).Port);
             new Thread(delegate() { Serve(Console.In, null); }).Start();
             while (true)
             {
@@ -90,12 +101,13 @@ namespace DeviceStandIn
                         continue;
                     bool changed;
                     string answer = Run(line.ToString(), out changed);
-                    Console.WriteLine((writer == null ? "stdin: " : "client: ") + line + "  ->  " + answer);
+                    if (answer != null && !answer.StartsWith("mtr "))
+                        Console.WriteLine((writer == null ? "stdin: " : "client: ") + line + "  ->  " + answer);
                     line.Length = 0;
                     lock (clients)
                     {
                         foreach (TextWriter client in changed ? clients.ToArray() : new TextWriter[] { writer })
-                            if (client != null) client.WriteLine(answer);
+                            if (client != null && answer != null) client.WriteLine(answer);
                     }
                 }
             }
@@ -203,8 +215,8 @@ namespace DeviceStandIn
         private static ParseResult Define(SerendipityCommand command, SerendipityCommandArgumentType argType, object userArgument)
         {
             List<string> a = command.Tokens.ConvertAll(delegate(SerendipityCommandToken t) { return t.Value; });
-            int needed = command.CommandName == "ping" ? 0 : Array.IndexOf("vcundef vcgdef vcgundef vcglist".Split(' '), command.CommandName) >= 0 ? 1 : 2;
-            if (command.CommandName == "vcdef" ? a.Count < 3 : a.Count != needed)
+            int needed = command.CommandName == "mtrreq" ? a.Count | 1 : command.CommandName == "ping" ? 0 : Array.IndexOf("vcundef vcgdef vcgundef vcglist".Split(' '), command.CommandName) >= 0 ? 1 : 2;
+            if (command.CommandName == "presetdef" ? a.Count < 1 || a.Count > 2 : command.CommandName == "vcdef" ? a.Count < 3 : a.Count != needed)
                 return ParseResult.ArgumentMismatch;
             switch (command.CommandName)
             {
@@ -232,15 +244,19 @@ namespace DeviceStandIn
                 case "vcgdef":
                     New(groups, a[0]);
                     groups[a[0]] = new List<string>();
+                    channels[a[0]] = new Channel { Id = nextChannelId++, VcType = VirtualChannelType.Mono, PcType = PhysicalChannelType.Reserved };
                     break;
                 case "vcgundef":
                     Find(groups, a[0], "UnknownGroup");
                     groups.Remove(a[0]);
+                    channels.Remove(a[0]);
                     break;
                 case "vcgrename":
                     New(groups, a[1]);
                     groups[a[1]] = Find(groups, a[0], "UnknownGroup");
                     groups.Remove(a[0]);
+                    channels[a[1]] = channels[a[0]];
+                    channels.Remove(a[0]);
                     break;
                 case "vcgadd":
                     Find(channels, a[1], "UnknownChannel");
@@ -251,6 +267,15 @@ namespace DeviceStandIn
                     if (!Find(groups, a[0], "UnknownGroup").Remove(a[1]))
                         throw new FormatException("UnknownChannel");
                     break;
+                case "presetdef":
+                    if (a.Count == 2)
+                        presets[a[0]] = a[1];
+                    else
+                    {
+                        command.Tokens.Add(new SerendipityCommandToken(Find(presets, a[0], "UnknownPreset"), SerendipityCommandArgumentType.UserString));
+                        reply = command.CommandString;
+                    }
+                    break;
                 case "vcglist":
                     SerendipityCommand list = new SerendipityCommand();
                     list.CommandName = command.CommandName;
@@ -258,8 +283,28 @@ namespace DeviceStandIn
                     list.Channels.AddRange(Find(groups, a[0], "UnknownGroup"));
                     reply = list.CommandString;
                     break;
+                case "mtrreq":
+                    List<byte> data = new List<byte> { byte.Parse(a[0]) };
+                    for (int i = 1; i < a.Count; i += 2)
+                        data.Add((byte)Meter(Find(channels, a[i], "UnknownChannel"), a[i + 1]));
+                    reply = "mtr " + BitConverter.ToString(data.ToArray()).Replace("-", "");
+                    break;
             }
             return ParseResult.Success;
+        }
+
+        private static sbyte Meter(Channel channel, string meter)
+        {
+            double level = Stored("mute", channel) != 0 ? -128 : Stored("fader", channel) - 24 + 18 * Math.Sin(Environment.TickCount / 400.0 + channel.Id);
+            if (meter == "am_gate")
+                return (sbyte)(Stored("am_en", channel) != 0 && level > -30 ? 1 : 0);
+            return (sbyte)Math.Max(-128, Math.Min(127, level));
+        }
+
+        private static double Stored(string name, Channel channel)
+        {
+            AttributeValue value;
+            return Convert.ToDouble(values.TryGetValue(name + " None #" + channel.Id, out value) ? value.PrimitiveValue : SerendipityCommandParameters.Instance.GetParameter(name).DefaultValue);
         }
 
         private static T Find<T>(Dictionary<string, T> names, string name, string reason)

@@ -16,7 +16,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
 {
     public class ConnectionTests
     {
-        private static NetworkCommPort Port(int tcpPort, BlockingCollection<string> received)
+        internal static NetworkCommPort Port(int tcpPort, BlockingCollection<string> received)
         {
             NetworkCommPort port = new NetworkCommPort();
             port.AttributeStore.SetValue("Address", "127.0.0.1");
@@ -26,14 +26,14 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             return port;
         }
 
-        private static T Next<T>(BlockingCollection<T> received)
+        internal static T Next<T>(BlockingCollection<T> received)
         {
             T item;
             Assert.True(received.TryTake(out item, 5000));
             return item;
         }
 
-        private static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             Assert.True(SpinWait.SpinUntil(delegate() { System.Windows.Forms.Application.DoEvents(); return condition(); }, 5000));
         }
@@ -55,14 +55,18 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 chain.ChannelManager.AddDevice(SerendipityDeviceDescription.Find("C8"));
                 chain.ChannelManager.RequestAddChannel(new VirtualChannelDefinition("Mic", VirtualChannelType.Mono, new[] { PhysicalChannelType.Reserved },
                     SignalClass.MicrophoneWired, SignalInput.TableMicrophone, SignalOutput.None, 0f, 0f, null), 1);
+                bool designSent = false;
+                chain.Notify += delegate(INotification n) { designSent |= n.Message == NotificationMessage.DeviceChainOnlineStatus; };
                 chain.Connect(new CommandLineConnectParser("127.0.0.1"));
-                Until(delegate() { return chain.CommPort.Online; });
+                Until(delegate() { return designSent; });
+                chain.CommPort.SendCommand("ping");
+                string line = null;
+                Until(delegate() { return output.TryTake(out line) && line.StartsWith("client: ping"); });
 
                 standIn.StandardInput.WriteLine("set mute \"Mic 1\" 1");
                 Until(delegate() { return (bool)chain.ChannelManager.LookupChannel("Mic 1").AttributeStore.GetValue("mute"); });
                 chain.AttributeStore.SetValue("safety_mute", true);
                 standIn.StandardInput.WriteLine("get safety_mute");
-                string line = null;
                 Until(delegate() { return output.TryTake(out line) && line.EndsWith(" val safety_mute 1"); });
                 chain.StartTransports(false);
             }
