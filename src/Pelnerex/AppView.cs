@@ -197,6 +197,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void newMenuItem_Click(object sender, EventArgs e)
         {
             Application.NewProject();
+            IView view = factory.ShowView("InstantDesignerView", Application.CurrentDeviceChain, ShowViewMode.Modal);
+            factory.DestroyView(view.ViewName);
         }
 
         private void openMenuItem_Click(object sender, EventArgs e)

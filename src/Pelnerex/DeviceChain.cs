@@ -502,8 +502,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
         /// <summary>
         /// Makes a wizard's design this chain's: its devices, channels and groups, mapped to the
-        /// devices. The channels are announced as added (the matrix makes their crosspoints); with
-        /// a device chosen the chain connects, and going online sends the design.
+        /// devices, with their system events. The channels are announced as added; with a device
+        /// chosen the chain connects, and going online sends the design.
         /// </summary>
         public void FinalizeConfiguration(IChannelManager design)
         {
@@ -515,6 +515,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             IChannel last = design.Channels.LastOrDefault();
             foreach (IChannel channel in design.Channels)
                 SendNotify(NotificationMessage.ChannelAdded, new object[] { channel, channel == last });
+            EventGenerator.GenerateSystemEvents(this);
             if (DesignDevice != null)
                 Connect(new CommandLineConnectParser(DesignDevice));
         }

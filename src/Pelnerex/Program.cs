@@ -52,6 +52,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("PresetRecorderView", typeof(PresetRecorderView), "DeviceChain");
             factory.AddViewTemplate("NamePresetView", typeof(NamePresetView), "DeviceChain");
             factory.AddViewTemplate("ConnectView", typeof(ConnectView), "Application");
+            factory.AddViewTemplate("InstantDesignerView", typeof(InstantDesigner.InstantDesignerView), "DeviceChain");
             factory.AddViewTemplate("ChannelEditView", typeof(ChannelEditView), "DeviceChain");
             factory.AddViewTemplate("GroupEditView", typeof(GroupEditView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Devices;
 using Dratavia.BRABEVIO.DocView;
+using Dratavia.BRABEVIO.Pelnerex.InstantDesigner;
 using Xunit;
 
 namespace Dratavia.BRABEVIO.Pelnerex.Tests
@@ -24,6 +25,64 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
                 if (field != null)
                     return (T)field.GetValue(owner);
+            }
+        }
+
+        /// <summary>
+        /// Closes the next message box once it shows.
+        /// </summary>
+        private static void CloseNextMessageBox()
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+                if (box != null)
+                {
+                    timer.Stop();
+                    box.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void WizardGoesOnOnlyWhenThePageCanAndFinishMakesTheDesignTheChains()
+        {
+            AppView appView = Program.Start(new string[0]);
+            try
+            {
+                DeviceChain chain = Application.CurrentDeviceChain;
+                InstantDesignerView view = (InstantDesignerView)DocViewFactory.Instance.CreateView("InstantDesignerView", chain, appView);
+                view.Show();
+                Field<Button>(view, "bnNext").PerformClick();
+                Assert.Equal(1, view.PageIndex);
+                CloseNextMessageBox();
+                Field<Button>(view, "bnNext").PerformClick();
+                Assert.Equal(1, view.PageIndex);
+
+                IChannelManager design = chain.InstantDesignerChannelManager;
+                design.RequestAddChannel(Mic, 10);
+                design.RequestAddChannel(Amp, 1);
+                design.RequestAddChannel(Phone, 1);
+                Field<Button>(view, "bnNext").PerformClick();
+                Field<Button>(view, "bnNext").PerformClick();
+                Assert.Equal("C12 TEL1", design.Devices.Single().DeviceType + " " + design.Devices.Single().PluginType);
+                Assert.False(Field<Button>(view, "bnFinish").Enabled);
+                Field<RadioButton>(Field<UploadPage>(view, "uploadPage"), "offlineRadio").Checked = true;
+                Assert.True(Field<Button>(view, "bnFinish").Enabled);
+                Field<Button>(view, "bnFinish").PerformClick();
+
+                VirtualChannel amp = (VirtualChannel)chain.ChannelManager.LookupChannel("Amplifier 1");
+                Assert.Equal(13, chain.ChannelManager.Channels.Count);
+                Assert.Equal("C12", chain.Devices.Single().DeviceType);
+                Assert.Equal(new[] { 1, 1, 2 }, new[] { amp.BusID, amp.PhysicalChannelIndex, amp.Slots });
+                Assert.Equal(PhysicalChannelType.Analog, ((VirtualChannel)chain.ChannelManager.LookupChannel("Table Mic 10")).PhysicalChannelType);
+            }
+            finally
+            {
+                DocViewFactory.Instance.Destroy();
             }
         }
 

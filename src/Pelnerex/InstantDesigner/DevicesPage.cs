@@ -220,34 +220,37 @@ namespace Dratavia.BRABEVIO.Pelnerex.InstantDesigner
             return button;
         }
 
+        private static ComboBox NewCombo(IEnumerable<string> items, Point location)
+        {
+            ComboBox combo = new ComboBox();
+            combo.DropDownStyle = ComboBoxStyle.DropDownList;
+            combo.Items.AddRange(items.ToArray());
+            combo.SelectedIndex = 0;
+            combo.Location = location;
+            combo.Size = new Size(80, 21);
+            return combo;
+        }
+
+        private RadioButton NewRadio(string text, Point location)
+        {
+            RadioButton radio = new RadioButton();
+            radio.Text = text;
+            radio.Location = location;
+            radio.Size = new Size(280, 20);
+            radio.CheckedChanged += new EventHandler(this.modeRadio_CheckedChanged);
+            return radio;
+        }
+
         private void InitializeComponent()
         {
             Label countsLabel = new Label();
             this.SuspendLayout();
-            this.autoRadio = new RadioButton();
-            this.autoRadio.Text = "Choose the devices automatically";
-            this.autoRadio.Location = new Point(8, 8);
-            this.autoRadio.Size = new Size(280, 20);
-            this.autoRadio.CheckedChanged += new EventHandler(this.modeRadio_CheckedChanged);
-            this.manualRadio = new RadioButton();
-            this.manualRadio.Text = "Choose the devices myself";
-            this.manualRadio.Location = new Point(8, 30);
-            this.manualRadio.Size = new Size(280, 20);
-            this.manualRadio.CheckedChanged += new EventHandler(this.modeRadio_CheckedChanged);
-            this.deviceCombo = new ComboBox();
-            this.deviceCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.deviceCombo.Items.AddRange(SerendipityDeviceDescription.Descriptions.Select(desc => desc.DeviceType).ToArray());
-            this.deviceCombo.SelectedIndex = 0;
-            this.deviceCombo.Location = new Point(8, 60);
-            this.deviceCombo.Size = new Size(80, 21);
+            this.autoRadio = NewRadio("Choose the devices automatically", new Point(8, 8));
+            this.manualRadio = NewRadio("Choose the devices myself", new Point(8, 30));
+            this.deviceCombo = NewCombo(SerendipityDeviceDescription.Descriptions.Select(desc => desc.DeviceType), new Point(8, 60));
             this.addDeviceButton = NewButton("Add &Device", new Point(96, 59), this.addDeviceButton_Click);
             this.removeDeviceButton = NewButton("&Remove Device", new Point(196, 59), this.removeDeviceButton_Click);
-            this.cardCombo = new ComboBox();
-            this.cardCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cardCombo.Items.AddRange(SerendipityPluginCardDescription.Descriptions.Select(card => card.PluginType).ToArray());
-            this.cardCombo.SelectedIndex = 0;
-            this.cardCombo.Location = new Point(8, 90);
-            this.cardCombo.Size = new Size(80, 21);
+            this.cardCombo = NewCombo(SerendipityPluginCardDescription.Descriptions.Select(card => card.PluginType), new Point(8, 90));
             this.addCardButton = NewButton("Add &Card", new Point(96, 89), this.addCardButton_Click);
             this.removeCardButton = NewButton("Remove C&ard", new Point(196, 89), this.removeCardButton_Click);
             this.devicesLabel = new Label();
