@@ -239,7 +239,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
         /// <summary>
         /// Writes a preset &lt;parameter&gt; from the values in the order of presetAttributes;
-        /// empty values are left out.
+        /// empty values are left out, except an empty value; a null value is no value.
         /// </summary>
         public static void WriteNodeAndAttributesFromArray(SerendipityCommandParameter param, string[] values, XmlTextWriter writer)
         {
@@ -247,7 +247,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             writer.WriteAttributeString("name", param.Name);
             for (int i = 0; i < values.Length; i++)
             {
-                if (presetAttributes[i] != null && values[i] != string.Empty)
+                if (presetAttributes[i] != null && values[i] != null && (values[i] != string.Empty || i == values.Length - 1))
                     writer.WriteAttributeString(presetAttributes[i], values[i]);
             }
             writer.WriteEndElement();
@@ -275,7 +275,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 values[3 + i] = i < channelCount && i < args.Count ? args[i] : string.Empty;
                 values[5 + i] = i < indexCount && channelCount + i < args.Count ? args[channelCount + i] : string.Empty;
             }
-            values[7] = channelCount + indexCount < args.Count ? args[channelCount + indexCount] : string.Empty;
+            values[7] = channelCount + indexCount < args.Count ? args[channelCount + indexCount] : null;
             WriteNodeAndAttributesFromArray(param, values, writer);
         }
 
