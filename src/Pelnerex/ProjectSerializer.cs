@@ -239,7 +239,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
         /// <summary>
         /// Writes a preset &lt;parameter&gt; from the values in the order of presetAttributes;
-        /// empty values are left out, except an empty value; a null value is no value.
+        /// empty fields are left out, but an empty value is written (a null value is no value).
         /// </summary>
         public static void WriteNodeAndAttributesFromArray(SerendipityCommandParameter param, string[] values, XmlTextWriter writer)
         {
