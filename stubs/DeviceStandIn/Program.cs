@@ -20,10 +20,11 @@
 //       when muted; "am_gate" is 1 while am_en is on and that level is above -30 dB, else 0
 //   presetdef "name" "cmd;cmd..."         ->  the same line (the preset is kept)
 //   presetdef "name"                      ->  presetdef "name" "cmd;cmd..."
+//   evtdef "name" source trigger action   ->  the same line (the event is kept); evtundef "name" drops it
 //   anything else                         ->  error <reason> <the line>
 // Lines typed on its stdin run the same way (a value changed at the device: its val goes to every
 // client). Firmware.cs receives firmware images, Discovery.cs answers the discovery beacon.
-// Not served yet: running presets, events.
+// Not served yet: running presets and events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,13 +53,14 @@ namespace DeviceStandIn
         private static Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
         private static Dictionary<string, List<string>> groups = new Dictionary<string, List<string>>();
         private static Dictionary<string, string> presets = new Dictionary<string, string>();
+        private static Dictionary<string, string> events = new Dictionary<string, string>();
         private static List<TextWriter> clients = new List<TextWriter>();
         private static int nextChannelId = 1;
         private static string reply;
 
         public static void Main(string[] args)
         {
-            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist mtrreq presetdef".Split(' '))
+            foreach (string name in "ping vcdef vcundef vcrename vcgdef vcgundef vcgrename vcgadd vcgremove vcglist mtrreq presetdef evtdef evtundef".Split(' '))
                 parser.AddHandler(name, new SerendipityCommandHandler(Define, SerendipityCommandArgumentType.UserString));
             foreach (string name in "fw_begin fw_data fw_end accept_flash_image sys_reboot".Split(' '))
                 parser.AddHandler(name, new SerendipityCommandHandler(Firmware, SerendipityCommandArgumentType.UserString));
@@ -215,8 +217,8 @@ namespace DeviceStandIn
         private static ParseResult Define(SerendipityCommand command, SerendipityCommandArgumentType argType, object userArgument)
         {
             List<string> a = command.Tokens.ConvertAll(delegate(SerendipityCommandToken t) { return t.Value; });
-            int needed = command.CommandName == "mtrreq" ? a.Count | 1 : command.CommandName == "ping" ? 0 : Array.IndexOf("vcundef vcgdef vcgundef vcglist".Split(' '), command.CommandName) >= 0 ? 1 : 2;
-            if (command.CommandName == "presetdef" ? a.Count < 1 || a.Count > 2 : command.CommandName == "vcdef" ? a.Count < 3 : a.Count != needed)
+            int needed = command.CommandName == "mtrreq" ? a.Count | 1 : command.CommandName == "ping" ? 0 : Array.IndexOf("vcundef vcgdef vcgundef vcglist evtundef".Split(' '), command.CommandName) >= 0 ? 1 : 2;
+            if (command.CommandName == "presetdef" ? a.Count < 1 || a.Count > 2 : command.CommandName == "vcdef" || command.CommandName == "evtdef" ? a.Count < 3 : a.Count != needed)
                 return ParseResult.ArgumentMismatch;
             switch (command.CommandName)
             {
@@ -275,6 +277,13 @@ namespace DeviceStandIn
                         command.Tokens.Add(new SerendipityCommandToken(Find(presets, a[0], "UnknownPreset"), SerendipityCommandArgumentType.UserString));
                         reply = command.CommandString;
                     }
+                    break;
+                case "evtdef":
+                    events[a[0]] = string.Join(" ", a.GetRange(1, a.Count - 1));
+                    break;
+                case "evtundef":
+                    Find(events, a[0], "UnknownEvent");
+                    events.Remove(a[0]);
                     break;
                 case "vcglist":
                     SerendipityCommand list = new SerendipityCommand();
