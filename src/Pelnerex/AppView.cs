@@ -361,18 +361,18 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("&Update Firmware...", null, new EventHandler(this.firmwareMenuItem_Click)));
             this.fileMenu.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(this.exitMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Matrix", null, new EventHandler(this.matrixMenuItem_Click)));
-            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Automixer", null, new EventHandler(this.automixerMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Logic", null, new EventHandler(this.logicMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Channels...", null, new EventHandler(this.editChannelsMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Groups...", null, new EventHandler(this.editGroupsMenuItem_Click)));
             this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&VoIP Settings...", null, new EventHandler(this.voipSettingsMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
+            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&System Messages", null, new EventHandler(this.systemMessagesMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect...", null, new EventHandler(this.connectMenuItem_Click)));
-            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectDisconnectMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Save &Preset...", null, new EventHandler(this.savePresetMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Preset &Recorder", null, new EventHandler(this.presetRecorderMenuItem_Click)));
-            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Data Console", null, new EventHandler(this.dataConsoleMenuItem_Click)));
-            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("&Automixer", null, new EventHandler(this.automixerMenuItem_Click)));
-            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Channels...", null, new EventHandler(this.editChannelsMenuItem_Click)));
-            this.viewMenu.DropDownItems.Add(new ToolStripMenuItem("Edit &Groups...", null, new EventHandler(this.editGroupsMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 
             this.documentTree.Dock = DockStyle.Fill;
