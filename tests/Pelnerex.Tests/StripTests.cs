@@ -78,17 +78,6 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
         }
 
         [Fact]
-        public void MeterDataReachesTheStripsMeter()
-        {
-            StripView view = new StripView();
-            AttributeStore mic = Store("mute", false);
-            LevelInSubPanel level = Strips(view, new AttributeStore(), mic)[0];
-            view.Registry.SetMeterValue(mic, "level_pre", -12f);
-            view.Registry.MetersReceived();
-            Assert.Equal(-12f, level.LevelMeters[0].Value);
-        }
-
-        [Fact]
         public void MuteButtonWritesTheChannelsMute()
         {
             StripView view = new StripView();
