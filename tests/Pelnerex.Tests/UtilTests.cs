@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dratavia.BRABEVIO.Util;
-using Microsoft.Win32;
 using Xunit;
 
 namespace Dratavia.BRABEVIO.Pelnerex.Tests
