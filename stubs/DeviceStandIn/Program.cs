@@ -67,7 +67,7 @@ namespace DeviceStandIn
             TcpListener listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 7000);
             listener.Start();
             Console.WriteLine("listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-            AnswerDiscovery(args.Length > 1 ? int.Parse(args[1]) : 7001, ((IPEndPoint)listener.LocalEndpoint).Port);
+            AnswerDiscovery(args.Length > 1 ? int.Parse(args[1]) : 7001, ((IPEndPoint)listener.LocalEndpoint).Port, args.Length > 2 ? args[2] : "C12");
             new Thread(delegate() { Serve(Console.In, null); }).Start();
             while (true)
             {
