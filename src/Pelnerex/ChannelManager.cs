@@ -541,24 +541,9 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         public bool MapChannelsToDevices()
         {
-            List<SerendipityDevice> ordered = devices.OrderBy(d => d.BusID).ToList();
-            Dictionary<VirtualChannel, int[]> places = new Dictionary<VirtualChannel, int[]>();
-            foreach (IGrouping<PhysicalChannelType, VirtualChannel> kind in channels.Cast<VirtualChannel>().Where(vc => !vc.IsMicrophoneArray).GroupBy(vc => SlotType(vc.PhysicalChannelType)))
-            {
-                int d = 0, used = 0, before = 0;
-                foreach (VirtualChannel vc in kind)
-                {
-                    while (d < ordered.Count && used + vc.Slots > ordered[d].Capacity(kind.Key))
-                    {
-                        before += ordered[d++].Capacity(kind.Key);
-                        used = 0;
-                    }
-                    if (d == ordered.Count)
-                        return false;
-                    places[vc] = new int[] { ordered[d].BusID, before + used + 1 };
-                    used += vc.Slots;
-                }
-            }
+            Dictionary<VirtualChannel, int[]> places = Places(null);
+            if (places == null)
+                return false;
             foreach (KeyValuePair<VirtualChannel, int[]> place in places)
             {
                 place.Key.BusID = place.Value[0];
@@ -566,6 +551,51 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 place.Key.PhysicalChannelType = SlotType(place.Key.PhysicalChannelType);
             }
             return true;
+        }
+
+        /// <summary>
+        /// The channels the devices cannot hold once the ones before them are placed.
+        /// </summary>
+        public List<IChannel> ChannelsNotFitting()
+        {
+            List<IChannel> unplaced = new List<IChannel>();
+            Places(unplaced);
+            return unplaced;
+        }
+
+        /// <summary>
+        /// Each channel's bus ID and physical channel number as MapChannelsToDevices gives them; a
+        /// channel with no room makes it null, or is skipped into unplaced when that is given.
+        /// </summary>
+        private Dictionary<VirtualChannel, int[]> Places(List<IChannel> unplaced)
+        {
+            List<SerendipityDevice> ordered = devices.OrderBy(d => d.BusID).ToList();
+            Dictionary<VirtualChannel, int[]> places = new Dictionary<VirtualChannel, int[]>();
+            foreach (IGrouping<PhysicalChannelType, VirtualChannel> kind in channels.Cast<VirtualChannel>().Where(vc => !vc.IsMicrophoneArray).GroupBy(vc => SlotType(vc.PhysicalChannelType)))
+            {
+                int d = 0, used = 0, before = 0;
+                foreach (VirtualChannel vc in kind)
+                {
+                    int e = d, u = used, b = before;
+                    while (e < ordered.Count && u + vc.Slots > ordered[e].Capacity(kind.Key))
+                    {
+                        b += ordered[e++].Capacity(kind.Key);
+                        u = 0;
+                    }
+                    if (e == ordered.Count && unplaced == null)
+                        return null;
+                    if (e == ordered.Count)
+                    {
+                        unplaced.Add(vc);
+                        continue;
+                    }
+                    places[vc] = new int[] { ordered[e].BusID, b + u + 1 };
+                    d = e;
+                    before = b;
+                    used = u + vc.Slots;
+                }
+            }
+            return places;
         }
 
         public int MaxMics { get { return Capacity(PhysicalChannelType.Analog); } }

@@ -196,7 +196,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.InstantDesigner
             UpdateControls();
         }
 
-        private static ListView NewList(Point location, Size size, string[] columns)
+        internal static ListView NewList(Point location, Size size, string[] columns)
         {
             ListView list = new ListView();
             list.Location = location;
