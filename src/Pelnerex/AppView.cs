@@ -124,6 +124,9 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     bool done = notification.Message == NotificationMessage.FileSendDone;
                     Application.SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage(done ? "Firmware update done" : "Firmware update aborted", done ? Color.Black : Color.Red) });
                     break;
+                case NotificationMessage.DeviceChainMismatchedDevices:
+                    ShowModalView("ProjectConversionView", (DeviceChain)notification.Parameters[0], notification.Parameters, notification.Message);
+                    break;
             }
         }
 
@@ -289,11 +292,34 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void savePresetMenuItem_Click(object sender, EventArgs e)
         {
             DeviceChain chain = Application.CurrentDeviceChain;
-            IView view = factory.CreateView("SelectPresetView", chain, this);
-            view.QueueModalViewNotification(chain, NotificationMessage.PresetSelectionCreateNewPreset, new object[] { chain.Presets.GetFreePresetName("Preset") });
+            ShowModalView("SelectPresetView", chain, new object[] { chain.Presets.GetFreePresetName("Preset") }, NotificationMessage.PresetSelectionCreateNewPreset);
+        }
+
+        /// <summary>
+        /// Shows a view of the chain as a dialog after giving it the notifications, each with the parameters.
+        /// </summary>
+        private void ShowModalView(string viewName, DeviceChain chain, object[] parameters, params NotificationMessage[] messages)
+        {
+            IView view = factory.CreateView(viewName, chain, this);
+            foreach (NotificationMessage message in messages)
+                view.QueueModalViewNotification(chain, message, parameters);
             view.CenterView(this);
             view.ShowView(ShowViewMode.Modal);
             factory.DestroyView(view.ViewName);
+        }
+
+        /// <summary>
+        /// The conversion wizard on the current chain, for other devices or only other plug-in cards.
+        /// </summary>
+        private void convertProjectMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowModalView("ProjectConversionView", Application.CurrentDeviceChain, new object[] { Application.CurrentDeviceChain }, NotificationMessage.DeviceChainConvertProject);
+        }
+
+        private void convertPluginsMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowModalView("ProjectConversionView", Application.CurrentDeviceChain, new object[] { Application.CurrentDeviceChain },
+                NotificationMessage.DeviceChainConvertProject, NotificationMessage.DeviceChainConvertPlugins);
         }
 
         private void presetRecorderMenuItem_Click(object sender, EventArgs e)
@@ -372,6 +398,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Connect/Disconnect", null, new EventHandler(this.connectDisconnectMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Save &Preset...", null, new EventHandler(this.savePresetMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Preset &Recorder", null, new EventHandler(this.presetRecorderMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Convert Project &Devices...", null, new EventHandler(this.convertProjectMenuItem_Click)));
+            this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("Convert Plug-in C&ards...", null, new EventHandler(this.convertPluginsMenuItem_Click)));
             this.toolsMenu.DropDownItems.Add(new ToolStripMenuItem("&Options...", null, new EventHandler(this.optionsMenuItem_Click)));
             this.menuStrip.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.viewMenu, this.toolsMenu });
 

@@ -64,6 +64,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
         private List<SystemMessage> systemMessages = new List<SystemMessage>();
         private DeviceDiscovery discovery;
+        private List<DiscoveredDevice> found = new List<DiscoveredDevice>();
 
         public Application()
         {
@@ -91,6 +92,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             discovery.RS232DiscoveryEnd += delegate(bool canceled) { SendNotify(NotificationMessage.DiscoveryRS232Finished, new object[] { canceled }); };
             discovery.DeviceDiscovered += delegate(DiscoveredDevice device)
             {
+                lock (found) found.Add(device);
                 SendNotify(device.IsSerial ? NotificationMessage.DiscoveryRS232FoundDevice : NotificationMessage.DiscoveryUDPFoundDevice, new object[] { device });
             };
         }
@@ -144,18 +146,24 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void CloseOtherProjects(Project project)
         {
             foreach (IDocument doc in Children.Values.Where(doc => doc is Project && doc != project).ToList())
+            {
+                ((Project)doc).StartAllTransports(false);
                 factory.DestroyDocument(doc);
+            }
         }
 
         /// <summary>
         /// Opens a project file in place of the open project. Returns null when done, else why
         /// not: no file name, a file that cannot be read as a project, or a project saved by a
-        /// version older than MinValidProjectVersion.
+        /// version older than MinValidProjectVersion. Opened while the current chain is online, the
+        /// project takes its device (see TakeDevice).
         /// </summary>
         public string OpenProject(string path)
         {
             if (path == null || path.Trim() == string.Empty)
                 return "No file name was given.";
+            DeviceChain current = CurrentDeviceChain;
+            string device = current.CommPort != null && current.CommPort.Online ? current.DesignDevice : null;
             Project project = (Project)factory.CreateDocument("Project", this);
             project.DisplayName = Path.GetFileNameWithoutExtension(path);
             string error = null;
@@ -179,7 +187,27 @@ namespace Dratavia.BRABEVIO.Pelnerex
             project.AttributeStore.SetValue("FullPath", path);
             project.IsDirty = false;
             CloseOtherProjects(project);
+            if (device != null)
+                TakeDevice(device);
             return null;
+        }
+
+        /// <summary>
+        /// Connects the current chain to a device, unless the units discovery last found there differ
+        /// from the chain's devices: then DeviceChainMismatchedDevices starts the conversion, whose
+        /// Finish connects.
+        /// </summary>
+        private void TakeDevice(string device)
+        {
+            DeviceChain chain = CurrentDeviceChain;
+            List<DiscoveredDevice> units;
+            lock (found) units = found.Where(unit => unit.Address == device.Split(',')[0]).OrderBy(unit => unit.BusID).ToList();
+            chain.DesignDevice = device;
+            if (units.Count > 0 && string.Join(",", units.Select(unit => unit.BusID + " " + unit.DeviceType + " " + unit.PluginType))
+                != string.Join(",", chain.Devices.OrderBy(unit => unit.BusID).Select(unit => unit.BusID + " " + unit.DeviceType + " " + unit.PluginType)))
+                SendNotify(NotificationMessage.DeviceChainMismatchedDevices, new object[] { chain, units });
+            else
+                ConnectToAddress(device);
         }
 
         /// <summary>
@@ -221,21 +249,27 @@ namespace Dratavia.BRABEVIO.Pelnerex
             if (notification.Message == NotificationMessage.SystemMessage)
                 systemMessages.Add((SystemMessage)notification.Parameters[0]);
             else if (notification.Message == NotificationMessage.DiscoverySendBeacon)
+            {
+                lock (found) found.Clear();
                 discovery.Start((bool)AttributeStore.GetValue("EnableNetworkDiscovery"), (bool)AttributeStore.GetValue("EnableSerialDiscovery"));
+            }
             else if (notification.Message == NotificationMessage.DiscoveryCancel)
                 discovery.Cancel();
             // From the Instant Designer (chain, option) or the conversion wizard (its chain, option,
-            // the project's chain, discarded channels): the wizard's design becomes the chain's.
+            // the project's chain, discarded channels): the wizard's design becomes the chain's. The
+            // conversion's design holds the project's own channels, so the kept ones keep their parameters.
             else if (notification.Message == NotificationMessage.InstantDesignerFinalizeConfiguration)
-                ((DeviceChain)notification.Parameters[notification.Parameters.Length > 2 ? 2 : 0]).FinalizeConfiguration(((DeviceChain)notification.Parameters[0]).InstantDesignerChannelManager);
+                ((DeviceChain)notification.Parameters[notification.Parameters.Length > 2 ? 2 : 0]).FinalizeConfiguration(((DeviceChain)notification.Parameters[0]).InstantDesignerChannelManager,
+                    notification.Parameters.Length > 3 ? (List<IChannel>)notification.Parameters[3] : new List<IChannel>());
         }
 
         /// <summary>
         /// Connects the current chain to an address in the connect argument's form (a network
-        /// address, or "COM3,115200,1") and brings it online.
+        /// address, or "COM3,115200,1") and brings it online; the address becomes the chain's DesignDevice.
         /// </summary>
         public CommPortImpl ConnectToAddress(string address)
         {
+            CurrentDeviceChain.DesignDevice = address;
             CurrentDeviceChain.Connect(new CommandLineConnectParser(address));
             return CurrentDeviceChain.CommPort;
         }

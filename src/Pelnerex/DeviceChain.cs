@@ -495,22 +495,23 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// The connect argument (an address or a serial port) of the device the Instant Designer
-        /// sends its design to; null to work offline.
+        /// The connect argument (an address or a serial port) of the device the chain was connected
+        /// to or the Instant Designer sends its design to; null to work offline.
         /// </summary>
         public string DesignDevice;
 
         /// <summary>
         /// Makes a wizard's design this chain's: its devices, channels and groups, mapped to the
-        /// devices, with their system events. The channels are announced as added; with a device
-        /// chosen the chain connects, and going online sends the design.
+        /// devices, with their system events; the discarded channels are removed. The channels are
+        /// announced as added; with a device chosen the chain connects, and going online sends the design.
         /// </summary>
-        public void FinalizeConfiguration(IChannelManager design)
+        public void FinalizeConfiguration(IChannelManager design, List<IChannel> discarded)
         {
             List<SerendipityDevice> chosen = design.Devices.Cast<SerendipityDevice>().ToList();
             devices.Clear();
             devices.AddRange(chosen);
             channelManager.Init(design.Channels, design.ChannelGroups, devices, this);
+            discarded.ForEach(channel => channelManager.RequestRemoveChannel(channel.Name));
             channelManager.MapChannelsToDevices();
             IChannel last = design.Channels.LastOrDefault();
             foreach (IChannel channel in design.Channels)

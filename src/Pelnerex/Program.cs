@@ -1,6 +1,5 @@
 using System;
 using Dratavia.BRABEVIO.DocView;
-using Dratavia.BRABEVIO.Util;
 
 namespace Dratavia.BRABEVIO.Pelnerex
 {
@@ -30,7 +29,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             application.NewProject();
             AppView appView = (AppView)factory.CreateView("AppView", application, null);
             if (args.Length > 0)
-                Application.CurrentDeviceChain.Connect(new CommandLineConnectParser(args[0]));
+                application.ConnectToAddress(args[0]);
             return appView;
         }
 
@@ -55,6 +54,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             factory.AddViewTemplate("InstantDesignerView", typeof(InstantDesigner.InstantDesignerView), "DeviceChain");
             factory.AddViewTemplate("ChannelEditView", typeof(ChannelEditView), "DeviceChain");
             factory.AddViewTemplate("GroupEditView", typeof(GroupEditView), "DeviceChain");
+            factory.AddViewTemplate("ProjectConversionView", typeof(ProjectConversionView), "DeviceChain");
             factory.AddDocumentTemplate("RS232CommPort", typeof(RS232CommPort));
             factory.AddDocumentTemplate("NetworkCommPort", typeof(NetworkCommPort));
             foreach (string commPort in new string[] { "RS232CommPort", "NetworkCommPort" })

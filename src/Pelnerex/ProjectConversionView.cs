@@ -104,7 +104,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     // The wizard starts from the original project's channels, groups and devices.
                     device.InstantDesignerChannelManager.Init(originalDeviceChain.ChannelManager.Channels,
                         originalDeviceChain.ChannelManager.ChannelGroups,
-                        originalDeviceChain.Devices,
+                        originalDeviceChain.Devices.ConvertAll(d => new Devices.SerendipityDevice(d.DeviceType, d.PluginType, d.BusID)),
                         originalDeviceChain);
                     // Hide the current page, return to the first page and show it again, so the
                     // devices page is built from the channel manager that was just initialized.

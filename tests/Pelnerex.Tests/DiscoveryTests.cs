@@ -16,9 +16,9 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
         /// <summary>
         /// Starts the stand-in on free TCP and UDP ports; its output lines go to lines.
         /// </summary>
-        private static Process StandIn(BlockingCollection<string> lines)
+        internal static Process StandIn(BlockingCollection<string> lines, string units = "C12")
         {
-            Process standIn = Process.Start(new ProcessStartInfo("mono", "DeviceStandIn.exe 0 0") { UseShellExecute = false,
+            Process standIn = Process.Start(new ProcessStartInfo("mono", "DeviceStandIn.exe 0 0 " + units) { UseShellExecute = false,
                 RedirectStandardOutput = true, RedirectStandardInput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
             new Thread(delegate() { for (string line; (line = standIn.StandardOutput.ReadLine()) != null; ) lines.Add(line); }) { IsBackground = true }.Start();
             return standIn;

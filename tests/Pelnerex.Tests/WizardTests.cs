@@ -18,7 +18,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
         private static readonly VirtualChannelDefinition Phone = new VirtualChannelDefinition("Phone", VirtualChannelType.Mono,
             new[] { PhysicalChannelType.AnalogLocalPhoneCheck, PhysicalChannelType.AnalogTelecomPhoneCheck }, SignalClass.AnalogTelephone, SignalInput.Telephone, SignalOutput.Telephone, 0f, 0f, null);
 
-        private static T Field<T>(object owner, string name)
+        internal static T Field<T>(object owner, string name)
         {
             for (System.Type type = owner.GetType(); ; type = type.BaseType)
             {
@@ -31,7 +31,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
         /// <summary>
         /// Closes the next message box once it shows.
         /// </summary>
-        private static void CloseNextMessageBox()
+        internal static void CloseNextMessageBox()
         {
             Timer timer = new Timer();
             timer.Interval = 100;
