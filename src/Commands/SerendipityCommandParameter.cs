@@ -69,6 +69,11 @@ namespace Dratavia.BRABEVIO.Commands
         /// </summary>
         public bool HasSystemLimits { get { return (SystemLimits != null); } }
         public bool HasUserLimits { get { return (UserLimits != null); } }
+        /// <summary>
+        /// How many channel names a command of this parameter names: one for a virtual channel,
+        /// two (input, output) for the matrix, none otherwise.
+        /// </summary>
+        public int ChannelCount { get { return ChannelType == SerendipityCommandChannelType.VChannel ? 1 : ChannelType == SerendipityCommandChannelType.Matrix ? 2 : 0; } }
     }
     #endregion
 

@@ -55,11 +55,7 @@ namespace Dratavia.BRABEVIO.Commands
             if (param == null)
                 return ParseResult.CommandNotRecognized;
 
-            int expected = (param.IndicesExtents == null) ? 0 : param.IndicesExtents.Count;
-            if (param.ChannelType == SerendipityCommandChannelType.VChannel)
-                expected += 1;
-            else if (param.ChannelType == SerendipityCommandChannelType.Matrix)
-                expected += 2;
+            int expected = param.ChannelCount + ((param.IndicesExtents == null) ? 0 : param.IndicesExtents.Count);
             switch (command.Action)
             {
                 case SerendipityCommandAction.Set:

@@ -289,7 +289,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             if (parser.Parse(line, null, command) != ParseResult.Success || command.Action != SerendipityCommandAction.Val)
                 return;
             SerendipityCommandParameter scp = SerendipityCommandParameters.Instance.GetParameter(command.CommandName);
-            int channelCount = scp.ChannelType == SerendipityCommandChannelType.VChannel ? 1 : scp.ChannelType == SerendipityCommandChannelType.Matrix ? 2 : 0;
+            int channelCount = scp.ChannelCount;
             List<int> indices = new List<int>();
             for (int i = channelCount; i < command.Tokens.Count - 1; i++)
                 indices.Add(InvariantCultureFormat.ParseInt(command.Tokens[i].Value));
@@ -335,8 +335,11 @@ namespace Dratavia.BRABEVIO.Pelnerex
             if (channelNames.Count == 0)
                 return AttributeStore;
             if (channelNames.Count == 2)
-                return matrix[channelNames[0], channelNames[1]] == null ? null : matrix[channelNames[0], channelNames[1]].AttributeStore;
-            IChannel channel = channelNames.Count == 1 ? AllChannels.FirstOrDefault(ch => ch.Name == channelNames[0]) : null;
+            {
+                MatrixCrosspoint crosspoint = matrix[channelNames[0], channelNames[1]];
+                return crosspoint == null ? null : crosspoint.AttributeStore;
+            }
+            IChannel channel = channelManager.LookupChannel(channelNames[0]);
             return channel == null ? null : channel.AttributeStore;
         }
 

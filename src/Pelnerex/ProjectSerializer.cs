@@ -264,7 +264,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             List<string> args = new List<string>(command.Channels);
             args.AddRange(command.Indices.Select(InvariantCultureFormat.IntToString));
             args.AddRange(command.Tokens.Select(token => token.Value));
-            int channelCount = param.ChannelType == SerendipityCommandChannelType.VChannel ? 1 : param.ChannelType == SerendipityCommandChannelType.Matrix ? 2 : 0;
+            int channelCount = param.ChannelCount;
             int indexCount = param.IndicesExtents == null ? 0 : param.IndicesExtents.Count;
             string[] values = new string[presetAttributes.Length];
             values[0] = command.Action.ToString().ToLowerInvariant();

@@ -156,7 +156,7 @@ namespace DeviceStandIn
                 throw new FormatException(param.ReadWriteMode.ToString());
             List<SerendipityCommandToken> args = command.Tokens;
             bool hasValue = action == SerendipityCommandAction.Set || action == SerendipityCommandAction.Inc || action == SerendipityCommandAction.Dec;
-            int channelCount = param.ChannelType == SerendipityCommandChannelType.VChannel ? 1 : param.ChannelType == SerendipityCommandChannelType.Matrix ? 2 : 0;
+            int channelCount = param.ChannelCount;
             string key = command.CommandName + " " + command.Limit;
             for (int i = 0; i < args.Count - (hasValue ? 1 : 0); i++)
             {

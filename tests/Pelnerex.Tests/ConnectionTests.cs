@@ -41,15 +41,13 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
         [Fact]
         public void ConnectArgumentLinksTheChainToTheStandInBothWays()
         {
-            Process standIn = Process.Start(new ProcessStartInfo("mono", "DeviceStandIn.exe 0") { UseShellExecute = false,
-                RedirectStandardOutput = true, RedirectStandardInput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+            BlockingCollection<string> output = new BlockingCollection<string>();
+            Process standIn = DiscoveryTests.StandIn(output);
             RegistryPersistence connect = new RegistryPersistence(Application.SettingsRegKeyBase + @"\Connect");
             try
             {
-                connect.AddSetting("TcpPort", standIn.StandardOutput.ReadLine().Split(':')[1]);
+                connect.AddSetting("TcpPort", Next(output).Split(':')[1]);
                 connect.SaveSettings();
-                BlockingCollection<string> output = new BlockingCollection<string>();
-                new Thread(delegate() { string l; while ((l = standIn.StandardOutput.ReadLine()) != null) output.Add(l); }) { IsBackground = true }.Start();
                 Program.Start(new string[0]);
                 DeviceChain chain = Application.CurrentDeviceChain;
                 chain.ChannelManager.AddDevice(SerendipityDeviceDescription.Find("C8"));

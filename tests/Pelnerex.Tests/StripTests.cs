@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
@@ -150,12 +151,12 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
         [Fact]
         public void StandInsMeterDataReachesTheStripsThroughTheChain()
         {
-            Process standIn = Process.Start(new ProcessStartInfo("mono", "DeviceStandIn.exe 0") { UseShellExecute = false,
-                RedirectStandardOutput = true, WorkingDirectory = System.AppDomain.CurrentDomain.BaseDirectory });
+            BlockingCollection<string> output = new BlockingCollection<string>();
+            Process standIn = DiscoveryTests.StandIn(output);
             RegistryPersistence connect = new RegistryPersistence(Application.SettingsRegKeyBase + @"\Connect");
             try
             {
-                connect.AddSetting("TcpPort", standIn.StandardOutput.ReadLine().Split(':')[1]);
+                connect.AddSetting("TcpPort", ConnectionTests.Next(output).Split(':')[1]);
                 connect.SaveSettings();
                 Form view = OpenAutomixer("Mic 1", "Mic 2");
                 Application.CurrentDeviceChain.ChannelManager.LookupChannel("Mic 2").AttributeStore.SetValue("mute", true);
