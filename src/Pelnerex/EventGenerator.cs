@@ -78,8 +78,9 @@ namespace Dratavia.BRABEVIO.Pelnerex
             {
                 bool createdCallActiveEvents;
                 events.AddRange(HDXCodecEvents.CreateHDXCodecEvents(chain, codec.CompositeDevice, codec.BusID, ampName, inc, dec, out createdCallActiveEvents));
-                HDXCodecEvents.SetHDXCodecAmplifierLimits(amp, true);
             }
+            if (codecs.Count > 0)
+                HDXCodecEvents.SetHDXCodecAmplifierLimits(amp, true);
             foreach (VirtualChannel remote in channels.Where(vc => PhysicalChannel.IsRemoteControl(vc.PhysicalChannelType)))
                 events.AddRange(HDXRemoteEvents.CreateHDXRemoteEvents(remote.Name, Application.MicsGroupName, string.Empty, ampName, phoneOuts.FirstOrDefault() ?? string.Empty));
             foreach (string phoneOut in phoneOuts)
