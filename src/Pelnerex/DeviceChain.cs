@@ -209,6 +209,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 commPort.AttributeStore.SetValue("PortName", connect.SerialPort);
                 commPort.AttributeStore.SetValue("BaudRate", connect.BaudRate);
                 commPort.AttributeStore.SetValue("FlowControl", connect.FlowControl);
+                ((RS232CommPort)commPort).SetFlushDataOnNextConnect();
             }
             else
             {
