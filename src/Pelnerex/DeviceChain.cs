@@ -400,8 +400,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     break;
                 case NotificationMessage.ChannelRemoved:
                 case NotificationMessage.ChannelGroupRemoved:
-                    if (channelManager.LookupChannel((string)p[0]) == null)
-                        matrix.RemoveCrosspoints((string)p[0]);
+                case NotificationMessage.ChannelGroupRemovedChannel:
+                    matrix.RemoveCrosspoints(channelManager);
                     break;
                 case NotificationMessage.ChannelRenamed:
                 case NotificationMessage.ChannelGroupRenamed:
@@ -508,9 +508,19 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// Makes a wizard's design this chain's: its devices, channels and groups, mapped to the
         /// devices, with their system events; the discarded channels are removed. The channels are
         /// announced as added; with a device chosen the chain connects, and going online sends the design.
+        /// Online, the devices first drop the old design (groups, channels, events) and the link is
+        /// closed, so the changes made here reach them only as the new design.
         /// </summary>
         public void FinalizeConfiguration(IChannelManager design, List<IChannel> discarded)
         {
+            if (DesignDevice != null && commPort != null && commPort.Online)
+            {
+                SendCommands(channelManager.ChannelGroups.Select(group => CommandText("vcgundef", group.Name)).Concat(channelManager.Channels.Select(vc => CommandText("vcundef", vc.Name)))
+                    .Concat(events.Select(evt => CommandText("evtundef", evt.Name))).ToArray());
+                commPort.StartTransport(false);
+                factory.DestroyDocument(commPort);
+                commPort = null;
+            }
             List<SerendipityDevice> chosen = design.Devices.Cast<SerendipityDevice>().ToList();
             devices.Clear();
             devices.AddRange(chosen);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dratavia.BRABEVIO.Commands;
@@ -48,10 +49,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// between its devices; per HDX codec its volume and call state events (and the
         /// amplifier's fader limits); per IR remote its key events; per phone line its call
         /// events; with a codec or a phone the active call count presets. Events and presets the
-        /// chain lacks are stored in it and sent to the devices.
+        /// chain lacks are stored in it and sent to the devices. The chain's system events are set
+        /// aside meanwhile, so all are made again: one of the same name replaces an old one that
+        /// differs, and one no longer made is removed.
         /// </summary>
         public static void GenerateSystemEvents(DeviceChain chain)
         {
+            List<SerendipityEvent> old = chain.Events.Where(evt => evt.Name.StartsWith(SystemEventNamePrefix)).ToList();
+            chain.Events.RemoveAll(old.Contains);
             List<VirtualChannel> channels = chain.ChannelManager.Channels.OfType<VirtualChannel>().ToList();
             VirtualChannel amp = channels.FirstOrDefault(vc => vc.SignalClass == SignalClass.ExternalAmplifier || vc.SignalClass == SignalClass.InternalAmplifier);
             string ampName = amp == null ? string.Empty : amp.Name;
@@ -85,10 +90,14 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 events.AddRange(HDXRemoteEvents.CreateHDXRemoteEvents(remote.Name, Application.MicsGroupName, string.Empty, ampName, phoneOuts.FirstOrDefault() ?? string.Empty));
             foreach (string phoneOut in phoneOuts)
                 events.AddRange(CLinkCallActiveEvents.CreateLocalCallActiveEvents(chain, phoneOut, inc, dec));
+            Func<SerendipityEvent, bool> unchanged = evt => old.Any(o => o.Name == evt.Name) && old.All(o => o.Name != evt.Name || o.Matches(evt));
+            foreach (string name in old.Select(evt => evt.Name).Distinct().Where(name => !events.Any(evt => evt.Name == name && unchanged(evt))))
+                chain.SendRemoveEvent(name);
             foreach (SerendipityEvent evt in events.Where(evt => !chain.ChannelManager.EventsContainsMatch(evt)))
             {
                 chain.Events.Add(evt);
-                chain.SendCommand(evt.CommandString);
+                if (!unchanged(evt))
+                    chain.SendCommand(evt.CommandString);
             }
         }
     }

@@ -78,13 +78,16 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Removes every crosspoint of the channel, as row or as column.
+        /// Removes each crosspoint whose row or column is no longer a row or column channel or
+        /// group of the manager (IsMatrixChannel, as CreateCrosspoints): a removed channel or group,
+        /// or a group that lost all its channels.
         /// </summary>
-        public void RemoveCrosspoints(string channelName)
+        public void RemoveCrosspoints(IChannelManager chanMgr)
         {
             foreach (Tuple<string, string> key in new List<Tuple<string, string>>(crosspoints.Keys))
             {
-                if (key.Item1 == channelName || key.Item2 == channelName)
+                IChannel row = chanMgr.LookupChannel(key.Item1), column = chanMgr.LookupChannel(key.Item2);
+                if (row == null || column == null || !IsMatrixChannel(row, true) || !IsMatrixChannel(column, false))
                     crosspoints.Remove(key);
             }
         }

@@ -89,6 +89,9 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             try
             {
                 AddDesign(Application.CurrentDeviceChain.ChannelManager);
+                Application.CurrentDeviceChain.ChannelManager.RequestRemoveChannelFromGroup("Mics", "Table Mic 1", true);
+                Assert.Null(Application.CurrentDeviceChain.Matrix["Mics", "Recording 1"]);
+                string[] crosspoints = Application.CurrentDeviceChain.Matrix.Crosspoints.Select(c => c.RowName + "/" + c.ColumnName).OrderBy(n => n).ToArray();
                 MatrixCrosspoint crosspoint = Application.CurrentDeviceChain.Matrix["Program Audio 1", "Recording 1"];
                 crosspoint.AttributeStore.SetValue("matrix_gain", -3f);
                 crosspoint.Mute = true;
@@ -96,6 +99,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 Assert.Null(AppView.Application.SaveProject(Application.CurrentProject, path));
                 Assert.Null(AppView.Application.OpenProject(path));
                 DeviceChain chain = Application.CurrentDeviceChain;
+                Assert.Equal(crosspoints, chain.Matrix.Crosspoints.Select(c => c.RowName + "/" + c.ColumnName).OrderBy(n => n).ToArray());
                 Assert.Equal(new object[] { -3f, true }, new[] { "matrix_gain", "matrix_mute" }.Select(chain.Matrix["Program Audio 1", "Recording 1"].AttributeStore.GetValue));
                 Assert.Contains("set matrix_gain \"Program Audio 1\" \"Recording 1\" -3", ProjectSerializer.CommandsFromPresetXml(chain.Presets.GetPreset("All").Xml));
             }

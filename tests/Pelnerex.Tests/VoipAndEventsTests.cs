@@ -65,6 +65,15 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             Assert.Equal(30, chain.Events.Count);
             Assert.Equal(2, chain.Presets.Count);
             Assert.DoesNotContain(chain.Sent, c => c.StartsWith("evtdef") || c.StartsWith("evtundef"));
+
+            mgr.RequestRemoveChannel("Phone 1 Out");
+            mgr.RequestRenameChannel("Amplifier 1", "Amp");
+            chain.Sent.Clear();
+            EventGenerator.GenerateSystemEvents(chain);
+            Assert.Equal(chain.Events.Count, chain.Events.Select(evt => evt.Name).Distinct().Count());
+            Assert.DoesNotContain(chain.Events, evt => evt.CommandString.Contains("Phone 1 Out"));
+            Assert.Equal(new[] { "evtundef \"_Phone 1 Out Call Connect\"", "evtundef \"_Phone 1 Out Call Disconnect\"" }, chain.Sent.Where(c => c.Contains("Phone 1 Out")));
+            Assert.Contains("evtdef \"_IR 1 Vol Up Held\" param ir_key_held \"IR 1\" equals \"59\" exec \"inc fader \\\"Amp\\\" 1\"", chain.Sent);
         }
 
         [Fact]
