@@ -198,11 +198,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         public void Connect(CommandLineConnectParser connect)
         {
-            if (commPort != null)
-            {
-                commPort.StartTransport(false);
-                factory.DestroyDocument(commPort);
-            }
+            CloseLink();
             commPort = (CommPortImpl)factory.CreateDocument(connect.IsSerial ? "RS232CommPort" : "NetworkCommPort", this);
             if (connect.IsSerial)
             {
@@ -228,6 +224,19 @@ namespace Dratavia.BRABEVIO.Pelnerex
             commPort.ReceivedMeterData += delegate(ICommPort sender, byte[] data, int length) { ApplyMeterData(data); };
             meterTimer.Interval = commPort.MeterPeriod;
             StartTransports(true);
+        }
+
+        /// <summary>
+        /// Closes the chain's comm port, if it has one, and drops it.
+        /// </summary>
+        private void CloseLink()
+        {
+            if (commPort != null)
+            {
+                commPort.StartTransport(false);
+                factory.DestroyDocument(commPort);
+                commPort = null;
+            }
         }
 
         /// <summary>
@@ -517,9 +526,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             {
                 SendCommands(channelManager.ChannelGroups.Select(group => CommandText("vcgundef", group.Name)).Concat(channelManager.Channels.Select(vc => CommandText("vcundef", vc.Name)))
                     .Concat(events.Select(evt => CommandText("evtundef", evt.Name))).ToArray());
-                commPort.StartTransport(false);
-                factory.DestroyDocument(commPort);
-                commPort = null;
+                CloseLink();
             }
             List<SerendipityDevice> chosen = design.Devices.Cast<SerendipityDevice>().ToList();
             devices.Clear();
