@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -88,7 +89,16 @@ namespace Dratavia.BRABEVIO.Data
         {
             Control control = owner as Control;
             if (control != null && control.IsHandleCreated && control.InvokeRequired)
-                control.BeginInvoke(work);
+            {
+                try
+                {
+                    control.BeginInvoke(work);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The window was destroyed meanwhile: there is nothing left to show the change on.
+                }
+            }
             else
                 work();
         }

@@ -147,6 +147,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             foreach (IDocument doc in Children.Values.Where(doc => doc is Project && doc != project).ToList())
             {
+                foreach (DeviceChain chain in ((Project)doc).DeviceChains.Values.OfType<DeviceChain>())
+                    chain.UndefineDesign();
                 ((Project)doc).StartAllTransports(false);
                 factory.DestroyDocument(doc);
             }

@@ -94,14 +94,31 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// Opens (in the background) or closes the link.
+        /// Opens (in the background) or closes the link; a closed link is offline at once.
         /// </summary>
         public void StartTransport(bool start)
         {
             if (start)
                 onlineTransport.OpenAsync();
             else
+            {
+                AttributeStore.SetValue("Online", false);
                 onlineTransport.Close();
+            }
+        }
+
+        /// <summary>
+        /// Sends "ping" and waits, at most five seconds, for its answer: the devices answer in order,
+        /// so then they have read all that was sent before it.
+        /// </summary>
+        public void WaitForAnswers()
+        {
+            ManualResetEvent answered = new ManualResetEvent(false);
+            CommandTransmitEvent ping = delegate(ICommPort sender, string line, CommPortControl control) { if (line == "ping") answered.Set(); };
+            ReceivedCommand += ping;
+            SendCommand("ping");
+            answered.WaitOne(5000);
+            ReceivedCommand -= ping;
         }
 
         public void SendCommand(string command)

@@ -219,7 +219,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             commPort.AttributeStore.AttributeChanged += delegate(IAttributeStore store, IAttribute att, bool isDeviceUpdate)
             {
                 if (att.Name == "Online")
-                    factory.InvokeTarget.BeginInvoke(new Action<bool>(OnlineChanged), (bool)att.Value.PrimitiveValue);
+                    factory.InvokeTarget.BeginInvoke(new Action<bool, string>(OnlineChanged), (bool)att.Value.PrimitiveValue, (string)store.GetValue("SettingsText"));
             };
             commPort.ReceivedMeterData += delegate(ICommPort sender, byte[] data, int length) { ApplyMeterData(data); };
             meterTimer.Interval = commPort.MeterPeriod;
@@ -249,16 +249,17 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
-        /// On going online the design is sent to the devices; both changes are announced.
+        /// On going online the design is sent to the devices; both changes are announced with the
+        /// settings of the port that changed.
         /// </summary>
-        private void OnlineChanged(bool online)
+        private void OnlineChanged(bool online, string settings)
         {
             meterTimer.Enabled = online;
             if (online)
                 SendDesign();
             SendNotify(NotificationMessage.DeviceChainOnlineStatus, new object[] { this, online });
             SendNotify(NotificationMessage.SystemMessage, new object[] { new SystemMessage(
-                (online ? "Online: " : "Offline: ") + commPort.AttributeStore.GetValue("SettingsText")) });
+                (online ? "Online: " : "Offline: ") + settings) });
         }
 
         /// <summary>
@@ -508,6 +509,20 @@ namespace Dratavia.BRABEVIO.Pelnerex
         }
 
         /// <summary>
+        /// Online, has the devices drop the design (groups, channels, events), then closes and drops
+        /// the link once they have answered what was sent.
+        /// </summary>
+        public void UndefineDesign()
+        {
+            if (commPort == null || !commPort.Online)
+                return;
+            SendCommands(channelManager.ChannelGroups.Select(group => CommandText("vcgundef", group.Name)).Concat(channelManager.Channels.Select(vc => CommandText("vcundef", vc.Name)))
+                .Concat(events.Select(evt => CommandText("evtundef", evt.Name))).ToArray());
+            commPort.WaitForAnswers();
+            CloseLink();
+        }
+
+        /// <summary>
         /// The connect argument (an address or a serial port) of the device the chain was connected
         /// to or the Instant Designer sends its design to; null to work offline.
         /// </summary>
@@ -517,17 +532,13 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// Makes a wizard's design this chain's: its devices, channels and groups, mapped to the
         /// devices, with their system events; the discarded channels are removed. The channels are
         /// announced as added; with a device chosen the chain connects, and going online sends the design.
-        /// Online, the devices first drop the old design (groups, channels, events) and the link is
-        /// closed, so the changes made here reach them only as the new design.
+        /// With a device chosen, the devices first drop the old design (UndefineDesign), so the
+        /// changes made here reach them only as the new design.
         /// </summary>
         public void FinalizeConfiguration(IChannelManager design, List<IChannel> discarded)
         {
-            if (DesignDevice != null && commPort != null && commPort.Online)
-            {
-                SendCommands(channelManager.ChannelGroups.Select(group => CommandText("vcgundef", group.Name)).Concat(channelManager.Channels.Select(vc => CommandText("vcundef", vc.Name)))
-                    .Concat(events.Select(evt => CommandText("evtundef", evt.Name))).ToArray());
-                CloseLink();
-            }
+            if (DesignDevice != null)
+                UndefineDesign();
             List<SerendipityDevice> chosen = design.Devices.Cast<SerendipityDevice>().ToList();
             devices.Clear();
             devices.AddRange(chosen);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -73,6 +75,57 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 standIn.Kill();
                 connect.AddSetting("TcpPort", string.Empty);
                 connect.SaveSettings();
+                DocViewFactory.Instance.Destroy();
+            }
+        }
+
+        [Fact]
+        public void AProjectOpenedWhileOnlineLeavesOnTheDevicesOnlyItsDesign()
+        {
+            BlockingCollection<string> output = new BlockingCollection<string>();
+            Process standIn = DiscoveryTests.StandIn(output);
+            RegistryPersistence connect = new RegistryPersistence(Application.SettingsRegKeyBase + @"\Connect");
+            string path = System.IO.Path.GetTempFileName();
+            VirtualChannelDefinition mic = new VirtualChannelDefinition("Mic", VirtualChannelType.Mono, new[] { PhysicalChannelType.Reserved },
+                SignalClass.MicrophoneWired, SignalInput.TableMicrophone, SignalOutput.None, 0f, 0f, null);
+            try
+            {
+                connect.AddSetting("TcpPort", Next(output).Split(':')[1]);
+                connect.SaveSettings();
+                Program.Start(new string[0]);
+                Application app = AppView.Application;
+                foreach (int mics in new[] { 2, 3 })
+                {
+                    Application.CurrentDeviceChain.ChannelManager.AddDevice(SerendipityDeviceDescription.Find("C12"));
+                    Application.CurrentDeviceChain.ChannelManager.RequestAddChannel(mic, mics);
+                    Application.CurrentDeviceChain.ChannelManager.RequestAddChannelGroup("Mics", true, new List<string> { "Mic " + mics });
+                    if (mics == 2)
+                    {
+                        Assert.Null(app.SaveProject(Application.CurrentProject, path));
+                        app.NewProject();
+                    }
+                }
+                bool online = false;
+                app.Notify += delegate(INotification n) { online |= n.Message == NotificationMessage.DeviceChainOnlineStatus && (bool)n.Parameters[1]; };
+                app.ConnectToAddress("127.0.0.1");
+                Until(() => online);
+                online = false;
+                Assert.Null(app.OpenProject(path));
+                Until(() => online);
+                List<string> lines = new List<string>();
+                Application.CurrentDeviceChain.CommPort.SendCommand("vcglist \"Mics\"");
+                Application.CurrentDeviceChain.CommPort.SendCommand("get fader \"Mic 3\"");
+                Until(delegate() { for (string line; output.TryTake(out line); ) lines.Add(line); return lines.Any(line => line.StartsWith("client: get fader")); });
+                Assert.DoesNotContain(lines, line => line.Contains("error NameInUse"));
+                Assert.Contains("client: vcglist \"Mics\"  ->  vcglist \"Mics\" \"Mic 2\"", lines);
+                Assert.Contains(lines, line => line.StartsWith("client: get fader \"Mic 3\"  ->  error UnknownChannel"));
+            }
+            finally
+            {
+                standIn.Kill();
+                connect.AddSetting("TcpPort", string.Empty);
+                connect.SaveSettings();
+                System.IO.File.Delete(path);
                 DocViewFactory.Instance.Destroy();
             }
         }
