@@ -429,10 +429,13 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// <summary>
         /// Sends a changed attribute as its command, unless the change came from the device or
         /// the attribute is not sent. A changed "name" of a channel or group asks the manager to
-        /// rename it, and is put back when that is refused.
+        /// rename it, and is put back when that is refused. Any change of a channel or group
+        /// repaints the matrix, which shows their faders and mutes.
         /// </summary>
         internal void ChannelAttributeChanged(IAttributeStore store, IAttribute att, bool isDeviceUpdate)
         {
+            if (store != AttributeStore && AllChannels.Any(ch => ch.AttributeStore == store))
+                SendNotify(NotificationMessage.MatrixInvalidate, new object[0]);
             if (isDeviceUpdate || att.IsFlagSet(AttributeFlag.DoNotSend))
                 return;
             IChannel channel = att.Name == "name" ? AllChannels.FirstOrDefault(ch => ch.AttributeStore == store) : null;
