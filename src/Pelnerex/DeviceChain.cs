@@ -434,11 +434,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </summary>
         internal void ChannelAttributeChanged(IAttributeStore store, IAttribute att, bool isDeviceUpdate)
         {
-            if (store != AttributeStore && AllChannels.Any(ch => ch.AttributeStore == store))
+            IChannel changed = store == AttributeStore ? null : AllChannels.FirstOrDefault(ch => ch.AttributeStore == store);
+            if (changed != null)
                 SendNotify(NotificationMessage.MatrixInvalidate, new object[0]);
             if (isDeviceUpdate || att.IsFlagSet(AttributeFlag.DoNotSend))
                 return;
-            IChannel channel = att.Name == "name" ? AllChannels.FirstOrDefault(ch => ch.AttributeStore == store) : null;
+            IChannel channel = att.Name == "name" ? changed : null;
             if (channel == null)
             {
                 string command = att.GenerateDeviceCommandString();
