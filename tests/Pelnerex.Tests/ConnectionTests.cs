@@ -86,8 +86,6 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             Process standIn = DiscoveryTests.StandIn(output);
             RegistryPersistence connect = new RegistryPersistence(Application.SettingsRegKeyBase + @"\Connect");
             string path = System.IO.Path.GetTempFileName();
-            VirtualChannelDefinition mic = new VirtualChannelDefinition("Mic", VirtualChannelType.Mono, new[] { PhysicalChannelType.Reserved },
-                SignalClass.MicrophoneWired, SignalInput.TableMicrophone, SignalOutput.None, 0f, 0f, null);
             try
             {
                 connect.AddSetting("TcpPort", Next(output).Split(':')[1]);
@@ -97,7 +95,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 foreach (int mics in new[] { 2, 3 })
                 {
                     Application.CurrentDeviceChain.ChannelManager.AddDevice(SerendipityDeviceDescription.Find("C12"));
-                    Application.CurrentDeviceChain.ChannelManager.RequestAddChannel(mic, mics);
+                    Application.CurrentDeviceChain.ChannelManager.RequestAddChannel(ConversionTests.Mic, mics);
                     Application.CurrentDeviceChain.ChannelManager.RequestAddChannelGroup("Mics", true, new List<string> { "Mic " + mics });
                     if (mics == 2)
                     {

@@ -13,7 +13,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
 {
     public class ConversionTests
     {
-        private static readonly VirtualChannelDefinition Mic = new VirtualChannelDefinition("Mic", VirtualChannelType.Mono, new[] { PhysicalChannelType.Reserved },
+        internal static readonly VirtualChannelDefinition Mic = new VirtualChannelDefinition("Mic", VirtualChannelType.Mono, new[] { PhysicalChannelType.Reserved },
             SignalClass.MicrophoneWired, SignalInput.TableMicrophone, SignalOutput.None, 0f, 0f, null);
 
         private static DeviceChain TwelveMicsOnAC16()
