@@ -143,10 +143,14 @@ namespace Dratavia.BRABEVIO.Commands
                 return false;
 
             XmlStreamReader streamReader = new XmlStreamReader(fstream);
-            // An exception while parsing skips the Close below and leaves the file open.
-            ReadFromXml(streamReader, null);
-
-            fstream.Close();
+            try
+            {
+                ReadFromXml(streamReader, null);
+            }
+            finally
+            {
+                fstream.Close();
+            }
             return true;
         }
 

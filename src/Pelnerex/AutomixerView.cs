@@ -636,7 +636,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             deviceChain.ViewMeterRegistry.UpdateMeterSet(this, this.scrollablePanelGrid1.PanelGrid.DetermineVisibleMeters());
         }
 
-        protected void CreateInputSubPanels(ChannelPanel panel, Font subPanelFont, PanelGrid panelGrid, Color panelBackColor, Color subPanelBackColor, Color subPanelCaptionForeColor, Color subPanelCaptionBackColor, IChannel channel)
+        protected void CreateInputSubPanels(ChannelPanel panel, Font subPanelFont, PanelGrid panelGrid, Color panelBackColor, Color subPanelBackColor, Color subPanelCaptionBackColor, Color subPanelCaptionForeColor, IChannel channel)
         {
             ChannelSubPanel subPanel;
             Bitmap bitmap = null;

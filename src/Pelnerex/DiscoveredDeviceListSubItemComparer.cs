@@ -28,7 +28,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
 			// if this is a bus, then sort on the bus ID not the device name from the BusName property
 			// exploit the fact that discovereddevice that are parent-less are Busses
-			if(lviX.Item.ParentItem.ParentItem != null && lviY.Item.ParentItem.ParentItem != null) {
+			if(lviX.Item.ParentItem != null && lviX.Item.ParentItem.ParentItem != null &&
+				lviY.Item.ParentItem != null && lviY.Item.ParentItem.ParentItem != null) {
 				DiscoveredDevice lhs = lviX.Item.Tag as DiscoveredDevice;
 				DiscoveredDevice rhs = lviY.Item.Tag as DiscoveredDevice;
 

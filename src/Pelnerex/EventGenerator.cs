@@ -87,7 +87,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             if (codecs.Count > 0)
                 HDXCodecEvents.SetHDXCodecAmplifierLimits(amp, true);
             foreach (VirtualChannel remote in channels.Where(vc => PhysicalChannel.IsRemoteControl(vc.PhysicalChannelType)))
-                events.AddRange(HDXRemoteEvents.CreateHDXRemoteEvents(remote.Name, Application.MicsGroupName, string.Empty, ampName, phoneOuts.FirstOrDefault() ?? string.Empty));
+                events.AddRange(HDXRemoteEvents.CreateHDXRemoteEvents(remote.Name, Application.MicsGroupName, string.Format("{0} Preset", remote.Name), ampName, phoneOuts.FirstOrDefault() ?? string.Empty));
             foreach (string phoneOut in phoneOuts)
                 events.AddRange(CLinkCallActiveEvents.CreateLocalCallActiveEvents(chain, phoneOut, inc, dec));
             Func<SerendipityEvent, bool> unchanged = evt => old.Any(o => o.Name == evt.Name) && old.All(o => o.Name != evt.Name || o.Matches(evt));

@@ -274,8 +274,8 @@ namespace Dratavia.BRABEVIO.Pelnerex {
 		};
 			
 		/// <summary>
-		/// micsGroup and irPreset are accepted but never used, since no table entry maps to
-		/// MicsGroup, and preset entries build their name from irRemoteChannel.
+		/// micsGroup is accepted but never used, since no table entry maps to MicsGroup. Preset
+		/// entries recall irPreset.
 		/// </summary>
 		public static SerendipityEvent[] CreateHDXRemoteEvents(string irRemoteChannel, string micsGroup, string irPreset, string ampChannel, string phoneOutChannel) {
 			// Builds one event per entry in eventDefs, in table order, each named with the system
@@ -293,11 +293,9 @@ namespace Dratavia.BRABEVIO.Pelnerex {
 
 				// Determine the parameter that we're going to use for our action statement
 				switch (def.PresetName) {
-					// Any entry whose PresetName is not None recalls the preset named after the
-					// remote channel, for example "IR1 Preset" for channel "IR1". The irPreset
-					// argument is never used to build this name.
+					// Any entry whose PresetName is not None recalls the given preset.
 					default:
-						eventAction = new RunPresetEventAction(string.Format("{0} Preset", irRemoteChannel));
+						eventAction = new RunPresetEventAction(irPreset);
 						break;
 					case HDXRemoteEventParameter.None:	// cmd action
 					{

@@ -30,6 +30,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             set 
             {
                 this.icon = value;
+                this.Invalidate();
             }
         }
     }

@@ -194,9 +194,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 else
                 {
                     // simply re-setting the command will display the value
+                    string currentValue = Value;
                     Command = Command;
                     // and subsequent value sets will update the display.
-                    Value = Value;
+                    Value = currentValue;
                 }
             }
         }
@@ -462,6 +463,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     }
                 }
             }
+            g.Dispose();
         }
 
         private void ShowText()

@@ -296,7 +296,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                                 matchCmd.Channels[0] = newName;
                                 affectedCmd = true;
                             }
-                            else if (matchCmd.CommandName.StartsWith("aec_ref") && matchCmd.Tokens[matchCmd.Tokens.Count - 1].Value == oldName)
+                            if (matchCmd.CommandName.StartsWith("aec_ref") && matchCmd.Tokens[matchCmd.Tokens.Count - 1].Value == oldName)
                             {
                                 matchCmd.Tokens[matchCmd.Tokens.Count - 1].Value = newName;
                                 affectedCmd = true;
@@ -602,7 +602,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             // Reports the entry at the cursor, not the last entry in the list, so undone entries
             // are not shown.
-            get { return (recordingQueue != null) && recordingQueue.Count > 0 ? recordingQueue[recordingQueueLength - 1].CommandString : string.Empty; }
+            get { return (recordingQueue != null) && recordingQueueLength > 0 ? recordingQueue[recordingQueueLength - 1].CommandString : string.Empty; }
         }
 
         public int CommandCount

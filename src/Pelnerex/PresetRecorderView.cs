@@ -354,8 +354,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
 		/// <summary>
 		/// If commands were recorded and the user agrees, they are saved through the name dialog.
-		/// Otherwise the recording is cancelled, including when the user declines. The position is
-		/// saved and the bindings removed before the base teardown.
+		/// Otherwise the recording is cancelled, including when the user declines or cancels the
+		/// name dialog. The position is saved and the bindings removed before the base teardown.
 		/// </summary>
 		public override void Destroy( bool closeView )
 		{
@@ -371,6 +371,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
 				MessageBoxDefaultButton.Button1))
 			{
 				QueryPresetName();
+				if (device.PresetRecorder.State != PresetRecorderState.Stopped)
+				{
+					Document.SendNotify(NotificationMessage.PresetRecorderCancel, new object[] {Document});
+				}
 			}
 			else
 			{
@@ -897,7 +901,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
 				RebuildPresetCombo(startWithCombo.SelectedValue);
 				break;
 			case NotificationMessage.PresetRenamed:
-				RenamePreset((string)notification.Parameters[1], (string)notification.Parameters[2]);
+				if (notification.Parameters[0] == Document)
+				{
+					RenamePreset((string)notification.Parameters[1], (string)notification.Parameters[2]);
+				}
 				break;
 			}
 			base.OnNotify(notification);

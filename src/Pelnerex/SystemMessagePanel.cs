@@ -41,6 +41,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             // the panel bounds.
             r.Offset(0, -1);
             e.Graphics.DrawRectangle(p, r);
+            p.Dispose();
 
             if (currentMessage != null)
             {

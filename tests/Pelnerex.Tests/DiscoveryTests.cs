@@ -103,6 +103,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
         [Theory]
         [InlineData("serendipity_firmware\nformat_version=1\n")]
         [InlineData("serendipity_firmware\nformat_version=1\nfirmware_version=2\nsupported_devices=a\nkernel_size=x\nend\n")]
+        [InlineData("serendipity_firmware\nformat_version=1\nfirmware_version=2\nsupported_devices=a\nkernel_size=5\n")]
         public void ShortOrBadHeaderAborts(string header)
         {
             NetworkCommPort port = new NetworkCommPort();

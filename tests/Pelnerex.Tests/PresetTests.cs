@@ -87,6 +87,9 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             Set(chain, "Mic 2", "mute", true);
             Note(chain, NotificationMessage.PresetRecorderUndoCommand);
             Assert.Equal("set fader \"Mic 1\" -7", chain.PresetRecorder.LastCommand);
+            Note(chain, NotificationMessage.PresetRecorderUndoCommand);
+            Assert.Equal(string.Empty, chain.PresetRecorder.LastCommand);
+            Note(chain, NotificationMessage.PresetRecorderRedoCommand);
             Note(chain, NotificationMessage.PresetRecorderRedoCommand);
             Note(chain, NotificationMessage.PresetRecorderUndoCommand);
             Note(chain, NotificationMessage.PresetRecorderPause);

@@ -134,6 +134,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 candidates.Items[0].Selected = candidates.Items[2].Selected = true;
                 add.Controls.OfType<Button>().First().PerformClick();
                 Assert.Equal(new[] { "Mic 1", "Mic 3" }, Names(view));
+                Assert.Equal(Application.InputSubPanelCaptionColor, StripsOf(view)[0].SubPanels.OfType<LevelInSubPanel>().Single().CaptionBackColor);
                 Assert.Equal(new[] { "1 - (empty)", "2 - (2 microphones)" }, combo.Items.Cast<object>().Take(2).Select(combo.GetItemText));
 
                 Find<ListView>(view, "listView1").Items[0].Selected = true;

@@ -57,6 +57,8 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             Assert.Contains("evtdef \"_CLink Mute Link 2 To 1\" param clink_mute 2 always map param clink_mute 1", chain.Sent);
             Assert.Contains("evtdef \"_HDX Codec 1 Call Active\" param clink_call_active 1 equals \"1\" run \"_Increment Active Call Count\"", chain.Sent);
             Assert.Contains("evtdef \"_IR 1 Vol Up Held\" param ir_key_held \"IR 1\" equals \"59\" exec \"inc fader \\\"Amplifier 1\\\" 1\"", chain.Sent);
+            Assert.Contains(chain.Sent, c => c.StartsWith("evtdef \"_IR 1 Preset Press\"") && c.EndsWith(" run \"IR 1 Preset\""));
+            Assert.Contains(HDXRemoteEvents.CreateHDXRemoteEvents("IR 1", "Mics", "Evening", "Amp", "Phone"), evt => evt.CommandString.EndsWith(" run \"Evening\""));
             Assert.Contains("evtdef \"_Phone 1 Out Call Disconnect\" param phone_connect \"Phone 1 Out\" equals \"0\" run \"_Decrement Active Call Count\"", chain.Sent);
             Assert.Equal(chain.Events.Count, chain.Sent.Count(c => c.StartsWith("evtdef")));
 
