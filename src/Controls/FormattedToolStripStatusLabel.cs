@@ -43,9 +43,7 @@ namespace Dratavia.BRABEVIO.Controls
 			set 
 			{ 
 				formatString = value; 
-				// Assigning Text directly skips the format, so the new setting shows only after
-				// BoundText is next assigned.
-				Text = boundText;
+				BoundText = boundText;
 			}
 		}
 
@@ -55,7 +53,7 @@ namespace Dratavia.BRABEVIO.Controls
 			set 
 			{
 				emptyTextSubstitution = value;
-				Text = boundText;
+				BoundText = boundText;
 			}
 		}
 		

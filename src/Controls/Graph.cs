@@ -408,6 +408,11 @@ namespace Dratavia.BRABEVIO.Controls
 				return;
 			}
 
+			Pen axesPen = new Pen(AxesColor);
+			Brush captionBrush = new SolidBrush(CaptionColor);
+			Pen gridPen = new Pen(GridColor);
+			Pen borderPen = new Pen(BorderColor);
+
 			try {
 				// Draw the graph background, grid and axes
 				Graphics g = pe.Graphics;
@@ -416,11 +421,6 @@ namespace Dratavia.BRABEVIO.Controls
 				float width = ClientSize.Width - originOffset.X - Padding.Left - Padding.Right;
 				float height = ClientSize.Height - originOffset.Y - Padding.Top - Padding.Bottom;
 			
-				Pen axesPen = new Pen(AxesColor);
-				Brush captionBrush = new SolidBrush(CaptionColor);
-				Pen gridPen = new Pen(GridColor);
-				Pen borderPen = new Pen(BorderColor);
-
 				g.Clear(BackgroundColor);
 
 				// Ticks are rebuilt here and not in the setters, because the scale factor depends
@@ -487,9 +487,10 @@ namespace Dratavia.BRABEVIO.Controls
 						// least as long.
 						for(int j=0; j<xGraphData[i].GetLength(0)-1; ++j) {
 
-							// A NaN start point drops only the segment leaving it. Log of zero or
-							// a negative value yields NaN or -Infinity here.
-							if(double.IsNaN(xGraphData[i][j]) || double.IsNaN(yGraphData[i][j])) {
+							// A segment is dropped when an end is NaN or infinite, which makes the sum
+							// of its ends so. Log of zero or a negative value yields NaN or -Infinity here.
+							double ends = xGraphData[i][j] + yGraphData[i][j] + xGraphData[i][j+1] + yGraphData[i][j+1];
+							if(double.IsNaN(ends) || double.IsInfinity(ends)) {
 								continue;
 							}
 
@@ -570,23 +571,21 @@ namespace Dratavia.BRABEVIO.Controls
 					}
 				}
 				if(yCaption != null && yCaption != string.Empty) {
-					// This uses the same position as the X caption, so both captions overlap when
-					// both are set.
-					g.DrawString(yCaption, Font, captionBrush, originOffset.X, height + 10 + Padding.Top);
+					g.DrawString(yCaption, Font, captionBrush, originOffset.X + Padding.Left + 5, Padding.Top);
 				}
 
 				// Draw the graph border
 				g.DrawRectangle(borderPen, 0, 0, ClientSize.Width-1, ClientSize.Height-1);
-
+			}
+			catch(Exception ex) {
+				ex.ToString();	// Eat non-fatal graph exceptions
+			}
+			finally {
 				// Clean up any GDI handles
 				axesPen.Dispose();
 				gridPen.Dispose();
 				captionBrush.Dispose();
 				borderPen.Dispose();
-			}
-			catch(Exception ex) {
-				// The resources from lines 510-513 are disposed only on the normal path.
-				ex.ToString();	// Eat non-fatal graph exceptions
 			}
 
 			// DON'T DELETE THIS!
@@ -603,8 +602,9 @@ namespace Dratavia.BRABEVIO.Controls
 
 		protected override void OnResize(EventArgs e) 
 		{
-			// Scale factors depend on client size, but only a repaint is requested here. Plot
-			// points and ticks are not recomputed.
+			// Scale factors depend on client size, so the ticks are rebuilt at the next paint. Plot
+			// points are recomputed by the caller through UpdateXData/UpdateYData.
+			xTicksNeedRecalc = yTicksNeedRecalc = true;
 			this.Invalidate();
 			base.OnResize(e);
 		}
@@ -764,7 +764,7 @@ namespace Dratavia.BRABEVIO.Controls
 			if(isLogarithmic) {
 
 				// Draw 10 graduations between orders of magnitude
-				int totalOrders = double.IsNaN(range) ? 0 : Convert.ToInt32(range) + 1;
+				int totalOrders = double.IsNaN(range) || double.IsInfinity(range) ? 0 : Convert.ToInt32(range) + 1;
 				int graduations = 10;
 				int tickIndex;
 				

@@ -45,7 +45,7 @@ namespace Dratavia.BRABEVIO.Controls
 				// Draw the LED
 				using(SolidBrush ledBrush = new SolidBrush(LEDEnable ? LEDEnabledColor : LEDDisabledColor)) {
 					// The fill is inset by one pixel to keep the black border visible.
-					e.Graphics.FillRectangle(ledBrush, ledLocation.X+1, ledLocation.Y+1, ledSize.Width-1, ledSize.Height-1); 
+					e.Graphics.FillRectangle(ledBrush, ledLocation.X+1, ledLocation.Y+1, ledSize.Width-2, ledSize.Height-2); 
 				}
 			}
 			else if(LEDShape == LEDButton.LEDShapeType.Ellipse) {
@@ -225,12 +225,12 @@ namespace Dratavia.BRABEVIO.Controls
 		}
 
 		/// <summary>
-		/// Writes through base so the saved originals are not overwritten. An empty key is taken to
-		/// mean the image is in its hidden phase.
+		/// Writes through base so the saved originals are not overwritten. An empty key with no index
+		/// is taken to mean the image is in its hidden phase.
 		/// </summary>
 		private void imageFlashTimer_Tick(object sender, EventArgs e)
 		{
-			if(this.ImageKey == string.Empty) {
+			if(this.ImageKey == string.Empty && this.ImageIndex == -1) {
 				base.ImageKey = imageFlashOriginalImageKey;
 				base.ImageIndex = imageFlashOriginalImageIndex;
 			}

@@ -34,7 +34,7 @@ namespace Dratavia.BRABEVIO.Controls
 			Graphics g = e.Graphics;
 
 			// Stored so Invalidate can repaint only this panel's area, not the whole status bar.
-			panelRect = e.Bounds;
+			pp.panelRect = e.Bounds;
 
 			//Draw border
 			Rectangle borderRect = new Rectangle (e.Bounds.Left, e.Bounds.Top, e.Bounds.Width - 4, e.Bounds.Height - 2);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Dratavia.BRABEVIO.Controls;
 using Dratavia.BRABEVIO.Data;
 using Dratavia.BRABEVIO.DocView;
 using Xunit;
@@ -9,6 +10,23 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
 {
     public class FrameworkTests
     {
+        private class BoundsProgressPanel : ProgressPanel
+        {
+            public Rectangle Bounds { get { return panelRect; } }
+        }
+
+        [Fact]
+        public void EachProgressPanelKeepsItsOwnBounds()
+        {
+            OwnerDrawStatusBar bar = new OwnerDrawStatusBar();
+            bar.Size = new Size(400, 22);
+            BoundsProgressPanel first = new BoundsProgressPanel(), second = new BoundsProgressPanel();
+            bar.Panels.AddRange(new StatusBarPanel[] { first, second });
+            using (Bitmap bmp = new Bitmap(400, 22))
+                bar.DrawToBitmap(bmp, new Rectangle(0, 0, 400, 22));
+            Assert.True(first.Bounds.Width > 0 && first.Bounds.Right <= second.Bounds.Left);
+        }
+
         [Fact]
         public void StartShowsSystemMessagesAndTheirList()
         {

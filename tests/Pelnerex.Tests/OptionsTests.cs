@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Dratavia.BRABEVIO.Controls;
@@ -63,6 +64,58 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             Assert.Equal(graph.ClientRectangle.Height - 10f, points[0].Y, 3);
             Assert.Equal(200f, points[1].X, 3);
             Assert.Equal(0f, points[1].Y, 3);
+        }
+
+        private static Bitmap Paint(Graph graph)
+        {
+            Bitmap bmp = new Bitmap(graph.Width, graph.Height);
+            graph.DrawToBitmap(bmp, graph.ClientRectangle);
+            return bmp;
+        }
+
+        private static int Pixel(Graph graph, int x, int y)
+        {
+            using (Bitmap bmp = Paint(graph))
+                return bmp.GetPixel(x, y).ToArgb();
+        }
+
+        [Fact]
+        public void LogarithmicAxisWithAZeroMinimumStillPaintsTheBorder()
+        {
+            Graph graph = new Graph();
+            graph.Size = new Size(200, 100);
+            graph.BorderColor = Color.Blue;
+            graph.XIsLogarithmic = true;
+            graph.XMin = 0; graph.XMax = 1000; graph.XTickFrequency = 1;
+            Assert.Equal(Color.Blue.ToArgb(), Pixel(graph, 0, 50));
+        }
+
+        [Fact]
+        public void GridFollowsAResize()
+        {
+            Graph graph = new Graph();
+            graph.Size = new Size(200, 100);
+            graph.XOriginOffset = 0; graph.XMax = 100; graph.XTickFrequency = 50;
+            graph.XShowGrid = true; graph.GridColor = Color.Blue;
+            Paint(graph).Dispose();
+            graph.Size = new Size(300, 100);
+            Assert.Equal(Color.Blue.ToArgb(), Pixel(graph, 150, 40));
+        }
+
+        [Fact]
+        public void YCaptionLeavesTheXCaptionBandAlone()
+        {
+            Graph graph = new Graph();
+            graph.Size = new Size(200, 100);
+            graph.XCaption = "Frequency";
+            using (Bitmap before = Paint(graph))
+            {
+                graph.YCaption = "Level";
+                using (Bitmap after = Paint(graph))
+                    for (int y = 76; y < 99; y++)
+                        for (int x = 1; x < 199; x++)
+                            Assert.Equal(before.GetPixel(x, y), after.GetPixel(x, y));
+            }
         }
     }
 }
