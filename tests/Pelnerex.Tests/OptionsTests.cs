@@ -22,8 +22,10 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             DocViewFactory factory = DocViewFactory.Instance;
             IDocument application = factory.Root;
             bool original = (bool)application.AttributeStore.GetValue("HideMutedCrosspoints");
+            string bookPath = (string)application.AttributeStore.GetValue("CustomAddressBookPath");
             try
             {
+                application.AttributeStore.SetValue("CustomAddressBookPath", "book.xml");
                 object announced = null;
                 application.Notify += delegate(INotification n)
                 {
@@ -31,6 +33,8 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 };
                 ApplicationOptionsView view = (ApplicationOptionsView)factory.CreateView("ApplicationOptionsView", application, null);
                 HideMutedBox(view).Checked = !original;
+                ((RadioButton)view.Pages[5].Controls.Find("rbSpecifyLocation", true)[0]).Checked = true;
+                Assert.Equal("book.xml", view.Pages[5].Controls.Find("customPathTextBox", true)[0].Text);
                 ((Button)view.CancelButton).PerformClick();
                 Assert.Equal(original, application.AttributeStore.GetValue("HideMutedCrosspoints"));
                 factory.DestroyView(view.ViewName);
@@ -44,6 +48,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             finally
             {
                 application.AttributeStore.SetValue("HideMutedCrosspoints", original);
+                application.AttributeStore.SetValue("CustomAddressBookPath", bookPath);
                 factory.Destroy();
             }
         }
