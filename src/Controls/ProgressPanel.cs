@@ -45,15 +45,15 @@ namespace Dratavia.BRABEVIO.Controls
 			{
 				// Width is scaled by Maximum only, not by the span from Minimum. Example: Value
 				// 50, Maximum 100, panel Width 200 gives 100, then 90 after the 10-pixel inset.
-				int alignment = (int)((double)pp.Value / (double)pp.Maximum * (double)pp.Width);
-				alignment -= 10;
+				int fillWidth = (int)((double)pp.Value / (double)pp.Maximum * (double)pp.Width);
+				fillWidth -= 10;
 				// Keeps the fill rectangle at least one pixel wide, since a gradient brush cannot
 				// be built from a zero-width rectangle.
-				if (alignment <=0)
+				if (fillWidth <=0)
 				{
-					alignment = 1;
+					fillWidth = 1;
 				}
-                Rectangle rec = new Rectangle (e.Bounds.Left + 2, e.Bounds.Top + 2, alignment, e.Bounds.Height - 5);
+                Rectangle rec = new Rectangle (e.Bounds.Left + 2, e.Bounds.Top + 2, fillWidth, e.Bounds.Height - 5);
 				LinearGradientBrush b = new LinearGradientBrush (rec, pp.ForeColor, e.BackColor,LinearGradientMode.Horizontal);
 				g.PixelOffsetMode = PixelOffsetMode.Half;
 				g.FillRectangle (b, rec);
