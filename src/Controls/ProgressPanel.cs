@@ -45,7 +45,7 @@ namespace Dratavia.BRABEVIO.Controls
 			{
 				// Width is scaled by Maximum only, not by the span from Minimum. Example: Value
 				// 50, Maximum 100, panel Width 200 gives 100, then 90 after the 10-pixel inset.
-				int fillWidth = (int)((double)pp.Value / (double)pp.Maximum * (double)pp.Width);
+				int fillWidth = (int)((double)pp.Value / pp.Maximum * pp.Width);
 				fillWidth -= 10;
 				// Keeps the fill rectangle at least one pixel wide, since a gradient brush cannot
 				// be built from a zero-width rectangle.
