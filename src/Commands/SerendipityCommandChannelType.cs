@@ -13,7 +13,6 @@ namespace Dratavia.BRABEVIO.Commands
     {
         // NOTE:  Change SerendipityCommand.ToString if you modify these enumerations!
         VChannel = 0,
-        SingleChannel = VChannel,
         /// <summary>
         /// Numbers match the CHANNEL TYPE register codes; ToString depends on them too.
         /// </summary>

@@ -10,7 +10,6 @@ namespace Dratavia.BRABEVIO.Commands
 		/// It is legal for External clients to use this command.
 		/// </summary>
 		External,
-		Shown = External,
 
 		/// <summary>
 		/// This command must not be visible to any External client.

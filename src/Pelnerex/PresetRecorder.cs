@@ -172,7 +172,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                             updated = true;
                         }
                     }
-                    else if (param.ChannelType == SerendipityCommandChannelType.SingleChannel)
+                    else if (param.ChannelType == SerendipityCommandChannelType.VChannel)
                     {
                         // For aec_ref commands the last token also names a channel, so removing
                         // that channel drops the command too.
@@ -208,7 +208,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     SerendipityCommandParameter param = SerendipityCommandParameters.Instance.GetParameter(matchCmd.CommandName);
                     if (param.ChannelType == SerendipityCommandChannelType.Matrix)
                         return (matchCmd.Channels[0] == name) || (matchCmd.Channels[1] == name);
-                    else if (param.ChannelType == SerendipityCommandChannelType.SingleChannel)
+                    else if (param.ChannelType == SerendipityCommandChannelType.VChannel)
                     {
                         if (matchCmd.CommandName.StartsWith("aec_ref") && matchCmd.Tokens[matchCmd.Tokens.Count - 1].Value == name)
                             return true;
@@ -245,7 +245,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                             updated = true;
                         }
                     }
-                    else if (param.ChannelType == SerendipityCommandChannelType.SingleChannel)
+                    else if (param.ChannelType == SerendipityCommandChannelType.VChannel)
                     {
                         if (recordingQueue[i].Tokens[0].Value == oldName)
                         {
@@ -289,7 +289,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                                 affectedCmd = true;
                             }
                         }
-                        else if (param.ChannelType == SerendipityCommandChannelType.SingleChannel)
+                        else if (param.ChannelType == SerendipityCommandChannelType.VChannel)
                         {
                             if (matchCmd.Channels[0] == oldName)
                             {
@@ -331,8 +331,8 @@ namespace Dratavia.BRABEVIO.Pelnerex
             {
                 SerendipityCommandParameter commandParam = SerendipityCommandParameters.Instance.GetParameter(cmd.CommandName);
 
-                // Only parameters marked Shown that are not dev-debug are recorded.
-                if (commandParam == null || commandParam.Visibility != SerendipityCommandVisibility.Shown || commandParam.DevDebug)
+                // Only parameters marked External that are not dev-debug are recorded.
+                if (commandParam == null || commandParam.Visibility != SerendipityCommandVisibility.External || commandParam.DevDebug)
                     return;
                 else
                 {
