@@ -11,10 +11,10 @@ namespace Dratavia.BRABEVIO.Commands
         /// <summary>
         /// As with the integer limits, the first argument becomes Minimum and the second Maximum.
         /// </summary>
-        public SerendipityCommandFloatUserLimits(float max_umin, float min_umax)
+        public SerendipityCommandFloatUserLimits(float min, float max)
         {
-            minimum = max_umin;
-            maximum = min_umax;
+            minimum = min;
+            maximum = max;
         }
 
         public object Minimum

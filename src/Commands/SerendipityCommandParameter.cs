@@ -221,10 +221,10 @@ namespace Dratavia.BRABEVIO.Commands
         /// The first argument becomes Minimum and the second Maximum, whatever the parameter names
         /// say.
         /// </summary>
-        public SerendipityCommandIntUserLimits(int max_umin, int min_umax)
+        public SerendipityCommandIntUserLimits(int min, int max)
         {
-            minimum = max_umin;
-            maximum = min_umax;
+            minimum = min;
+            maximum = max;
         }
 
         #region ISerendipityCommandUserLimits Members
