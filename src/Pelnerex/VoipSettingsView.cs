@@ -201,7 +201,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
             if (dev != null)
             {
-                var store = (IAttributeStore)dev.AttributeStore;
+                var store = dev.AttributeStore;
 
                 networkSettings.EthernetSettings = (string)store.GetValue(VoipEthSettings);
                 // The stored value must be a boxed int within the up-down's limits, or the cast or
@@ -231,7 +231,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             // An unknown channel writes nothing and sends no save request.
             if (dev != null)
             {
-                var store = (IAttributeStore)dev.AttributeStore;
+                var store = dev.AttributeStore;
 
                 // The Ethernet string is written unless both the stored value and the new one
                 // start with mode='dhcp'. When both are in DHCP mode, the stored string is left
