@@ -196,12 +196,12 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             // Document must be a DeviceChain. If the channel is not found, nothing is loaded.
             DeviceChain device = Document as DeviceChain;
-            IChannel dev = device.ChannelManager.LookupChannel(
+            IChannel channel = device.ChannelManager.LookupChannel(
                  boundInputChannel);
 
-            if (dev != null)
+            if (channel != null)
             {
-                var store = dev.AttributeStore;
+                var store = channel.AttributeStore;
 
                 networkSettings.EthernetSettings = (string)store.GetValue(VoipEthSettings);
                 // The stored value must be a boxed int within the up-down's limits, or the cast or
@@ -225,13 +225,13 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void SetVoipSettings()
         {
             DeviceChain device = Document as DeviceChain;
-            IChannel dev = device.ChannelManager.LookupChannel(
+            IChannel channel = device.ChannelManager.LookupChannel(
                 boundInputChannel);
 
             // An unknown channel writes nothing and sends no save request.
-            if (dev != null)
+            if (channel != null)
             {
-                var store = dev.AttributeStore;
+                var store = channel.AttributeStore;
 
                 // The Ethernet string is written unless both the stored value and the new one
                 // start with mode='dhcp'. When both are in DHCP mode, the stored string is left
