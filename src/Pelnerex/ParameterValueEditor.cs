@@ -279,13 +279,13 @@ namespace Dratavia.BRABEVIO.Pelnerex
                             // 100.
                             if (float.TryParse(value, out floatVal))
                             {
-                                if (floatVal < (float)(float)numericUpDown.Minimum)
+                                if (floatVal < (float)numericUpDown.Minimum)
                                 {
-                                    floatVal = (float)(float)numericUpDown.Minimum;
+                                    floatVal = (float)numericUpDown.Minimum;
                                 }
-                                else if (floatVal > (float)(float)numericUpDown.Maximum)
+                                else if (floatVal > (float)numericUpDown.Maximum)
                                 {
-                                    floatVal = (float)(float)numericUpDown.Maximum;
+                                    floatVal = (float)numericUpDown.Maximum;
                                 }
                                 numericUpDown.Value = (decimal)floatVal;
                             }
