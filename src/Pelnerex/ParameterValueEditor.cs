@@ -355,26 +355,26 @@ namespace Dratavia.BRABEVIO.Pelnerex
         /// </example>
         private static string Unquotify(string quotedStr)
         {
-            // c1 is the start index and c2 the length passed to Substring. For "\"ab\"" (length 4)
+            // The start index and length passed to Substring. For "\"ab\"" (length 4)
             // both quotes are found, giving Substring(1, 2) = "ab".
-            int c1 = 0;
-            int c2 = quotedStr.Length;
+            int start = 0;
+            int length = quotedStr.Length;
 
             if (quotedStr.IndexOf('"') == 0)
             {
-                c1++;
-                c2--;
-                // Clamping keeps a lone "\"" valid: c1 = 1 and c2 = 0 give an empty string instead
+                start++;
+                length--;
+                // Clamping keeps a lone "\"" valid: start = 1 and length = 0 give an empty string instead
                 // of an exception.
-                if (c1 >= quotedStr.Length) c1 = quotedStr.Length;
-                if (c2 < 0) c2 = 0;
+                if (start >= quotedStr.Length) start = quotedStr.Length;
+                if (length < 0) length = 0;
             }
             if (quotedStr.LastIndexOf('"') == quotedStr.Length - 1)
             {
-                c2--;
-                if (c2 < 0) c2 = 0;
+                length--;
+                if (length < 0) length = 0;
             }
-            return quotedStr.Substring(c1, c2);
+            return quotedStr.Substring(start, length);
         }
 
         /// <summary>
