@@ -284,19 +284,19 @@ namespace Dratavia.BRABEVIO.Pelnerex.InstantDesigner
 				channelGroups = null;
 				// A separate list variable feeds only the three output definitions of the codec.
 				// It is null, so those outputs get no group.
-				List<VirtualChannelGroupDefinition> analogCheckParams = null;
+				List<VirtualChannelGroupDefinition> codecOutputGroups = null;
 				// Selecting this codec adds all seven definitions as one unit: four "In" channels
 				// followed by three "Out" channels. The outputs use DigitalTDM and have
 				// SignalInput.None, while the inputs have SignalOutput.None. Each output is passed
-				// analogCheckParams, which is null here, so the outputs get no group either.
+				// codecOutputGroups, which is null here, so the outputs get no group either.
 				VirtualChannelDefinition[] bidirectionalCodecDefs = new VirtualChannelDefinition[]{
 					new VirtualChannelDefinition("Codec Video Call", "In", VirtualChannelType.Stereo, new PhysicalChannelType[] { PhysicalChannelType.AVBus }, SignalClass.CLinkCodec, SignalInput.HDXCodecIn, SignalOutput.None, 0f, 0f, channelGroups),
 					new VirtualChannelDefinition("Codec Program", "In", VirtualChannelType.Stereo, new PhysicalChannelType[] { PhysicalChannelType.AVBus }, SignalClass.Line, SignalInput.HDXProgramIn, SignalOutput.None, 0f, 0f, channelGroups),
 					new VirtualChannelDefinition("Codec Voice Call", "In", VirtualChannelType.Mono, new PhysicalChannelType[] { PhysicalChannelType.AnalogPhoneTip }, SignalClass.AnalogTelephone, SignalInput.HDXPSTNIn, SignalOutput.None, 0f, 0f, channelGroups),
 					new VirtualChannelDefinition("Codec UI Audio", "In", VirtualChannelType.Stereo, new PhysicalChannelType[] { PhysicalChannelType.AnalogPhoneTip }, SignalClass.LocalRoomOnly, SignalInput.HDXUIIn, SignalOutput.None, 0f, 0f, channelGroups),
-					new VirtualChannelDefinition("Codec Line Mix", "Out", VirtualChannelType.Stereo, new PhysicalChannelType[] {PhysicalChannelType.DigitalTDM}, SignalClass.ProgramMixOnly, SignalInput.None, SignalOutput.HDXLineOut, 0f, 0f, analogCheckParams),
-					new VirtualChannelDefinition("Codec Voice Call Mix", "Out", VirtualChannelType.Mono, new PhysicalChannelType[] {PhysicalChannelType.DigitalTDM}, SignalClass.PhoneMixOnly, SignalInput.None, SignalOutput.HDXPSTNOut, 0f, 0f, analogCheckParams),
-					new VirtualChannelDefinition("Codec Stereo Mics", "Out", VirtualChannelType.Stereo, new PhysicalChannelType[] {PhysicalChannelType.DigitalTDM}, SignalClass.MicMixOnly, SignalInput.None, SignalOutput.HDXStereoMicsOut, 0f, 0f, analogCheckParams),
+					new VirtualChannelDefinition("Codec Line Mix", "Out", VirtualChannelType.Stereo, new PhysicalChannelType[] {PhysicalChannelType.DigitalTDM}, SignalClass.ProgramMixOnly, SignalInput.None, SignalOutput.HDXLineOut, 0f, 0f, codecOutputGroups),
+					new VirtualChannelDefinition("Codec Voice Call Mix", "Out", VirtualChannelType.Mono, new PhysicalChannelType[] {PhysicalChannelType.DigitalTDM}, SignalClass.PhoneMixOnly, SignalInput.None, SignalOutput.HDXPSTNOut, 0f, 0f, codecOutputGroups),
+					new VirtualChannelDefinition("Codec Stereo Mics", "Out", VirtualChannelType.Stereo, new PhysicalChannelType[] {PhysicalChannelType.DigitalTDM}, SignalClass.MicMixOnly, SignalInput.None, SignalOutput.HDXStereoMicsOut, 0f, 0f, codecOutputGroups),
 				};
 				// The description lives on element 0, "Codec Video Call". Moving another
 				// definition to the front would change which text the menu shows.
