@@ -606,7 +606,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 
                 if (commandHistory.Count > 0)
                 {
-                    txTextBox.Text = (string) commandHistory[commandHistoryIndex];
+                    txTextBox.Text = commandHistory[commandHistoryIndex];
                     txTextBox.Select(txTextBox.Text.Length, 0);
                 }
                 e.Handled = true;
@@ -626,7 +626,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     }
                     else
                     {
-                        txTextBox.Text = (string) commandHistory[commandHistoryIndex];
+                        txTextBox.Text = commandHistory[commandHistoryIndex];
                         txTextBox.Select(txTextBox.Text.Length, 0);
                     }
                 }
