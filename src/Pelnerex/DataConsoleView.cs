@@ -710,7 +710,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void buttonProperties_Click(object sender, EventArgs e)
         {
             DocViewFactory factory = DocViewFactory.Instance;
-            IView          viewTemplate = factory.FindView("AppView", factory.Root);            
+            IView          appView = factory.FindView("AppView", factory.Root);            
             IView   view  = factory.CreateView(this.Document.Template.DefaultViewTemplate.ViewClassName,
                                                this.Document,
                                                null);
