@@ -573,26 +573,26 @@ namespace Dratavia.BRABEVIO.Pelnerex
             Dictionary<VirtualChannel, int[]> places = new Dictionary<VirtualChannel, int[]>();
             foreach (IGrouping<PhysicalChannelType, VirtualChannel> kind in channels.Cast<VirtualChannel>().Where(vc => !vc.IsMicrophoneArray).GroupBy(vc => SlotType(vc.PhysicalChannelType)))
             {
-                int d = 0, used = 0, before = 0;
+                int device = 0, used = 0, before = 0;
                 foreach (VirtualChannel vc in kind)
                 {
-                    int e = d, u = used, b = before;
-                    while (e < ordered.Count && u + vc.Slots > ordered[e].Capacity(kind.Key))
+                    int tryDevice = device, tryUsed = used, tryBefore = before;
+                    while (tryDevice < ordered.Count && tryUsed + vc.Slots > ordered[tryDevice].Capacity(kind.Key))
                     {
-                        b += ordered[e++].Capacity(kind.Key);
-                        u = 0;
+                        tryBefore += ordered[tryDevice++].Capacity(kind.Key);
+                        tryUsed = 0;
                     }
-                    if (e == ordered.Count && unplaced == null)
+                    if (tryDevice == ordered.Count && unplaced == null)
                         return null;
-                    if (e == ordered.Count)
+                    if (tryDevice == ordered.Count)
                     {
                         unplaced.Add(vc);
                         continue;
                     }
-                    places[vc] = new int[] { ordered[e].BusID, b + u + 1 };
-                    d = e;
-                    before = b;
-                    used = u + vc.Slots;
+                    places[vc] = new int[] { ordered[tryDevice].BusID, tryBefore + tryUsed + 1 };
+                    device = tryDevice;
+                    before = tryBefore;
+                    used = tryUsed + vc.Slots;
                 }
             }
             return places;
