@@ -58,7 +58,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
             AttributeStore.AttributeChanged += ChannelAttributeChanged;
             matrix.CrosspointAttributeChanged += ChannelAttributeChanged;
             matrix.CrosspointAttributeChanged += presetRecorder.UndoUpdate;
-            matrix.CrosspointAttributeChanged += delegate { SendNotify(NotificationMessage.MatrixInvalidate, new object[0]); };
+            matrix.CrosspointAttributeChanged += delegate { SendNotify(NotificationMessage.MatrixInvalidate, DocViewNotification.EmptyParameters); };
             DisplayName = "Device Chain";
             channelManager = new ChannelManager(this);
             channelManager.Init(new List<IChannel>(), new List<IChannel>(), devices, this);
@@ -436,7 +436,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         {
             IChannel changed = store == AttributeStore ? null : AllChannels.FirstOrDefault(ch => ch.AttributeStore == store);
             if (changed != null)
-                SendNotify(NotificationMessage.MatrixInvalidate, new object[0]);
+                SendNotify(NotificationMessage.MatrixInvalidate, DocViewNotification.EmptyParameters);
             if (isDeviceUpdate || att.IsFlagSet(AttributeFlag.DoNotSend))
                 return;
             IChannel channel = att.Name == "name" ? changed : null;
