@@ -606,7 +606,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 
                 if (commandHistory.Count > 0)
                 {
-                    txTextBox.Text = (string) commandHistory[commandHistoryIndex];
+                    txTextBox.Text = commandHistory[commandHistoryIndex];
                     txTextBox.Select(txTextBox.Text.Length, 0);
                 }
                 e.Handled = true;
@@ -626,7 +626,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     }
                     else
                     {
-                        txTextBox.Text = (string) commandHistory[commandHistoryIndex];
+                        txTextBox.Text = commandHistory[commandHistoryIndex];
                         txTextBox.Select(txTextBox.Text.Length, 0);
                     }
                 }
@@ -710,7 +710,7 @@ namespace Dratavia.BRABEVIO.Pelnerex
         private void buttonProperties_Click(object sender, EventArgs e)
         {
             DocViewFactory factory = DocViewFactory.Instance;
-            IView          viewTemplate = factory.FindView("AppView", factory.Root);            
+            IView          appView = factory.FindView("AppView", factory.Root);            
             IView   view  = factory.CreateView(this.Document.Template.DefaultViewTemplate.ViewClassName,
                                                this.Document,
                                                null);
