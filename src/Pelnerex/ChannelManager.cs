@@ -239,13 +239,13 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 return false;
             }
             UpdateCLinkMicrophoneCounts();
-            for (int i = 0; i < added.Count; i++)
+            foreach (VirtualChannel vc in added)
             {
-                VirtualChannel vc = added[i];
                 Attach(vc, true);
                 Send(DefineCommand(vc));
-                Notify(NotificationMessage.ChannelAdded, vc, live && i == added.Count - 1);
             }
+            for (int i = 0; i < added.Count; i++)
+                Notify(NotificationMessage.ChannelAdded, added[i], live && i == added.Count - 1);
             for (int i = 0; i < added.Count; i++)
             {
                 foreach (VirtualChannelGroupDefinition groupDef in addedDefs[i].ChannelGroups ?? new List<VirtualChannelGroupDefinition>())

@@ -70,6 +70,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             Assert.Equal(new object[] { NotificationMessage.ChannelGroupError, "Mics", "Amplifier 1" }, chain.Notes.Last());
             mgr.AddDevice(SerendipityDeviceDescription.Find("C8"));
             Assert.True(mgr.RequestAddChannel(StereoIn, 2));
+            Assert.InRange(chain.Sent.IndexOf("vcdef \"Program Audio 2\" stereo analog 2 9"), 0, chain.Sent.FindIndex(line => line.Contains("\"Program Audio 2\" \"Amplifier 1\"")));
             Assert.Equal(10, mgr.ChannelCount(PhysicalChannelType.Reserved));
             VirtualChannel second = (VirtualChannel)mgr.LookupChannel("Program Audio 2");
             Assert.Equal(new[] { 2, 9 }, new[] { second.BusID, second.PhysicalChannelIndex });
