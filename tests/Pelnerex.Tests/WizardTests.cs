@@ -55,6 +55,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             {
                 DeviceChain chain = Application.CurrentDeviceChain;
                 InstantDesignerView view = (InstantDesignerView)DocViewFactory.Instance.CreateView("InstantDesignerView", chain, appView);
+                int splitterDistance = Field<UploadPage>(view, "uploadPage").AddressBookControl.SplitterDistance;
                 view.Show();
                 Field<Button>(view, "bnNext").PerformClick();
                 Assert.Equal(1, view.PageIndex);
@@ -70,6 +71,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
                 Field<Button>(view, "bnNext").PerformClick();
                 Assert.Equal("C12 TEL1", design.Devices.Single().DeviceType + " " + design.Devices.Single().PluginType);
                 Assert.False(Field<Button>(view, "bnFinish").Enabled);
+                Assert.Equal(splitterDistance, Field<UploadPage>(view, "uploadPage").AddressBookControl.SplitterDistance);
                 Field<RadioButton>(Field<UploadPage>(view, "uploadPage"), "offlineRadio").Checked = true;
                 Assert.True(Field<Button>(view, "bnFinish").Enabled);
                 Field<Button>(view, "bnFinish").PerformClick();

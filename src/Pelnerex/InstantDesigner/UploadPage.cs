@@ -107,6 +107,7 @@ namespace Dratavia.BRABEVIO.Pelnerex.InstantDesigner
             this.deviceDiscoveryControl.DevicesSelected += new DeviceDiscoveryDevicesSelectedEvent(this.DevicesSelected);
             this.deviceDiscoveryControl.AddToAddressBook += new DeviceDiscoveryAddToAddressBookEvent(this.addressBookControl.AddEntry);
             split.Orientation = Orientation.Horizontal;
+            split.FixedPanel = FixedPanel.Panel1;
             split.Location = new Point(8, 46);
             split.Size = new Size(572, 344);
             split.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
