@@ -135,6 +135,9 @@ namespace Dratavia.BRABEVIO.Pelnerex
         void presetsList_SelectedIndexChanged(object sender, EventArgs e)
         {
             saveButton.Enabled = presetsList.SelectedItems.Count > 0;
+            // Only the new-preset item can be edited: a click on a selected preset starts no edit,
+            // as one that BeforeLabelEdit cancels during the click ends the program under Mono.
+            presetsList.LabelEdit = presetsList.SelectedItems.Count > 0 && this.IsNewPreset(presetsList.SelectedItems[0]);
         }
 
         #endregion
@@ -163,6 +166,10 @@ namespace Dratavia.BRABEVIO.Pelnerex
 
             if (this.newPresetName != string.Empty)
             {
+                // The list has no handle yet, so selecting the new item alone would not clear
+                // the preset RebuildList selected.
+                foreach (ListViewItem item in presetsList.Items)
+                    item.Selected = false;
                 editItem = presetsList.Items.Add(this.newPresetName);
                 editItem.Tag = SelectPresetView.newPresetTag;
                 editItem.Selected = true;

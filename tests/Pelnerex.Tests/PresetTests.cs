@@ -127,9 +127,11 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             try
             {
                 DeviceChain chain = Application.CurrentDeviceChain;
+                chain.SaveFullPreset("Morning");
                 SelectPresetView view = (SelectPresetView)DocViewFactory.Instance.CreateView("SelectPresetView", chain, null);
                 view.RaiseNotify(new DocViewNotification(chain, NotificationMessage.PresetSelectionCreateNewPreset, new object[] { "Evening" }));
                 view.Show();
+                Assert.Equal("Evening", ((System.Windows.Forms.ListViewItem)Assert.Single(WizardTests.Field<System.Windows.Forms.ListView>(view, "presetsList").SelectedItems)).Text);
                 typeof(SelectPresetView).GetMethod("saveButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, null });
                 Assert.Equal(ViewDialogResult.OK, view.ViewDialogResult);
                 Assert.Equal(PresetType.Full, chain.Presets.GetPreset("Evening").PresetType);
