@@ -232,10 +232,9 @@ namespace Dratavia.BRABEVIO.Pelnerex
                     return false;
             }
             added.ForEach(channels.Add);
-            if (live && !MapChannelsToDevices())
+            if (live && !added.Where(vc => !vc.IsMicrophoneArray).All(Place))
             {
                 added.ForEach(vc => channels.Remove(vc));
-                MapChannelsToDevices();
                 return false;
             }
             UpdateCLinkMicrophoneCounts();
@@ -551,6 +550,32 @@ namespace Dratavia.BRABEVIO.Pelnerex
                 place.Key.PhysicalChannelType = SlotType(place.Key.PhysicalChannelType);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Gives a channel added to the live chain the first place, in bus order, that no other
+        /// channel of its kind holds, a stereo pair on one device; false when there is none.
+        /// </summary>
+        private bool Place(VirtualChannel vc)
+        {
+            PhysicalChannelType pcType = SlotType(vc.PhysicalChannelType);
+            List<VirtualChannel> taken = channels.Cast<VirtualChannel>().Where(other => other != vc && other.BusID != 0 && !other.IsMicrophoneArray && SlotType(other.PhysicalChannelType) == pcType).ToList();
+            int before = 0;
+            foreach (SerendipityDevice device in devices.OrderBy(d => d.BusID))
+            {
+                for (int index = before + 1; index + vc.Slots <= before + device.Capacity(pcType) + 1; index++)
+                {
+                    if (!taken.Any(other => other.PhysicalChannelIndex < index + vc.Slots && index < other.PhysicalChannelIndex + other.Slots))
+                    {
+                        vc.BusID = device.BusID;
+                        vc.PhysicalChannelIndex = index;
+                        vc.PhysicalChannelType = pcType;
+                        return true;
+                    }
+                }
+                before += device.Capacity(pcType);
+            }
+            return false;
         }
 
         /// <summary>

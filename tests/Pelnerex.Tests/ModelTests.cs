@@ -70,11 +70,14 @@ namespace Dratavia.BRABEVIO.Pelnerex.Tests
             Assert.Equal(new object[] { NotificationMessage.ChannelGroupError, "Mics", "Amplifier 1" }, chain.Notes.Last());
             mgr.AddDevice(SerendipityDeviceDescription.Find("C8"));
             Assert.True(mgr.RequestAddChannel(StereoIn, 2));
-            Assert.InRange(chain.Sent.IndexOf("vcdef \"Program Audio 2\" stereo analog 2 9"), 0, chain.Sent.FindIndex(line => line.Contains("\"Program Audio 2\" \"Amplifier 1\"")));
+            Assert.InRange(chain.Sent.IndexOf("vcdef \"Program Audio 2\" stereo analog 2 11"), 0, chain.Sent.FindIndex(line => line.Contains("\"Program Audio 2\" \"Amplifier 1\"")));
             Assert.Equal(10, mgr.ChannelCount(PhysicalChannelType.Reserved));
             VirtualChannel second = (VirtualChannel)mgr.LookupChannel("Program Audio 2");
-            Assert.Equal(new[] { 2, 9 }, new[] { second.BusID, second.PhysicalChannelIndex });
+            Assert.Equal(new[] { 2, 11 }, new[] { second.BusID, second.PhysicalChannelIndex });
             Assert.Equal(PhysicalChannelType.Analog, second.PhysicalChannelType);
+            Assert.Equal(2, ((VirtualChannel)mgr.LookupChannel("Table Mic 2")).PhysicalChannelIndex);
+            Assert.True(mgr.RequestAddChannel(Mic, 1));
+            Assert.Contains("vcdef \"Table Mic 1\" mono analog 1 1", chain.Sent);
             mgr.RemoveDevice(mgr.Devices[1]);
             Assert.False(mgr.MapChannelsToDevices());
             Assert.Equal(2, second.BusID);
